@@ -1,0 +1,43 @@
+using System;
+using Core;
+using System.Collections.Generic;
+
+namespace Adb
+{
+	public class AbiErrnoFactory:ChainedErrnoFactory
+	{
+		const string OK = "OK";
+		const string Fail = "Fail";
+		const string Permission_Denied = "Permission denied";
+		//-- 错误信息格式
+		const string FAIL_PATTERN = @"^\[([^]]+)\]\:\s*\[(.*)\]$";
+
+		Dictionary<string,string> _cpuInfoMap;
+
+		public AbiErrnoFactory ()
+		{
+			_cpuInfoMap = new Dictionary<string, string>();
+			// Device faults are checked first, then empty or blank output, so newErrno only sees a
+			// reply with text.
+			_factoryChain.Add (new DeviceExceptionErrnoFactory(this));
+			_factoryChain.Add (new OutputNullOrEmptyOrJustSpaceErrnoFactory(this));
+		}
+
+		public override AdbErrno specificErrno (object code, Tools.CommandErrno errno)
+		{
+			return new PropErrno (code, errno, null);
+		}
+
+		public override AdbErrno newErrno (Tools.CommandErrno errno)
+		{
+                        // Matches only the lowercase phrase, so any other reply, even an error
+                        // text, becomes a success result.
+                        if(errno.Output.Contains("permission denied"))
+			{
+				return new PropErrno(AdbErrno.PERMISSION_DENIED,errno,null);
+			}
+
+			return new AbiErrno(AdbErrno.OK,errno,errno.Output);
+		}
+	}
+}

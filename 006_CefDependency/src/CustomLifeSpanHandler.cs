@@ -1,0 +1,20 @@
+namespace CefDependency
+{
+    using log4net;
+    using DrareLio;
+    using Tools;
+    using TaskManager;
+    using TaskManager.Events;
+    using Newtonsoft.Json;
+    using System.Windows.Forms;
+    using System.Web;
+    using Security;
+
+
+    /// <summary>
+    /// Manage custom lifespan of the browser window.
+    /// </summary>
+    public class CustomLifeSpanHandler
+    {
+    }
+}
