@@ -1,4 +1,3 @@
-using Nt.LoggerService;
 using System;
 using System.Threading;
 
@@ -29,7 +28,7 @@ namespace Nt.Thread
                 catch (SystemException e)
                 {
                     //写日志
-                    ULogger.Error("线程出错" + e.Message);
+                    Logger.Logger.GetLogger(this).Error("线程出错" + e.Message);
                 }
             });
         }

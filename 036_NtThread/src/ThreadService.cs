@@ -1,4 +1,3 @@
-using Nt.LoggerService;
 using System;
 using System.Collections.Generic;
 using System.Linq;
