@@ -1,4 +1,4 @@
-using LocalDataSetTableAdapters;
+using AssistantDataProvider.LocalDataSetTableAdapters;
 using System;
 using System.Data;
 namespace AssistantDataProvider
@@ -20,7 +20,11 @@ namespace AssistantDataProvider
             /// <summary>
             /// 支付
             /// </summary>
-            Pay
+            Pay,
+            /// <summary>
+            /// 接收(存储时的支付类型)
+            /// </summary>
+            Rece = Pay
         }
         /// <summary>
         /// 支付类型
@@ -69,6 +73,10 @@ namespace AssistantDataProvider
         public const string PENDING = "PENDING";
         public const string FAILED = "FAILED";
         public const string SUCCESSFUL = "SUCCESSFUL";
+        /// <summary>
+        /// Mark of a record the robot has uploaded.
+        /// </summary>
+        public const string UPLOADED_VERSION = SUCCESSFUL;
 
         private DataRow xr;
         private static LocalDataSet.MM_GIVE_FLOWDataTable table0;
@@ -105,7 +113,7 @@ namespace AssistantDataProvider
                 rs.PACKAGE_COMMAND = row[table.PACKAGE_COMMANDColumn] as string;
                 rs.PACKAGE_COMMAND_NAME = row[table.PACKAGE_COMMAND_NAMEColumn] as string;
                 rs.CLIENT_DEAL_DATE = (row[table.CLIENT_DEAL_DATEColumn] as System.Nullable<DateTime>).Value;
-                rs.CLIENT_VERSION = row[table.CLINET_VERSIONColumn] as string;
+                rs.CLIENT_VERSION = row[table.CLIENT_VERSIONColumn] as string;
                 rs.MARK_STATE = row[table.MARK_STATEColumn] as string;
                 System.Nullable<int> ft = row[table.TYPEColumn] as System.Nullable<int>;
                 // Only 0 means Give. Every other stored value, such as 1 or 7, becomes Pay.

@@ -1,4 +1,3 @@
-using ak7Gvb3fL79f1QHgwI;
 using System;
 using System.Runtime.CompilerServices;
 using System.Reflection;
@@ -32,7 +31,7 @@ namespace AssistantDataProvider.Runtime
     static DelegateFieldBinder()
     {
       sLCKKOw44rUtN8Yd7o.ddOIL0Kfy9oNLJVevW.iwxwWrlzkJIkw();
-      DelegateFieldBinder.ManifestModule = Type.GetTypeFromHandle(kLrcTL86aULJX4teRg.oYZwWrHfMVKvU(33554565)).Assembly.ManifestModule;
+      DelegateFieldBinder.ManifestModule = Type.GetTypeFromHandle(global::Runtime.MetadataTokenResolver.GetTypeHandle(33554565)).Assembly.ManifestModule;
     }
   }
 }
