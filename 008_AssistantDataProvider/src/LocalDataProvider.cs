@@ -68,7 +68,7 @@ namespace AssistantDataProvider
         public void init()
         {
             threadExitFlag = false;
-            InfMap.sync();
+            USB.InfMap.readConfigXml();
             ThreadPool.QueueUserWorkItem(new WaitCallback(TimerDownloadLatestDb));
         }
 
@@ -247,6 +247,15 @@ namespace AssistantDataProvider
             }
         }
 
+        /// <summary>
+        /// 最新机型数据库的信息: getMobileSynData的应答(JSON), 取不到时为null
+        /// </summary>
+        private string DownLatestDataBaseVersion()
+        {
+            GetMobileDatasetRsp rsp = WebDataProvider.GetInstance().getMobileSyncData() as GetMobileDatasetRsp;
+            return rsp == null ? null : rsp.ToString();
+        }
+
         private string getDataBaseVersion()
         {
             return MobileDatabase.getInstance().getVersion();
@@ -259,9 +268,9 @@ namespace AssistantDataProvider
             this.downloadDbFileRetryCount = 5;
             WebClient wc = new WebClient();
 
-            if (!Directory.Exists(jsonMobileDbPath))
+            if (!Directory.Exists(Path.GetDirectoryName(jsonMobileDbPath)))
             {
-                Directory.CreateDirectory(jsonMobileDbPath);
+                Directory.CreateDirectory(Path.GetDirectoryName(jsonMobileDbPath));
             }
             wc.DownloadFileCompleted += (o, e) =>
             {

@@ -498,7 +498,7 @@ namespace AssistantDataProvider
                 newRow.PACKAGE_COMMAND = record.PACKAGE_COMMAND;
                 newRow.PACKAGE_COMMAND_NAME = record.PACKAGE_COMMAND_NAME;
                 newRow.CLIENT_DEAL_DATE = record.CLIENT_DEAL_DATE;
-                newRow.CLINET_VERSION = record.CLIENT_VERSION;
+                newRow.CLIENT_VERSION = record.CLIENT_VERSION;
                 newRow.MARK_STATE = record.MARK_STATE;
                 // Any type other than Give is stored as Rece.
                 newRow.TYPE = record.Type == LocalMMFlowRecord.FlowType.Give ? (int)LocalMMFlowRecord.FlowType.Give : (int)LocalMMFlowRecord.FlowType.Rece;
@@ -934,7 +934,7 @@ namespace AssistantDataProvider
             {
                 // Keeps the first 10 characters of the MD5 text; null is returned when all three
                 // fields were empty.
-                return MD5Helper.GetMd5OfString(EnciphermentUtils.EncStringPlusBase64(sb.ToString())).Substring(0, 10);
+                return MD5Helper.GetMd5OfString(EnciphermentUtils.EnciphermentUtils.EncStringPlusBase64(sb.ToString())).Substring(0, 10);
             }
             return null;
         }
@@ -960,7 +960,7 @@ namespace AssistantDataProvider
             }
             if (sb.Length > 0)
             {
-                return MD5Helper.GetMd5OfString(EnciphermentUtils.EncStringPlusBase64(sb.ToString())).Substring(0, 10);
+                return MD5Helper.GetMd5OfString(EnciphermentUtils.EnciphermentUtils.EncStringPlusBase64(sb.ToString())).Substring(0, 10);
             }
             return null;
         }

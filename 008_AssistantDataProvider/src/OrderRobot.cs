@@ -456,7 +456,7 @@ namespace AssistantDataProvider
                 PACKAGE_COMMAND = local.PACKAGE_COMMAND,
                 PACKAGE_COMMAND_NAME = local.PACKAGE_COMMAND_NAME,
                 CLIENT_DEAL_DATE = local.CLIENT_DEAL_DATE.ToString("yyyy-MM-dd HH:mm:ss"),
-                CLINET_VERSION = local.CLIENT_VERSION
+                CLIENT_VERSION = local.CLIENT_VERSION
             });
             return WebDataProvider.GetInstance()
                 .PutFlowGiveData(flowRecordGive);

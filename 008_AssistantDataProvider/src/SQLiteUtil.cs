@@ -557,7 +557,7 @@ namespace AssistantDataProvider
             recordOut = Convert.ToInt32(ExecuteScalar(connString, $"select count(*) from { tableName }", CommandType.Text));
 
             string strSQL = @"SELECT ID,Name,HID,UsbID,DriverID
-  FROM [Phone] limit { 5 } offset { 0 };";
+  FROM [Phone] limit {4} offset {5};";
 
             // currentIndex is one-based. The row offset is (currentIndex - 1) * pageSize, so page
             // 3 with 20 rows per page skips 40 rows, and page 1 skips none.
