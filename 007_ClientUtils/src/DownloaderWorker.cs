@@ -217,7 +217,7 @@ namespace ClientUtils
                             {
                                 string encrFilePath = appTask.AppSavePath;
                                 string decrFilePath = encrFilePath.Substring(0, encrFilePath.Length - 3);
-                                if (EnciphermentUtils.DecryptData(encrFilePath, decrFilePath))
+                                if (EnciphermentUtils.EnciphermentUtils.DecryptData(encrFilePath, decrFilePath))
                                 {
                                     appTask.AppSavePath = decrFilePath;
                                 }

@@ -21,7 +21,7 @@ namespace ClientUtils
                     json = sr.ReadToEnd();
                 }
                 configInfoDic =
-                    JsonConvert.DeserializeObject<Dictionary<string, string>>(EnciphermentUtils.DecStringPlusBase64(json));
+                    JsonConvert.DeserializeObject<Dictionary<string, string>>(EnciphermentUtils.EnciphermentUtils.DecStringPlusBase64(json));
             }
             catch (Exception ex)
             {
@@ -46,7 +46,7 @@ namespace ClientUtils
                 configInfoDic = new Dictionary<string, string>();
             }
 
-            string configJsonInfo = EnciphermentUtils.EncStringPlusBase64(JsonConvert.SerializeObject(configInfoDic));
+            string configJsonInfo = EnciphermentUtils.EnciphermentUtils.EncStringPlusBase64(JsonConvert.SerializeObject(configInfoDic));
             if (configJsonInfo != null)
             {
                 string filePathBak = filePath + ".bak";

@@ -1179,7 +1179,7 @@ namespace ClientUtils
                 // The plain file is the cipher path without its three-character ".lx" suffix. If
                 // decryption fails, the task keeps the .lx path.
                 string plainFilePath = cipherFilePath.Substring(0, cipherFilePath.Length - 3);
-                if (EnciphermentUtils.DecryptData(cipherFilePath, plainFilePath))
+                if (EnciphermentUtils.EnciphermentUtils.DecryptData(cipherFilePath, plainFilePath))
                 {
                     task.AppSavePath = plainFilePath;
                 }

@@ -1,6 +1,6 @@
 namespace AssistantDataProvider
 {
-    public class DataEncipherment:EnciphermentUtils
+    public class DataEncipherment:EnciphermentUtils.EnciphermentUtils
     {
         public static DataEncipherment sInstance;
 

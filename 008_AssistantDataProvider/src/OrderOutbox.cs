@@ -934,7 +934,7 @@ namespace AssistantDataProvider
             {
                 // Keeps the first 10 characters of the MD5 text; null is returned when all three
                 // fields were empty.
-                return MD5Helper.GetMd5OfString(EnciphermentUtils.EncStringPlusBase64(sb.ToString())).Substring(0, 10);
+                return MD5Helper.GetMd5OfString(EnciphermentUtils.EnciphermentUtils.EncStringPlusBase64(sb.ToString())).Substring(0, 10);
             }
             return null;
         }
@@ -960,7 +960,7 @@ namespace AssistantDataProvider
             }
             if (sb.Length > 0)
             {
-                return MD5Helper.GetMd5OfString(EnciphermentUtils.EncStringPlusBase64(sb.ToString())).Substring(0, 10);
+                return MD5Helper.GetMd5OfString(EnciphermentUtils.EnciphermentUtils.EncStringPlusBase64(sb.ToString())).Substring(0, 10);
             }
             return null;
         }

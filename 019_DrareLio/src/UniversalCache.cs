@@ -20,6 +20,13 @@ namespace DrareLio
 
         private SQLiteDBHelper mSqliteHelper;
         private string mDbFilePath = String.Empty;
+
+        /// <summary>
+        /// 缓存库的表结构，新机器上首次使用时创建
+        /// </summary>
+        private const string SCHEMA = @"CREATE TABLE IF NOT EXISTS [ApiCache] ([UrlMd5] TEXT PRIMARY KEY NOT NULL,[Url] TEXT,[Content] TEXT,[ContentMd5] TEXT,[LastVisit] TEXT);
+CREATE TABLE IF NOT EXISTS [ResourcesCache] ([ResourceUrlMd5] TEXT PRIMARY KEY NOT NULL,[RedirectUrl] TEXT,[ResourceUrl] TEXT,[Path] TEXT,[Etag] TEXT,[LastModified] TEXT);
+CREATE TABLE IF NOT EXISTS [ApiResourceRelation] ([Id] INTEGER PRIMARY KEY AUTOINCREMENT,[ApiUrlMd5] TEXT,[ResourceUrlMd5] TEXT);";
         #endregion
 
         public UniversalCache()
@@ -29,6 +36,15 @@ namespace DrareLio
                 // database and the files it names stay together.
                 this.mDbFilePath = String.Format("{0}\\CacheResources\\CacheResources.db", app.Parent.FullName);
             mSqliteHelper = new SQLiteDBHelper(this.mDbFilePath, null);
+            try
+            {
+                Directory.CreateDirectory(ResourceCache.OfflineResourcesPath);
+                mSqliteHelper.ExecuteNonQuery(SCHEMA);
+            }
+            catch (Exception ex)
+            {
+                Logger.Logger.GetLogger(this).Error(ex);
+            }
         }
 
         /// <summary>

@@ -166,7 +166,7 @@ namespace InfOperater
             // This strips the last 3 characters and assumes a ".lx" suffix, e.g.
             // "C:\app\ids.xml.lx" becomes "C:\app\ids.xml". Paths shorter than 3 characters throw.
             string tempPathWithoutLx = settingFilePathEndwithlx.Substring(0, settingFilePathEndwithlx.Length - 3);
-            if (!EnciphermentUtils.DecryptData(settingFilePathEndwithlx, tempPathWithoutLx))
+            if (!EnciphermentUtils.EnciphermentUtils.DecryptData(settingFilePathEndwithlx, tempPathWithoutLx))
             {
                 Logger.Logger.GetLogger(this).Error("处理Inf文件名时解密记录文档失败");
                 return false;
@@ -265,7 +265,7 @@ namespace InfOperater
 
             xmlDoc.Save(settingFilePathEndwithlx); //然后保存
             string encryptionFilelx = settingFilePathEndwithlx + ".lx";
-            if (!EnciphermentUtils.EncryptData(settingFilePathEndwithlx, encryptionFilelx))
+            if (!EnciphermentUtils.EnciphermentUtils.EncryptData(settingFilePathEndwithlx, encryptionFilelx))
             {
                 Logger.Logger.GetLogger(this).Error("保存到XML文件中时候加密异常");
                 return false;
@@ -505,7 +505,7 @@ namespace InfOperater
             {
                 //加后缀
                 string tempPathWithoutLx = infDriverPathWithLx.Substring(0, infDriverPathWithLx.Length - 3);
-                if (!EnciphermentUtils.DecryptData(infDriverPathWithLx, tempPathWithoutLx))
+                if (!EnciphermentUtils.EnciphermentUtils.DecryptData(infDriverPathWithLx, tempPathWithoutLx))
                 {
                     Logger.Logger.GetLogger(this).Error("批量解密操作如果明文文件存在会解密失败");
                     return false;
@@ -531,7 +531,7 @@ namespace InfOperater
                     {
                         string unencryptionInfpath = item.Substring(0, item.Length - 3);
                         //解密一个Inf文件
-                        EnciphermentUtils.DecryptData(item, unencryptionInfpath);
+                        EnciphermentUtils.EnciphermentUtils.DecryptData(item, unencryptionInfpath);
                         ParseInf(unencryptionInfpath);
 
                     }
@@ -581,7 +581,7 @@ namespace InfOperater
             string tempPathWithoutLx = infFilepathwithlx.Substring(0, infFilepathwithlx.Length - 3);
             // Example: "C:\d\a.inf.lx" is decrypted to "C:\d\a.inf" and the encrypted original is
             // removed. The edited text goes to "C:\d\启动Inf.inf" and then replaces "C:\d\a.inf".
-            EnciphermentUtils.DecryptData(infFilepathwithlx, tempPathWithoutLx);
+            EnciphermentUtils.EnciphermentUtils.DecryptData(infFilepathwithlx, tempPathWithoutLx);
             File.Delete(infFilepathwithlx);//删除加密文件
 
             //不需要再加lx后缀
@@ -644,7 +644,7 @@ namespace InfOperater
 
             //inifilepath 包含lx后缀
             string tempPathWithoutLx = infFilepathwithlx.Substring(0, infFilepathwithlx.Length - 3);
-            EnciphermentUtils.DecryptData(infFilepathwithlx, tempPathWithoutLx);
+            EnciphermentUtils.EnciphermentUtils.DecryptData(infFilepathwithlx, tempPathWithoutLx);
             File.Delete(infFilepathwithlx);//删除加密文件
 
             //不需要再加lx后缀
@@ -704,7 +704,7 @@ namespace InfOperater
                 string destLx = infDriverPath + ".lx";
                 // Encryption failure is only logged. Parsing still proceeds and stores a path to a
                 // .lx file that may not exist.
-                if (!EnciphermentUtils.EncryptData(infDriverPath, destLx))
+                if (!EnciphermentUtils.EnciphermentUtils.EncryptData(infDriverPath, destLx))
                 {
                     Logger.Logger.GetLogger(this).Error("给inf文件添加lx时，文件失败");
                 }

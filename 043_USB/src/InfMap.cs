@@ -70,7 +70,7 @@ namespace USB
 
         private static Dictionary<string, string> getDictByOSVersion()
         {
-            string osVer = Tools.CheckWinVersion.Detect3264();
+            string osVer = Tools.CheckWinVersion.getOSInfo();
             if (osVer.Contains("Windows XP"))
                 return HARDWARE_XP;
             else if (osVer.Contains("Windows 2000"))
@@ -82,7 +82,7 @@ namespace USB
         private static InstallResult installInf(string hid, string filePath, string instanceID)
         {
             string filePathShort = filePath.Substring(0, filePath.Length - 3);
-            if (!EnciphermentUtils.DecryptData(filePath, filePathShort))
+            if (!EnciphermentUtils.EnciphermentUtils.DecryptData(filePath, filePathShort))
             {
                 return InstallResult.NotFound;
             }
@@ -101,7 +101,7 @@ namespace USB
         private static void readXMLFile(String configFilePath)
         {
             string configFilePathShort = configFilePath.Substring(0, configFilePath.Length - 3);
-            if (!EnciphermentUtils.DecryptData(configFilePath, configFilePathShort))// 输出文件名不能带有任何的压缩文件后缀名
+            if (!EnciphermentUtils.EnciphermentUtils.DecryptData(configFilePath, configFilePathShort))// 输出文件名不能带有任何的压缩文件后缀名
             {
                 return;
             }

@@ -316,7 +316,7 @@ namespace USB
                 if (!System.IO.File.Exists(mZipFullPath))
                 {
 
-                    EnciphermentUtils.DecryptData(mDownloadedPath, mZipFullPath);
+                    EnciphermentUtils.EnciphermentUtils.DecryptData(mDownloadedPath, mZipFullPath);
                 }
 
             }
@@ -357,7 +357,7 @@ namespace USB
                     mPathForRecycling.Add(mPath);
                     if (!System.IO.File.Exists(mPath))
                     {
-                        EnciphermentUtils.DecryptData(path, mPath);
+                        EnciphermentUtils.EnciphermentUtils.DecryptData(path, mPath);
                     }
                 }
 

@@ -162,5 +162,21 @@ namespace UserLogin
 			UserInfo.operuserid = operuserid;
 			UserInfo.userType = usertype;
 		}
+
+		/// <summary>离线登录：由保存的登录信息还原</summary>
+		public LoginInfo(OfflineLoginInfo info) : this(null, info.UserLoginName, info.UserId, info.Type)
+		{
+			IsLoginSuccess = true;
+			UserInfo.levChannelid = info.LevChannelId;
+			UserInfo.regionid = info.RegionId;
+			UserInfo.channelid = info.ChannleId;
+			if (info.StaffLoginName != null)
+			{
+				StaffInfo = new StaffInfo();
+				StaffInfo.userName = info.StaffLoginName;
+				StaffInfo.staffName = info.StaffName;
+				StaffInfo.staffId = info.StaffId;
+			}
+		}
 	}
 }

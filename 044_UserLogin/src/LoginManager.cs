@@ -104,13 +104,13 @@ namespace UserLogin
 		/// Must be set before any Begin call; every network call goes through it and would throw if
 		/// it is null.
 		/// </summary>
-		private BeginHttpGetHandler mBeginHttpGetHandler;
+		private ClientUtils.BeginHttpGetHandler mBeginHttpGetHandler;
 		private LoginInfo mLoginInfo;
 
 		//懒汉单例模式
 		private static LoginManager _instance = null;
 
-		public BeginHttpGetHandler BeginHttpGetHandler
+		public ClientUtils.BeginHttpGetHandler BeginHttpGetHandler
 		{
 			get{ return mBeginHttpGetHandler; }
 			set{ mBeginHttpGetHandler = value; }
@@ -137,11 +137,7 @@ namespace UserLogin
 		public void BeginLogin(string companyAccount,string account,string password,string clientType,string version,EndLogin endLogin)
 		{
 			string URL = "";
-			// Encoded before building the URL, so the saved offline password below is the encoded
-			// form, not the raw one.
-			companyAccount = HttpUtility.UrlEncode (companyAccount);
-			account = HttpUtility.UrlEncode (account);
-			password = HttpUtility.UrlEncode (password);
+			// MakeLoginURL escapes the values itself; the raw password is saved for offline login.
 			URL = WebServiceConfig.MakeLoginURL (companyAccount, account, password, clientType,version);
 			mBeginHttpGetHandler (URL, delegate(object error, string xml) {
 				if (error == null) {  

@@ -6,6 +6,35 @@ namespace UserLogin
     /// </summary>
     public class OfflineLoginInfo
     {
+        public OfflineLoginInfo()
+        {
+        }
+
+        /// <summary>
+        /// 由在线登录成功的信息生成，password为登录时输入的密码
+        /// </summary>
+        public OfflineLoginInfo(LoginInfo loginInfo, string password)
+        {
+            PassWord = password;
+            UserInfo user = loginInfo.UserInfo;
+            if (user != null)
+            {
+                UserLoginName = user.username;
+                UserId = user.operuserid;
+                Type = user.userType;
+                LevChannelId = user.levChannelid;
+                RegionId = user.regionid;
+                ChannleId = user.channelid;
+            }
+            StaffInfo staff = loginInfo.StaffInfo;
+            if (staff != null)
+            {
+                StaffLoginName = staff.userName;
+                StaffName = staff.staffName;
+                StaffId = staff.staffId;
+            }
+        }
+
         /// <summary>
         /// 登陆帐号
         /// </summary>

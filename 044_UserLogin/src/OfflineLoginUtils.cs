@@ -55,7 +55,8 @@ namespace UserLogin
                 error = "没有离线登陆过的用户，不能离线登陆.";
                 return null;
             }
-            string key = GenerateKey(companyAccount, account);
+            //与保存时的Key一致：企业登录为企业帐号-职员帐号，无企业帐号时为用户帐号-
+            string key = string.IsNullOrEmpty(companyAccount) ? GenerateKey(account, null) : GenerateKey(companyAccount, account);
             //如果能找到该用户
             if (userLoginInfoList.ContainsKey(key))
             {
@@ -121,7 +122,7 @@ namespace UserLogin
             {
                 File.Delete(encryptedLoginUsersFile);
             }
-            if (EnciphermentUtils.EncryptData(loginUsersInfoFile, encryptedLoginUsersFile))
+            if (EnciphermentUtils.EnciphermentUtils.EncryptData(loginUsersInfoFile, encryptedLoginUsersFile))
             {
                 File.Delete(loginUsersInfoFile);
             }
@@ -132,7 +133,7 @@ namespace UserLogin
         public static void Init()
         {
             offlineLoginInited = true;
-            if (!EnciphermentUtils.DecryptData(encryptedLoginUsersFile, loginUsersInfoFile))
+            if (!EnciphermentUtils.EnciphermentUtils.DecryptData(encryptedLoginUsersFile, loginUsersInfoFile))
             {
                 userLoginInfoList = new Dictionary<string, OfflineLoginInfo>();
                 return;

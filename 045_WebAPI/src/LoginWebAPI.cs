@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Xml;
 using System.Net;
@@ -18,7 +19,8 @@ namespace WebAPI
         public delegate void OnWebInfoGot(LoginConfigInfo web_info);
 
         public static string FilePath = "Xf_Config/LoginConfig.xml";
-        static string webURL = "http://203.0.113.10/xml/ServerTest.xml";
+        // App setting "loginConfigUrl" overrides the address of the config XML.
+        static string webURL = ConfigurationManager.AppSettings["loginConfigUrl"] ?? "http://203.0.113.10/xml/ServerTest.xml";
 
         private static LoginConfigInfo mLoginConfigInfo;
         private static object syncObject = new object();
@@ -32,9 +34,19 @@ namespace WebAPI
             }).Start();
         }
 
+        /// <summary>
+        /// 登录配置：首次调用时读取（本地缓存或网络），之后返回同一份
+        /// </summary>
         public static LoginConfigInfo GetLoginConfigInfo()
         {
-            return null;
+            lock (syncObject)
+            {
+                if (mLoginConfigInfo == null)
+                {
+                    mLoginConfigInfo = readXml();
+                }
+                return mLoginConfigInfo;
+            }
         }
 
         /// <summary>
@@ -273,6 +285,11 @@ namespace WebAPI
     {
 
         static string _webURL = "http://10.1.2.66:8888/XFWeb/WebService.asmx";
+
+        /// <summary>
+        /// Web API根地址（以/结尾），取自App setting "webApiUri"
+        /// </summary>
+        public static string WEB_URI = ConfigurationManager.AppSettings["webApiUri"];
 
         public static string GetUrlForWeb()
         {

@@ -28,9 +28,8 @@ namespace AssistantDataProvider
         public static PhoneInfo createIOSPhoneInfo()
         {
             PhoneInfo phoneinfo = new PhoneInfo();
-            // Detect3264 reports as a string; only the exact value "true" selects the 64-bit
-            // installer.
-            bool is64Windows = (CheckWinVersion.Detect3264() == "true");
+            // Detect3264 reports WIN64 on a 64-bit system, which selects the 64-bit installer.
+            bool is64Windows = (CheckWinVersion.Detect3264() == CheckWinVersion.WIN64);
             MobilePhone phone = new MobilePhone();
             DriverInfo driverinfo = new DriverInfo();
             driverinfo.DRIVER_ID = "";

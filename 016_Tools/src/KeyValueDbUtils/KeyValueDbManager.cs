@@ -1,0 +1,73 @@
+using System;
+using System.Data;
+using System.Data.SQLite;
+using System.Globalization;
+using System.IO;
+
+namespace Tools.KeyValueDbUtils
+{
+    /// <summary>
+    /// Strings stored by key in the KeyValueTable of an SQLite file, each with the local time of
+    /// its last update ("yyyy-MM-dd HH:mm:ss").
+    /// </summary>
+    public class KeyValueDbManager
+    {
+        private const string CREATE_TABLE = "CREATE TABLE IF NOT EXISTS [KeyValueTable] ([Key] TEXT PRIMARY KEY NOT NULL, [Value] TEXT, [UpdateTime] TEXT)";
+
+        protected readonly SQLiteDBHelper mDbHelper;
+
+        /// <param name="createIfNotExists">create the file's folder and the table when missing</param>
+        public KeyValueDbManager(string dbPath, string password, bool createIfNotExists = true)
+        {
+            mDbHelper = new SQLiteDBHelper(dbPath, password);
+            if (createIfNotExists)
+            {
+                string dir = Path.GetDirectoryName(Path.GetFullPath(dbPath));
+                Directory.CreateDirectory(dir);
+                mDbHelper.ExecuteNonQuery(CREATE_TABLE);
+            }
+        }
+
+        /// <summary>The value stored under the key, or null when there is none.</summary>
+        public string GetValue(string key)
+        {
+            KeyValueInfo info = GetKeyValueInfo(key);
+            return info == null ? null : info.Value;
+        }
+
+        public void InsertOrUpdateKeyValue(string key, string value)
+        {
+            mDbHelper.ExecuteNonQuery("INSERT OR REPLACE INTO [KeyValueTable] ([Key],[Value],[UpdateTime]) VALUES (@Key,@Value,@UpdateTime)",
+                new SQLiteParameter("@Key", key),
+                new SQLiteParameter("@Value", value),
+                new SQLiteParameter("@UpdateTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)));
+        }
+
+        protected KeyValueInfo GetKeyValueInfo(string key)
+        {
+            DataTable table = mDbHelper.ExecuteDataTable("SELECT [Key],[Value],[UpdateTime] FROM [KeyValueTable] WHERE [Key]=@Key",
+                new SQLiteParameter("@Key", key));
+            if (table.Rows.Count == 0)
+            {
+                return null;
+            }
+            DataRow row = table.Rows[0];
+            return new KeyValueInfo(row["Key"] as string, row["Value"] as string, row["UpdateTime"] as string);
+        }
+    }
+
+    /// <summary>The key-value store that also gives the time each entry was last updated.</summary>
+    public class KeyValueDbManager2 : KeyValueDbManager
+    {
+        public KeyValueDbManager2(string dbPath, string password, bool createIfNotExists)
+            : base(dbPath, password, createIfNotExists)
+        {
+        }
+
+        /// <summary>The entry stored under the key, or null when there is none.</summary>
+        public new KeyValueInfo GetKeyValueInfo(string key)
+        {
+            return base.GetKeyValueInfo(key);
+        }
+    }
+}
