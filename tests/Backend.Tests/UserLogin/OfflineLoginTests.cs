@@ -1,0 +1,28 @@
+using System;
+using UserLogin;
+using Xunit;
+
+namespace Backend.Tests.UserLogin
+{
+    public class OfflineLoginTests
+    {
+        [Fact]
+        public void SavedUserLogsInOfflineAndAWrongPasswordFails()
+        {
+            string account = "user" + Guid.NewGuid().ToString("N");
+            OfflineLoginUtils.saveUserLoginInfo(new OfflineLoginInfo(new LoginInfo(null, account, "42", "1"), "p@ss word"));
+            OfflineLoginUtils.Init(); // read back from the encrypted file
+
+            object error;
+            OfflineLoginInfo info = OfflineLoginUtils.OfflineLogin(null, "5", "p@ss word", account, "1.0", out error);
+            Assert.Null(error);
+            LoginInfo login = new LoginInfo(info);
+            Assert.True(login.IsLoginSuccess);
+            Assert.Equal(account, login.UserInfo.username);
+            Assert.Equal("42", login.UserInfo.operuserid);
+
+            Assert.Null(OfflineLoginUtils.OfflineLogin(null, "5", "wrong", account, "1.0", out error));
+            Assert.NotNull(error);
+        }
+    }
+}
