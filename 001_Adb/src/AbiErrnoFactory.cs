@@ -1,5 +1,4 @@
 using System;
-using Core;
 using System.Collections.Generic;
 
 namespace Adb
@@ -25,7 +24,7 @@ namespace Adb
 
 		public override AdbErrno specificErrno (object code, Tools.CommandErrno errno)
 		{
-			return new PropErrno (code, errno, null);
+			return new AbiErrno (code, errno, string.Empty);
 		}
 
 		public override AdbErrno newErrno (Tools.CommandErrno errno)
@@ -34,7 +33,7 @@ namespace Adb
                         // text, becomes a success result.
                         if(errno.Output.Contains("permission denied"))
 			{
-				return new PropErrno(AdbErrno.PERMISSION_DENIED,errno,null);
+				return new AbiErrno(AdbErrno.PERMISSION_DENIED,errno,string.Empty);
 			}
 
 			return new AbiErrno(AdbErrno.OK,errno,errno.Output);

@@ -19,6 +19,13 @@ namespace Adb
 		private const string STR_DAEMOM_STARTED_SUCCESSFULLY = "* daemon started successfully";
 		
 		private static int _state;
+
+		private string _args;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]public AdbExecutorControl (string args)
+		{
+			_args = args;
+		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]static AdbExecutorControl ()
 		{

@@ -228,7 +228,7 @@ public class PushErrno : AdbErrno
 public class RecoverAdbErrno : AdbErrno
 {
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public RecoverAdbErrno(AdbErrno errno) : base(errno)
+    public RecoverAdbErrno(AdbErrno errno) : base(errno.Code, errno)
     {
         LR.d();
 

@@ -15,6 +15,8 @@ namespace MessagePortLib
     {
         public const string FILTER = "MessagePort";
         public const string PORT_ID = "portId";
+        /// <summary>The broadcast action of the messages between the client and the phone's agent.</summary>
+        public const string ACTION_MESSAGE = "messageport.intent.action.MESSAGE";
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static MessagePort build(AdbClient adbClient, MessageSender sender)
@@ -62,7 +64,7 @@ namespace MessagePortLib
             this.deviceId = client.SerialNumber;
             this.client = client;
             this.sender = sender;
-            this.receiver = new MessageReceiver(deviceId, ConfigInfo.getValue<int>(ConfigInfo.SOCKET_TIMEOUT));
+            this.receiver = new MessageReceiver(deviceId, FILTER);
             // Assigned to the field directly, so neither enter nor the state-change notification
             // runs during construction.
             this.state = MessagePortState.DISACTIVED;

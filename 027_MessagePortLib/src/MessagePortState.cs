@@ -55,6 +55,9 @@ namespace MessagePortLib
 
         public partial class MessagePortActiveState : MessagePortState
         {
+            public MessagePortActiveState() : base("ACTIVED")
+            {
+            }
 
             [MethodImpl(MethodImplOptions.NoInlining)] 
             public override void send(MessagePort port, Tools.JsonMessage msg)
@@ -90,6 +93,9 @@ namespace MessagePortLib
 
         public partial class MessagePortDisactiveState : MessagePortState
         {
+            public MessagePortDisactiveState() : base("DISACTIVED")
+            {
+            }
             [MethodImpl(MethodImplOptions.NoInlining)] 
             public override void send(MessagePort port, Tools.JsonMessage msg)
             {

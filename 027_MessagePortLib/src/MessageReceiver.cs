@@ -82,6 +82,7 @@ namespace MessagePortLib
 
         public void stop()
         {
+            temporaryStop(EXIT_STOP);
         }
 
         /// <summary>

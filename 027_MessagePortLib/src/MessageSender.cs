@@ -13,6 +13,13 @@ namespace MessagePortLib
     /// </summary>
     public class MessageSender
     {
+        public const string KEY_TYPE = "type";
+        public const string TYPE_REQ = "req";
+        public const string KEY_VERB = "verb";
+        /// <summary>The verb of the agent's answer to the active test.</summary>
+        public const string ACTIVE_TEST_ANSCER = "activeTestAnswer";
+        public const string KEY_REASON = "reason";
+
         private AdbClient mClient;
         /// <summary>
         /// Static, so ids from every sender share one counter; the increment is not synchronized.
@@ -60,7 +67,7 @@ namespace MessagePortLib
 
         private void fillTimestamp(JsonMessage o)
         {
-            o[JsonMessage.FIELD_TIMESTAMP] = Timestamp.GetCurrentTime();
+            o[JsonMessage.FIELD_TIMESTAMP] = Timestamp.GetCurrentTime().ToString();
         }
 
         public bool send(String id, JsonMessage msg, out BroadcastErrno errno)

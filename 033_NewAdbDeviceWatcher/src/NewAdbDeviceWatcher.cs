@@ -147,6 +147,12 @@ namespace NewAdbDeviceWatcher
             listDevice = null;
         }
 
+        /// <summary>Drops the connection and the device list; the next connection reports every device again.</summary>
+        internal void ClearDevices()
+        {
+            close();
+        }
+
         internal bool Connect()
         {
             mMessageReader = new MessageReader(this);
