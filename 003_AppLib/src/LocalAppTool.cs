@@ -193,9 +193,9 @@ namespace AppLib
                     parentPath = System.IO.Path.GetDirectoryName(apkPath);
                     string appInfoParentPath = System.IO.Path.Combine(parentPath, System.IO.Path.GetFileNameWithoutExtension(apkPath));
                     appInfoPath = appInfoParentPath + AppLibConstants.APP_INFO_DIR_SUFFIX;
-                    if (File.Exists(appInfoPath))
+                    if (Directory.Exists(appInfoPath))
                     {
-                        File.Delete(appInfoPath);
+                        Directory.Delete(appInfoPath, true);
                     }
                     appDataPath = appInfoParentPath + AppLibConstants.APP_DATA_DIR_SUFFIX;
                     if (Directory.Exists(appDataPath))

@@ -64,10 +64,16 @@ namespace Tools
             return false;
         }
 
-        /// <summary>Waits, at most a minute, until both streams of the program are read to their end.</summary>
+        /// <summary>
+        /// Waits, at most a minute, until both streams of the program are read to their end, and
+        /// then until the program's exit code is known.
+        /// </summary>
         public void waitUtilOutputFinished()
         {
-            mStreamsOpen.Wait(OUTPUT_WAIT_MS);
+            if (mStreamsOpen.Wait(OUTPUT_WAIT_MS))
+            {
+                mDone.WaitOne(OUTPUT_WAIT_MS);
+            }
         }
 
         public CommandErrno ShellErrno
