@@ -636,7 +636,7 @@ namespace IphoneConnection
 
                 // Only Success moves the check forward. Other results leave the current state
                 // waiting.
-                if (e.InstallingPhoneDriverResult == InstallingIphoneDriverResult.Success)
+                if (e.InstallingPhoneDriverResult == InstallingIphoneDriverResult.InstallIphoneDriverSucc)
                 {
                     NotifyCheckIphoneDriverSuccessful();
                 }

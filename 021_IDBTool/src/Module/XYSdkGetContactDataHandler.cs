@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using System.Collections.Generic;
 using IDBTool.Module.Base;
 using IDBTool.API;
-using IDBTool.BaseXYSdk.ReqParam;
 using IDBTool.BaseXYSdk.CallbackInfos;
 
 namespace IDBTool.Module

@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 
 using IDBTool.BaseXYSdk.CallbackInfos;
 using IDBTool.API;
-using IDBTool.BaseXYSdk.ReqParam;
 using IDBTool.Module.Base;
 namespace IDBTool.Module
 {

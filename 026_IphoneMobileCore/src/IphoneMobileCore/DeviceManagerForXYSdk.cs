@@ -4,12 +4,12 @@ using System;
 
 using System.Xml.XPath;
 using log4net;
-using PackageServices;
 
 using System.Collections.Generic;
 
 using IphoneMobileCore.Event;
 using IDBTool;
+using BaseXYSdk = IDBTool.BaseXYSdk;
 
 namespace IphoneMobileCore
 {

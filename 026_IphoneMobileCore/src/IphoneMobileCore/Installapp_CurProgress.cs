@@ -1,5 +1,4 @@
 using Tools;
-using PackageServices;
 using CoreFoundation;
 
 using IphoneMobileCore.Event;

@@ -11,14 +11,6 @@ namespace IDBTool.Module.Base
     /// </summary>
     internal abstract class XYSdkBaseHandler
     {
-        #region 常量
-        /// <summary>
-        /// Used to decode the SDK's null-terminated UTF-8 buffers into .NET strings.
-        /// </summary>
-        [DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
-        private static extern Int32 MultiByteToWideChar(Int32 codepage,Int32 flags,IntPtr utf8,int utf8len,StringBuilder buffer,int buflen);
-        #endregion
-
         #region 成员
         /// <summary>
         /// Api方法
@@ -189,20 +181,21 @@ namespace IDBTool.Module.Base
             return 0;
         }
         #endregion
-        private string readUtf8PtrToString(IntPtr ptr)
+        internal static string readUtf8PtrToString(IntPtr ptr)
         {
-            // Codepage 65001 is UTF-8; length -1 reads up to the terminator and the count returned
-            // includes it.
-            int nLen = MultiByteToWideChar(65001, 0, ptr, -1, null, 0);
+            // The SDK's buffer is NUL-terminated UTF-8; it is read up to the terminator.
+            int nLen = 0;
+            while (Marshal.ReadByte(ptr, nLen) != 0)
+                nLen++;
             if (nLen != 0)
             {
-                StringBuilder builder = new StringBuilder(nLen);
-                nLen = MultiByteToWideChar(65001, 0, ptr, -1, builder, nLen);
-                return builder.ToString();
+                byte[] buffer = new byte[nLen];
+                Marshal.Copy(ptr, buffer, 0, nLen);
+                return Encoding.UTF8.GetString(buffer);
             }
             else
             {
-                Logger.Logger.GetLogger(this).Info("XYSdk没返回数据？？？");
+                Logger.Logger.GetLogger("XYSdkBaseHandler").Info("XYSdk没返回数据？？？");
             }
             // Returns an empty string when the buffer could not be decoded, and the JSON parse
             // that follows will then fail.

@@ -1,6 +1,3 @@
-using IDBTool.Base;
-using IDBTool.Base.Enum;
-using IDBTool.Base.Json;
 
 namespace IDBTool.Module.Base
 {

@@ -1,4 +1,3 @@
-using IDBTool.Base.Enum;
 
 namespace IDBTool.Module.Base
 {

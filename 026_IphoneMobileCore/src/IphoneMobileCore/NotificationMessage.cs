@@ -1,0 +1,8 @@
+namespace IphoneMobileCore
+{
+    public enum NotificationMessage
+    {
+        Connected,
+        Disconnected
+    }
+}
