@@ -258,7 +258,7 @@ namespace IphoneAddressList
         {
             // This relative path resolves against the process's current working directory, not the
             // executable's folder.
-            string exePath = @".\IphoneLib\AddressList.exe";
+            string exePath = Path.Combine(".", "IphoneLib", "AddressList.exe");
             Process p = new Process
             {
                 StartInfo = {
