@@ -68,7 +68,9 @@ static class Program
                         { "address", Listed(c, "addresses", v => new Dictionary<string, object> { { "street", Get(v, "street") }, { "postalcode", Get(v, "postalCode") }, { "city", Get(v, "city") }, { "country", Get(v, "country") } }) },
                     }));
                 }
-                File.WriteAllLines(state, lines);
+                // Replaced at once, so that the SDK stand-in never reads a half-written phone.
+                File.WriteAllLines(state + ".new", lines);
+                File.Replace(state + ".new", state, null);
             }
             else
             {

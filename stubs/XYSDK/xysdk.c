@@ -441,6 +441,14 @@ static void media_path(char *out, size_t n, const char *device_path)
 /* ---------- exports ---------- */
 #define API(name) int name(const unsigned char *in, int len, char *out, int out_len, callback_t cb)
 
+static void *send_device(void *o)
+{
+    send_all(o, device_cb);
+    return o;
+}
+
+/* Device callbacks go out on a short-lived thread: Mono keeps a program from exiting while a
+ * native thread that has called into it still runs. */
 static void *watch(void *arg)
 {
     out_t o = { { 0 }, 0 };
@@ -464,7 +472,11 @@ static void *watch(void *arg)
         }
         state_free(&st);
         pthread_mutex_unlock(&lock);
-        send_all(&o, device_cb);
+        if (o.n) {
+            pthread_t sender;
+            pthread_create(&sender, NULL, send_device, &o);
+            pthread_join(sender, NULL);
+        }
         usleep(100000);
     }
     return arg;

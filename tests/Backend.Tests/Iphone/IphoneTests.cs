@@ -111,7 +111,7 @@ namespace Backend.Tests.Iphone
         }
 
         [Fact]
-        public void AFileThatIsNoIpaIsNotInstalled()
+        public void RefusesAFileThatIsNoIpaAndAnUnknownPhone()
         {
             string path = Path.Combine(f.Dir, "plain.ipa");
             File.WriteAllText(path, "not a zip");
