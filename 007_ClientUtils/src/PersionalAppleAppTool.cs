@@ -28,7 +28,7 @@ namespace ClientUtils
             // of the three keys leaves it empty, and the next call fetches again.
             if(mXYAppUrlInfo.Count == 0)
             {
-                var list = PRIVOZAWebApi.GetAppAllDownloadInfo(mTask.PackageName, cert, udid, null);
+                var list = XYZSWebApi.GetAppAllDownloadInfo(mTask.PackageName, cert, udid, null);
                 if(list != null )
                 {
                     // The insertion order jailbreak, sign, app is the order the loop below walks.

@@ -403,7 +403,7 @@ namespace ClientUtils
                             {
                                 string oldAppUrl = null;
                                 string appFilePath = null;
-                                Tools.BrireTix.PRIVOZAWebApi.GetAppleAppInfo(curTaskInfo.PackageName, out oldAppUrl, out appFilePath);
+                                Tools.XYApi.XYZSWebApi.GetAppleAppInfo(curTaskInfo.PackageName, out oldAppUrl, out appFilePath);
                                
                                 if (!string.IsNullOrEmpty(oldAppUrl) && !string.IsNullOrEmpty(appFilePath) && curTaskInfo.AppURL.Equals(oldAppUrl, StringComparison.OrdinalIgnoreCase))
                                 {
@@ -419,7 +419,7 @@ namespace ClientUtils
                                         // path is deleted. The download then starts from an empty
                                         // file. A failed delete is ignored.
                                         haveFileExisted = false;
-                                        Tools.BrireTix.PRIVOZAWebApi.AddOrUpdateAppleAppInfo(curTaskInfo.PackageName, curTaskInfo.AppURL, curTaskInfo.AppSavePath);
+                                        Tools.XYApi.XYZSWebApi.AddOrUpdateAppleAppInfo(curTaskInfo.PackageName, curTaskInfo.AppURL, curTaskInfo.AppSavePath);
                                         if (File.Exists(curTaskInfo.AppSavePath))
                                         {
                                             try
@@ -439,7 +439,7 @@ namespace ClientUtils
                                     // are recorded and any old file at the computed path is
                                     // removed before the download.
                                     haveFileExisted = false;
-                                    Tools.BrireTix.PRIVOZAWebApi.AddOrUpdateAppleAppInfo(curTaskInfo.PackageName, curTaskInfo.AppURL, curTaskInfo.AppSavePath);
+                                    Tools.XYApi.XYZSWebApi.AddOrUpdateAppleAppInfo(curTaskInfo.PackageName, curTaskInfo.AppURL, curTaskInfo.AppSavePath);
                                     if (File.Exists(curTaskInfo.AppSavePath))
                                     {
                                         try

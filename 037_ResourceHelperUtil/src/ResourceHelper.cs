@@ -26,6 +26,11 @@ namespace ResourceHelperUtil
         /// </summary>
         public const long NOT_WARNING_THRESHOLD_LONG = 104857600; //100MB
 
+        /// <summary>
+        /// 资源包（zip）下载后的文件名后缀
+        /// </summary>
+        public const string V_PACK_postfix = ".vpack";
+
         private const string APP_PATH = "app";
         private const string DRIVER_PATH = "driver";
         private const string OSTOOL_PATH = "osTool";

@@ -41,6 +41,16 @@ namespace UiResource
 
         #region 处理方法
 
+        public ResourcePackageDownloader(string md5, string url, string savePath, string fileName)
+        {
+            m_downTask = new DownloadTask(fileName, md5, url, savePath);
+            m_downTask.ProgressChanged += Instance_DownloadProgress;
+            m_downTask.DownloadSpeed += Instance_DownloadSpeed;
+            m_downTask.DownloadSucceeded += Instance_DownloadSucceeded;
+            m_downTask.DownloadFailed += Instance_DownloadFailed;
+            m_progressTimer = new Timer(ProgressTimerTick, null, Timeout.Infinite, Timeout.Infinite);
+        }
+
         /// <summary>
         ///  开始下载
         /// </summary>

@@ -514,7 +514,7 @@ namespace VELRINIX.BLL
                     string uiPath = map["uiPath"].ToString();
                     string version = map["version"].ToString();
                     themePackage.ThemePackageName = map["themeName"].ToString();
-                    themePackage.DownloadResourcePackage(themes, basePath + uiPath, version);
+                    themePackage.DownloadResourcePackage(version, basePath + uiPath, Path.GetFileName(themes));
                 }
             }
             catch (Exception ex)
@@ -641,7 +641,7 @@ namespace VELRINIX.BLL
                         uiPackage = new UiResourcePackage();
                         uiPackage.ResourcePackageProgress += new ResourcePackage.ResourcePackageProgressEventHandler(OnUiPackageProgress);
                     }
-                    uiPackage.DownloadResourcePackage(downloadPath, basePath + uiPath, version);
+                    uiPackage.DownloadResourcePackage(version, basePath + uiPath, Path.GetFileName(downloadPath));
                 }
             }
             catch (Exception e)

@@ -1,0 +1,20 @@
+namespace DynaimicInterface.SilentUtils {
+    /// <summary>
+    /// 静默任务（由服务器的静默安装配置解析而来）
+    /// </summary>
+    public interface ISilentTask {
+        string Cmd { get; }
+        bool IsCreateIcon { get; }
+        bool IsOnlyDownload { get; }
+        bool IsSubmitOrder { get; }
+        bool IsInstall { get; }
+    }
+
+    /// <summary>
+    /// 应用所属平台
+    /// </summary>
+    public enum AppType {
+        Android,
+        IOS
+    }
+}
