@@ -138,6 +138,11 @@ namespace Tools
         public int DownloadProgres { get; set; }
         public double DownloadSpeed { get; set; }
         public int InstallProgress { get; set; }
+        public string PushProgres { get; set; }
+        /// <summary>
+        /// 暂缓执行（手机断开时当前任务都被暂缓）
+        /// </summary>
+        public bool IsDelayTask { get; set; }
 
         /// <summary>
         /// 缓存资源下载：动态地址、重定向后的静态地址及其ETag、Last-Modified
