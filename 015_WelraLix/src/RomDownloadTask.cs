@@ -47,7 +47,7 @@ namespace WelraLix
             // read the first time, so later changes to them have no effect on it.
             if(download == null)
             {
-                download = new DownloadTask(Url, SavePath, FileName);
+                download = new DownloadTask(FileName, null, Url, SavePath);
                 download.ProgressChanged += new DownloadTask.ProgressChangedEventHandler(download_ProgressChanged);
                 download.DownloadSpeed += new DownloadTask.DownloadSpeedEventHandler(download_DownloadSpeed);
                 download.DownloadTaskStopped += new EventHandler(download_DownloadTaskStopped);
