@@ -31,23 +31,24 @@ namespace Backend.Tests.Tasks
             BaseUrl = "http://127.0.0.1:" + port + "/";
             listener.Prefixes.Add(BaseUrl);
             listener.Start();
-            new Thread(() =>
+            listener.BeginGetContext(Accept, null);
+        }
+
+        private void Accept(IAsyncResult result)
+        {
+            try
             {
-                while (listener.IsListening)
-                {
-                    try
-                    {
-                        HttpListenerContext context = listener.GetContext();
-                        ThreadPool.QueueUserWorkItem(_ => Serve(context));
-                    }
-                    catch (Exception) { }
-                }
-            }) { IsBackground = true }.Start();
+                HttpListenerContext context = listener.EndGetContext(result);
+                listener.BeginGetContext(Accept, null);
+                Serve(context);
+            }
+            catch (Exception) { }
         }
 
         private void Serve(HttpListenerContext context)
         {
             HttpListenerResponse response = context.Response;
+            response.KeepAlive = false;
             try
             {
                 string path = context.Request.Url.AbsolutePath;
