@@ -130,7 +130,7 @@ namespace Tools
                 DownloadSucceededEventArgs args = null;
                 if (!mIsCacheResource && isFileMd5Matched(mFilePath))
                 {
-                    args = new DownloadSucceededEventArgs() { IsNotDownload = true };
+                    args = new DownloadSucceededEventArgs() { IsNoNeedDownload = true };
                 }
                 else
                 {
@@ -193,7 +193,7 @@ namespace Tools
             {
                 if (mIsCacheResource && response.StatusCode == HttpStatusCode.NotModified)
                 {
-                    return new DownloadSucceededEventArgs() { IsNotDownload = true };
+                    return new DownloadSucceededEventArgs() { IsNoNeedDownload = true };
                 }
                 if (mIsCacheResource)
                 {
@@ -350,7 +350,7 @@ namespace Tools
     }
 
     /// <summary>
-    /// 下载成功事件参数；IsNotDownload 表示本地文件已是最新，未实际下载
+    /// 下载成功事件参数；IsNoNeedDownload 表示本地文件已是最新，未实际下载
     /// </summary>
     public class DownloadSucceededEventArgs : EventArgs
     {
@@ -358,6 +358,6 @@ namespace Tools
         public string StaticUrl { get; set; }
         public string ETag { get; set; }
         public string LastModified { get; set; }
-        public bool IsNotDownload { get; set; }
+        public bool IsNoNeedDownload { get; set; }
     }
 }

@@ -899,7 +899,7 @@ namespace TaskManagerUtils
                     task.DynamicUrl = e.DynamicUrl;
                     task.StaticUrl = e.StaticUrl;
                     task.ETag = e.ETag;
-                    task.IsNoNeedDownload = e.IsNotDownload;
+                    task.IsNoNeedDownload = e.IsNoNeedDownload;
                     // The Downloading to DownloadSucceeded transition only succeeds if no pause,
                     // delete or replace changed the status meanwhile; otherwise a deleted task is
                     // reported as cancelled instead.

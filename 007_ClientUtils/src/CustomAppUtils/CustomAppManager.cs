@@ -142,7 +142,7 @@ namespace ClientUtils.CustomAppUtils
                                 task.TemplateId = "";
                                 task.AppIdForOrder = "";
                                 task.TaskType = NewTask.DownloadTaskType.Temporary;
-                                task.PriorityType = NewTask.DownloadPriorityType.MediumPriority;
+                                task.PriorityType = NewTask.DownloadPriorityType.Normal;
                                 // appInfo is non-null here because a task is only created after
                                 // appInfo was read successfully.
                                 task.PackageName = appInfo.PackageName;
@@ -299,7 +299,7 @@ namespace ClientUtils.CustomAppUtils
                             task.TemplateId = "";
                             task.AppIdForOrder = "";
                             task.TaskType = NewTask.DownloadTaskType.Temporary;
-                            task.PriorityType = NewTask.DownloadPriorityType.MediumPriority;
+                            task.PriorityType = NewTask.DownloadPriorityType.Normal;
                             task.PackageName = appInfo.PackageName;
                             task.Version = appInfo.AppVersion;
                             task.Name = appInfo.AppName;
