@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -192,6 +193,8 @@ namespace AutoUpgradeUtils
                 {
                     webIp = "10.20.1.47:8082/upgradeApi";
                 }
+                // App setting "upgradeApiServer" (host:port/upgradeApi) overrides the notify server.
+                webIp = ConfigurationManager.AppSettings["upgradeApiServer"] ?? webIp;
 
                 string updateBegin = HttpPost(string.Format("http://{0}/api/updatePackageNotify/updateBegin?serialNo={1}", webIp, serialNo), "");
                 if (!string.IsNullOrEmpty(updateBegin))
@@ -234,6 +237,8 @@ namespace AutoUpgradeUtils
                 {
                     webIp = "10.20.1.47:8082/upgradeApi";
                 }
+                // App setting "upgradeApiServer" (host:port/upgradeApi) overrides the notify server.
+                webIp = ConfigurationManager.AppSettings["upgradeApiServer"] ?? webIp;
 
                 string updateFinished = HttpPost(string.Format("http://{0}/api/updatePackageNotify/updateFinished?serialNo={1}", webIp, serialNo), "");
                 if (!string.IsNullOrEmpty(updateFinished))
