@@ -520,6 +520,8 @@ namespace AutoUpgradeUtils
                 StreamReader streamReader = new StreamReader(streamReceive, encoding);
                 //读取stream中的内容
                 webContent = streamReader.ReadToEnd();
+                // 关闭响应以释放连接，否则对同一服务器的第三个请求会一直等待连接
+                httpWebResponse.Close();
             }
             catch (Exception ex)
             {

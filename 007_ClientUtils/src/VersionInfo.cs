@@ -361,6 +361,8 @@ namespace ClientUtils
                     HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                     StreamReader streamReader = new StreamReader(response.GetResponseStream(), Encoding.UTF8);
                     string retString = streamReader.ReadToEnd();
+                    // 关闭响应以释放连接，否则对同一服务器的第三个请求会一直等待连接
+                    response.Close();
 
                     getWebContentHandler(retString, null);
                 }

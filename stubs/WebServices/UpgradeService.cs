@@ -39,7 +39,7 @@ namespace WebServices
             Program.Reply(context, 200, "text/xml", "<welralix><updates>" + package + "</updates></welralix>");
         }
 
-        /// <summary>?serialNo=: {"success":true} when a serial number is given.</summary>
+        /// <summary>?serialNo=: {"success":"True"} (the client reads the value as a string) when a serial number is given.</summary>
         public static void UpdateBegin(HttpListenerContext context, string rest)
         {
             string serialNo = Program.Query(context)["serialNo"];
@@ -51,10 +51,10 @@ namespace WebServices
                     sRunning.Add(serialNo);
                 }
             }
-            Program.ReplyJson(context, new Dictionary<string, object> { { "success", success } });
+            Program.ReplyJson(context, new Dictionary<string, string> { { "success", success.ToString() } });
         }
 
-        /// <summary>?serialNo=: {"success":true} only for an upgrade begun and not finished before.</summary>
+        /// <summary>?serialNo=: {"success":"True"} only for an upgrade begun and not finished before.</summary>
         public static void UpdateFinished(HttpListenerContext context, string rest)
         {
             string serialNo = Program.Query(context)["serialNo"];
@@ -63,7 +63,7 @@ namespace WebServices
             {
                 success = serialNo != null && sRunning.Remove(serialNo);
             }
-            Program.ReplyJson(context, new Dictionary<string, object> { { "success", success } });
+            Program.ReplyJson(context, new Dictionary<string, string> { { "success", success.ToString() } });
         }
     }
 }

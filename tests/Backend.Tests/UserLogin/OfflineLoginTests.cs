@@ -4,6 +4,7 @@ using Xunit;
 
 namespace Backend.Tests.UserLogin
 {
+    [Collection("LoginUsers file")] // online logins in WebServicesTests save the same file
     public class OfflineLoginTests
     {
         [Fact]

@@ -1,0 +1,70 @@
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Backend.Tests.WebServices
+{
+    [Collection("LoginUsers file")]
+    public class WebServicesTests : IClassFixture<WebServicesFixture>
+    {
+        private readonly WebServicesFixture fixture;
+
+        public WebServicesTests(WebServicesFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        [Fact]
+        public void ConfigXmlIsFetchedAndTheServiceUrlsPointAtTheStandIn()
+        {
+            string[] urls = fixture.Client.ServiceUrls();
+            string server = "http://" + fixture.Server;
+            Assert.Equal(server + "/nc/login?clienttype=5&version=2.0&username=shop01&password=a%20b", urls[0]);
+            Assert.Equal(server + "/nc/logout", urls[1]);
+            Assert.Equal(server + "/SampOutWebService.asmx", urls[2]);
+            Assert.Equal("True", urls[3]); // kept in the local cache
+        }
+
+        [Fact]
+        public void OnlineLoginAnswersTheAccountsUserAndStaff()
+        {
+            JObject user = JObject.Parse(fixture.Client.Login(null, "shop01", "shop01 pw&"));
+            Assert.True((bool)user["IsLoginSuccess"]);
+            Assert.Equal("1001", (string)user["UserInfo"]["operuserid"]);
+            Assert.Equal("200", (string)user["UserInfo"]["channelid"]);
+
+            JObject staff = JObject.Parse(fixture.Client.Login("shop01", "clerk01", "clerk01pw"));
+            Assert.Equal("Clerk 01", (string)staff["StaffInfo"]["staffName"]);
+            Assert.Null(fixture.Client.Logout());
+        }
+
+        [Fact]
+        public void OnlineLoginRefusesAWrongPassword()
+        {
+            Assert.Equal("error: wrong account or password", fixture.Client.Login(null, "shop01", "shop01pw"));
+            Assert.Equal("error: wrong account or password", fixture.Client.Login(null, "clerk01", "clerk01pw")); // staff needs its company
+        }
+
+        [Fact]
+        public void StaffLoginByAccount()
+        {
+            JObject staff = JObject.Parse(fixture.Client.Login(null, "clerk01", null));
+            Assert.Equal("clerk01", (string)staff["ExtendInfo"]["userName"]);
+            Assert.Equal("7001", (string)JObject.Parse((string)staff["ExtendInfo"]["staffInfo"])["staffId"]);
+            Assert.StartsWith("error: 登录失败:404", fixture.Client.Login(null, "nobody", null));
+        }
+
+        [Fact]
+        public void UpgradeCheckAnswersNewVersionOrUpToDate()
+        {
+            Assert.Equal("120|2.1.0|False", fixture.Client.CheckUpdate("Mfbs", "100"));
+            Assert.Equal("||False", fixture.Client.CheckUpdate("Mfbs", "120"));
+            Assert.Equal("||False", fixture.Client.CheckUpdate("Tool", "100")); // held for another client type
+        }
+
+        [Fact]
+        public void UpgraderReadsTheRemoteConfigurationAndNotifiesBeginAndFinish()
+        {
+            Assert.Equal("120|True|True|False", fixture.Client.Upgrade("http://" + fixture.Server + "/configuration.xml", "sn-1"));
+        }
+    }
+}
