@@ -110,9 +110,13 @@ namespace Adb
 
     public class GetMemoryInfoErrno : AdbErrno
     {
+        /// <summary>What the phone printed, for the caller to read the sizes from.</summary>
+        public string Output { get; private set; }
+
         public GetMemoryInfoErrno(object code, CommandErrno errno)
             : base(code, errno)
         {
+            Output = errno == null ? null : errno.Output;
         }
     }
 
@@ -138,9 +142,13 @@ namespace Adb
 
     public class GetSdInfoErrno : AdbErrno
     {
+        /// <summary>What the phone printed, for the caller to read the sizes from.</summary>
+        public string Output { get; private set; }
+
         public GetSdInfoErrno(object code, CommandErrno errno)
             : base(code, errno)
         {
+            Output = errno == null ? null : errno.Output;
         }
     }
 

@@ -332,7 +332,7 @@ namespace WelraLix
             DynaimicInterface.DynamicFactory.MobileManagerObj.MobileAuthSucceeded += HandleMobileAuthSucceeded;
             DynaimicInterface.DynamicFactory.MobileManagerObj.MobileAuthorizing += HandleMobileAuthorizing;
             
-            DynaimicInterface.DynamicFactory.MobileManagerObj.init(MOBILE_SENTRY.sentryAndroid, isOpenIphone);
+            DynaimicInterface.DynamicFactory.MobileManagerObj.init(MOBILE_SENTRY.ANDROID, isOpenIphone);
         }
 
         private void HandleMobileAuthorizing(object sender, EventArgs e)
@@ -460,7 +460,7 @@ namespace WelraLix
                     {
                         // The status is set to Lightoff before OnMobileRemove runs, so listeners
                         // see the phone as already gone.
-                        CurMobileInfo.Connectstatu = VelrinixMobileInfo.ConnectStatus.Lightoff;
+                        CurMobileInfo.Connectstatu = VelrinixMobileInfo.ConnectStatus.DISCONNECT;
 
                         if (OnMobileRemove != null)
                         {

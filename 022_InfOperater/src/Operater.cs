@@ -524,7 +524,7 @@ namespace InfOperater
                 // Each decrypted file is handed to ParseInf, which re-encrypts it, indexes it and
                 // deletes the plain copy. The dictionary is saved only when at least one file was
                 // found.
-                string[] infDriversNames = Directory.GetFiles(drierDirectoryPath, ".lx", SearchOption.AllDirectories);
+                string[] infDriversNames = Directory.GetFiles(drierDirectoryPath, "*.lx", SearchOption.AllDirectories);
                 if (infDriversNames.Length != 0)
                 {
                     foreach (var item in infDriversNames)
@@ -544,7 +544,7 @@ namespace InfOperater
             lock (lockForGetInstance)
             {
 
-                string[] infDriversNames = Directory.GetFiles(drierDirectoryPath, ".inf", SearchOption.AllDirectories);
+                string[] infDriversNames = Directory.GetFiles(drierDirectoryPath, "*.inf", SearchOption.AllDirectories);
 
                 if (infDriversNames.Length != 0)
                 {

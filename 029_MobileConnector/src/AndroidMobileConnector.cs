@@ -20,7 +20,7 @@ namespace MobileConnector
 
         public event MobileRemoveHandler OnMobileRemoveEvent = null;
 
-        private DeviceInfo _deviceInfo = null;
+        private DeviceInfo _deviceInfo;
         public DeviceInfo DeviceInfo
         {
             get { return _deviceInfo; }

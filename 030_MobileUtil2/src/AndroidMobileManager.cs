@@ -14,9 +14,9 @@ namespace MobileUtil2
     public class AndroidMobileManager : IAndroidMobileManager
     {
         // 新设备到来事件
-        public event OnMobileHandler OnMobileAdd;
+        public event MobileSentry.MobileSentry.OnMobileHandler OnMobileAdd;
         // 设备移除事件
-        public event OnMobileHandler OnMobileRemove;
+        public event MobileSentry.MobileSentry.OnMobileHandler OnMobileRemove;
         // 指定用于检测手机来回穿梭的时间
         private int __requestNameCount = 0;
         // 指定Adb守护程序

@@ -4,9 +4,7 @@ using NewAdbDeviceWatcher;
 using Logger;
 using Adb;
 using MobileUtil2;
-using MobileUtil2.AndroidMobileExtend;
 using MobileConnector;
-using MobileUtil2.Util;
 
 namespace MobileSentry {
     /// <summary>

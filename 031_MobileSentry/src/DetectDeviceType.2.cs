@@ -176,7 +176,7 @@ public class DetectDeviceType
 		}
 		// Side effect: this may install a driver for the device; a non-null path means a match was
 		// found.
-		if (InfOperater.Operater.GetInstance().GetDriverPathAndInstall(AppDomain.CurrentDomain.BaseDirectory + "Driver\\APKDriver.inf", usbDevice.HId) != null)
+		if (InfOperater.Operater.GetInstance().GetDriverPathAndInstall(AppDomain.CurrentDomain.BaseDirectory + "Driver\\APKDriver.inf.lx", usbDevice.HId) != null)
 		{
 			return new UsbDeviceType(usbDevice, UsbDeviceTypeEnum.Android)
 			{

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Threading;
 
 using Adb;
 using MobileUtil2;
@@ -8,6 +10,7 @@ using Logger;
 
 using MobileConnector;
 using MobileBaseLib;
+using TcpTunnelLibrary;
 using Tools;
 
 namespace MobileUtil2
@@ -585,6 +588,27 @@ namespace MobileUtil2
         public bool FetchImage(string path)
         {
             return mFunction.FetchImage(path);
+        }
+
+        /// <summary>
+        /// After ms, on a pool thread, reads the app list the agent keeps in its sync folder
+        /// (app_size.xml) and hands the apps to get_apps_delegate: null when there is none.
+        /// </summary>
+        public override void prepare_apps(DelegateGetApps get_apps_delegate, int ms)
+        {
+            _get_apps_delegate = get_apps_delegate;
+            ThreadPool.QueueUserWorkItem(delegate
+            {
+                Thread.Sleep(ms);
+                MobileApp[] apps = null;
+                string local = Path.GetTempFileName();
+                if (pull(AndroidInterface.SYNC_PATH + "app_size.xml", local))
+                {
+                    apps = MobileApp.parse_with_dom(local);
+                }
+                File.Delete(local);
+                _get_apps_delegate(apps);
+            });
         }
 
         private void OnFunctionFullPhoneDesGot(object sender, EventArgs e)

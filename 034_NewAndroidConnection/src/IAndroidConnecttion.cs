@@ -1,6 +1,4 @@
 using System;
-using ADB;
-using USB = USBClient;
 
 namespace NewAndroidConnection
 {

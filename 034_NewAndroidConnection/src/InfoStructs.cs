@@ -1,5 +1,3 @@
-using USB = USBClient;
-
 namespace NewAndroidConnection
 {
     // 设备类型，插入前还不能确定设备类型

@@ -7,8 +7,8 @@ namespace USBUtil
 	/// </summary>
 	public interface OnDevicesChangeListener
 	{
-		void onAddDevice(USBUtil_USBDevice device);
+		void onAddDevice(USB.USBDevice device);
 
-		void onRemoveDevice(USBUtil_USBDevice device);
+		void onRemoveDevice(USB.USBDevice device);
 	}
 }

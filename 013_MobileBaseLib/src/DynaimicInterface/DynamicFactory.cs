@@ -139,7 +139,7 @@ namespace DynaimicInterface {
             if (null == m_TaskManager) {
                 lock (m_LockObj) {
                     if (null == m_TaskManager) {
-                        m_TaskManager = GenerateFunc<ITaskManager>(LoadAssembly(DllName.TaskUtils_dll).GetType(TypeName.SolidTaskUtils_TaskManager), MethodName.GetInstance)();
+                        m_TaskManager = GenerateFunc<ITaskManager>(LoadAssembly(DllName.TaskUtils_dll).GetType(TypeName.SolidTaskUtils_TaskManager), MethodName.CreateTaskManager)();
                     }
                 }
             }

@@ -269,7 +269,7 @@ namespace MobileUtil2
             {
                 OsType = OsTypes.WINMOBILE;
             }
-            else if (mobile.Type == "Android Mobile")
+            else if (mobile.Type == "android")
             {
                 OsType = OsTypes.ANDROIDMOBILE;
             }

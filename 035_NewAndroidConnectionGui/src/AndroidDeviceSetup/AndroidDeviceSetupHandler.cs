@@ -100,19 +100,19 @@ namespace AndroidDeviceSetup
 		{
 			Logger.Logger.GetLogger(this).Debug("设备连接完成==>" + ((MobileConnectionArgs)e).Message);
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
-			// Only Fail reaches the interface; Success and Unsupport are only logged, and other
+			// Only FAILED reaches the interface; SUCCESSFUL and TIMEOUT are only logged, and other
 			// results fall through.
 			switch (e.MobileConnectorResult)
 			{
-			case MobileConnectorResult.Success:
+			case MobileConnectorResult.SUCCESSFUL:
 				Logger.Logger.GetLogger(this).Debug("安装完成会调用GetMobileConnectorResult==>" + ((MobileConnectionArgs)e).Message);
 				break;
-			case MobileConnectorResult.Fail:
+			case MobileConnectorResult.FAILED:
 				dictionary.Add("deviceLink", this.deviceLink);
 				dictionary.Add("message", ((MobileConnectionArgs)e).Message);
 				this.statusCallback("DeviceDealUsbDriverFail", dictionary);
 				break;
-			case MobileConnectorResult.Unsupport:
+			case MobileConnectorResult.TIMEOUT:
 				Logger.Logger.GetLogger(this).Debug("安装完成会调用GetMobileConnectorResult unknown==>" + ((MobileConnectionArgs)e).Message);
 				break;
 			}
@@ -138,7 +138,7 @@ namespace AndroidDeviceSetup
 			// Only a successful USB driver install is reported; any other result sends nothing.
 			switch (e.InstallingUsbDriverResult)
 			{
-			case InstallingUsbDriverResult.Success:
+			case InstallingUsbDriverResult.SUCCESSFUL:
 				dictionary.Add("deviceLink", this.deviceLink);
 				dictionary.Add("message", ((MobileConnectionArgs)e).Message);
 				this.statusCallback("ExistUsbDriver", dictionary);
@@ -184,7 +184,7 @@ namespace AndroidDeviceSetup
 			// Only a successful ADB driver install is reported; any other result sends nothing.
 			switch (e.InstallingAdbDriverResult)
 			{
-			case InstallingAdbDriverResult.Success:
+			case InstallingAdbDriverResult.SUCCESSFUL:
 				dictionary.Add("deviceLink", this.deviceLink);
 				dictionary.Add("message", ((MobileConnectionArgs)e).Message);
 				this.statusCallback("ExistAdbDriver", dictionary);
@@ -201,15 +201,15 @@ namespace AndroidDeviceSetup
 			// Link quality statuses carry no "deviceLink" entry, only "message".
 			switch (e.AdbDeviceStatusResult)
 			{
-			case AdbDeviceStatusResult.Good:
+			case AdbDeviceStatusResult.ONLINE:
 				dictionary.Add("message", ((MobileConnectionArgs)e).Message);
 				this.statusCallback("DeviceIfOk", dictionary);
 				break;
-			case AdbDeviceStatusResult.Slow:
+			case AdbDeviceStatusResult.OFFLINE:
 				dictionary.Add("message", ((MobileConnectionArgs)e).Message);
 				this.statusCallback("DeviceIfSlow", dictionary);
 				break;
-			case AdbDeviceStatusResult.Bad:
+			case AdbDeviceStatusResult.ERROR:
 				dictionary.Add("message", ((MobileConnectionArgs)e).Message);
 				this.statusCallback("DeviceIfBad", dictionary);
 				break;

@@ -278,7 +278,7 @@ namespace VELRINIX.BLL
                 dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(13536), mobile.OsType.ToString() + AppConfig.AppStrings.gSHgUL6ItL(13552) + mobile.OsVersion);
                 // iOS-only fields are added here; Android adds only battery, and any other OsType
                 // gets neither block, so the key set differs by platform.
-                if (mobile.OsType == MobileUtil2.VelrinixMobileInfo.OsTypes.iOS)
+                if (mobile.OsType == MobileUtil2.VelrinixMobileInfo.OsTypes.IPHONE)
                 {
                     dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(13558), mobile.ActivationState);
                     dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(13592), mobile.Color);
@@ -304,7 +304,7 @@ namespace VELRINIX.BLL
                         dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(13884), "");
                     }
                 }
-                else if (mobile.OsType == MobileUtil2.VelrinixMobileInfo.OsTypes.Android)
+                else if (mobile.OsType == MobileUtil2.VelrinixMobileInfo.OsTypes.ANDROIDMOBILE)
                 {
                     // Android follows the same rule: the battery key is always present, empty when
                     // BatteryInfo is null.
@@ -390,7 +390,7 @@ namespace VELRINIX.BLL
             // Only a device whose Connectstatu is Online is re-reported; a null or offline device
             // leaves this method without sending anything.
             MobileUtil2.VelrinixMobileInfo mobile = velrinixClient.CurMobileInfo;
-            if (mobile != null && mobile.Connectstatu.Equals(MobileUtil2.VelrinixMobileInfo.ConnectStatus.Online))
+            if (mobile != null && mobile.Connectstatu.Equals(MobileUtil2.VelrinixMobileInfo.ConnectStatus.CONNECTED))
             {
                     // Any exception from reporting or from GetMobileInfo2 is logged and swallowed,
                     // so a failed check never reaches the caller; a failure in ReportMobileInfo

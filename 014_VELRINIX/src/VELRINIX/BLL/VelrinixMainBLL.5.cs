@@ -196,7 +196,7 @@ namespace VELRINIX.BLL
             // device is known but its status is not Ok.
             if (velrinixClient.CurMobileInfo != null)
             {
-                if (velrinixClient.CurMobileInfo.Connectstatu == VelrinixMobileInfo.ConnectStatus.Ok)
+                if (velrinixClient.CurMobileInfo.Connectstatu == VelrinixMobileInfo.ConnectStatus.CONNECTED)
                 {
                     dict.Add("connectResult", "1");
                 }
@@ -225,7 +225,7 @@ namespace VELRINIX.BLL
             // The number is stored even when no device is connected. It is passed to the device
             // only when one is connected.
             this.phoneNumber = phoneNumber;
-            if (velrinixClient.CurMobileInfo != null && velrinixClient.CurMobileInfo.Connectstatu == VelrinixMobileInfo.ConnectStatus.Ok)
+            if (velrinixClient.CurMobileInfo != null && velrinixClient.CurMobileInfo.Connectstatu == VelrinixMobileInfo.ConnectStatus.CONNECTED)
             {
                 VelrinixMobileInfo mobileInfo = velrinixClient.CurMobileInfo;
                 mobileInfo.SetPhoneNumber(phoneNumber);
@@ -250,7 +250,7 @@ namespace VELRINIX.BLL
             try
             {
                 Dictionary<string, object> dict = new Dictionary<string, object>();
-                if (velrinixClient.CurMobileInfo != null && velrinixClient.CurMobileInfo.Connectstatu == VelrinixMobileInfo.ConnectStatus.Ok)
+                if (velrinixClient.CurMobileInfo != null && velrinixClient.CurMobileInfo.Connectstatu == VelrinixMobileInfo.ConnectStatus.CONNECTED)
                 {
                     VelrinixMobileInfo mobileInfo = velrinixClient.CurMobileInfo;
                     string modelType = string.Empty;

@@ -46,7 +46,7 @@ namespace VELRINIX.BLL
             // whole report before the callback runs.
             Dictionary<string, string> dic = new Dictionary<string, string>();
             // 如果是手机的话，则上报手机信息
-            if (curMobileInfo.Connectstatu == MobileUtil2.VelrinixMobileInfo.ConnectStatus.Connected)
+            if (curMobileInfo.Connectstatu == MobileUtil2.VelrinixMobileInfo.ConnectStatus.CONNECTED)
             {
                 // This is the enum name, a space, and then the version string, e.g. "IOS" + " " +
                 // OsVersion.
@@ -64,7 +64,7 @@ namespace VELRINIX.BLL
 
                 // Only iOS devices get the extra identity and capacity keys. An OS type that is
                 // neither IOS nor ANDROID gets no $MobileBattery key.
-                if (curMobileInfo.OsType == MobileUtil2.VelrinixMobileInfo.OsTypes.IOS)
+                if (curMobileInfo.OsType == MobileUtil2.VelrinixMobileInfo.OsTypes.IPHONE)
                 {
                     dic.Add("$ActivationState", curMobileInfo.ActivationState);
                     dic.Add("$Color", curMobileInfo.Color);
@@ -89,7 +89,7 @@ namespace VELRINIX.BLL
                         dic.Add("$MobileBattery", "");
                     }
                 }
-                else if (curMobileInfo.OsType == MobileUtil2.VelrinixMobileInfo.OsTypes.ANDROID)
+                else if (curMobileInfo.OsType == MobileUtil2.VelrinixMobileInfo.OsTypes.ANDROIDMOBILE)
                 {
                     if (curMobileInfo.BatteryInfo != null)
                     {
