@@ -110,6 +110,34 @@ namespace Backend.Tests.Phones
             }
         }
 
+        /// <summary>No adb device and USB debugging off: the user is asked to turn it on; after the
+        /// user's word no USB device answers (none here), so the phone is reported gone.</summary>
+        [Fact]
+        public void WithUsbDebuggingOffTheWizardAsksForItAndThenReportsThePhoneGone()
+        {
+            BlockingCollection<string> statuses = new BlockingCollection<string>();
+            Type handlerType = typeof(AndroidMobileConnector).Assembly.GetType("AndroidDeviceSetup.AndroidDeviceSetupHandler");
+            object handler = Activator.CreateInstance(handlerType, new Action<string, Dictionary<string, string>>((status, data) => statuses.Add(status)));
+            AndroidMobileConnector connector = new AndroidMobileConnector();
+            connector.DeviceInfo = new DeviceInfo { UsbClient = USBClient.GetInstance(), UsbId = "USB\\VID_18D1&PID_4EE2" };
+            connector.OnMobileRemoveEvent += c => statuses.Add("removed");
+            handlerType.GetMethod("AttachConnector", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(handler, new object[] { connector });
+            AndroidMobile mobile = new AndroidMobile(connector);
+            try
+            {
+                mobile.connect();
+                Assert.Equal("DeviceAlreadyInstallUsbDriver", Take(statuses));
+                Assert.Equal("AskUserToTurnOnUsbDeBug", Take(statuses));
+                handlerType.GetMethod("ConfirmUsbDebugOpen").Invoke(handler, null);
+                Assert.Equal("DeviceAlreadyInstallUsbDriver", Take(statuses, 10000));
+                Assert.Equal("removed", Take(statuses, 1000));
+            }
+            finally
+            {
+                mobile.disconnect();
+            }
+        }
+
         [Fact]
         public void InstallThroughIMobileIsHiddenAndTheCheckerConfirmsWhatThePhoneLists()
         {
