@@ -692,7 +692,7 @@ namespace MobileConnector
             }
             catch (Exception exception)
             {
-                // A null DeviceInfo, a missing file and a malformed line all end here and are
+                // A DeviceInfo without a UsbId, a missing file and a malformed line all end here and are
                 // logged at Info level, not as errors.
                 Logger.Logger.GetLogger(this).Info(Messages.GetString(398) + exception);
             }
