@@ -214,11 +214,12 @@ namespace MobileBaseLib
             }
         }
 
-        /// <summary>Pushes a picture, song or video and has the phone's media scanner list it.</summary>
+        /// <summary>Pushes a picture, song or video and tells the agent of it, so the phone lists it.</summary>
         public void pushMedia(string localFilePath, string remotePath)
         {
             push(localFilePath, remotePath, null);
-            mCore.excuteShellCmdForCommonNotOutputErrno("am broadcast -a android.intent.action.MEDIA_SCANNER_SCAN_FILE -d file://" + remotePath);
+            BroadcastErrno errno;
+            mClient.broadcast(mTarget, remotePath, out errno);
         }
 
         public void showNumber(string number)
