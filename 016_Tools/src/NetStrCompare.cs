@@ -1,12 +1,11 @@
-using System.IO;
-
 namespace Tools
 {
+    /// <summary>
+    /// Names shared by the driver index (022): the index file written beside the drivers, which
+    /// 031 reads as Driver\APKDriver.inf.lx.
+    /// </summary>
     public static class NetStrCompare
     {
-        /// <summary>
-        /// 驱动目录下硬件ID字典的XML文件名（接在目录路径之后）
-        /// </summary>
-        public static readonly string xmlFileName = Path.DirectorySeparatorChar + "InfHardwareIdDic.xml";
+        public const string xmlFileName = "\\APKDriver.inf";
     }
 }

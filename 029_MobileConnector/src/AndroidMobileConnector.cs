@@ -20,7 +20,7 @@ namespace MobileConnector
 
         public event MobileRemoveHandler OnMobileRemoveEvent = null;
 
-        private DeviceInfo _deviceInfo = null;
+        private DeviceInfo _deviceInfo;
         public DeviceInfo DeviceInfo
         {
             get { return _deviceInfo; }
@@ -692,7 +692,7 @@ namespace MobileConnector
             }
             catch (Exception exception)
             {
-                // A null DeviceInfo, a missing file and a malformed line all end here and are
+                // A DeviceInfo without a UsbId, a missing file and a malformed line all end here and are
                 // logged at Info level, not as errors.
                 Logger.Logger.GetLogger(this).Info(Messages.GetString(398) + exception);
             }
