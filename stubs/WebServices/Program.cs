@@ -1,10 +1,13 @@
 // Stand-in for the product's web services, which cannot be had here: the login server (044), the
-// login-config XML (045), the upgrade server (007 check, 005 notices and configuration.xml) and plain
-// file downloads. One HttpListener on 127.0.0.1; every answer is worked out from the request and the
-// data folder.
+// login-config XML (045), the upgrade server (007 check, 005 notices and configuration.xml), the SOAP
+// service SampOutWebService (008/049), the XY app API (016 XYZSWebApi) and plain file downloads. One
+// HttpListener on 127.0.0.1; every answer is worked out from the request and the data folder.
 // Usage: WebServices.exe <port> <dataFolder>
 //   dataFolder/accounts.xml      accounts that may log in (LoginService)
 //   dataFolder/LoginConfig.xml   the login-config XML; "{server}" stands for this server's address
+//   dataFolder/models.json       phone models (SampOutService): {databaseVersion, models: [MobilePhone]}
+//   dataFolder/apps.json         apps (XYApiService, SampOutService.appTransfer): [{Id, BundleId, Title,
+//                                Version, Size, ..., Sources: {type: url}}]; "{server}" as above
 //   dataFolder/files/            served as plain downloads (Range supported); files/configuration.xml
 //                                is the latest client version this server holds (UpgradeService)
 using System;
@@ -17,6 +20,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Web;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace WebServices
 {
@@ -40,6 +44,10 @@ namespace WebServices
             { "/welralix/api/update/pubapi/checkupdate", UpgradeService.CheckUpdate },
             { "/upgradeApi/api/updatePackageNotify/updateBegin", UpgradeService.UpdateBegin },
             { "/upgradeApi/api/updatePackageNotify/updateFinished", UpgradeService.UpdateFinished },
+            { "/SampOutWebService.asmx", SampOutService.Invoke },
+            { "/SampOutWebService.asmx/", SampOutService.ReadBack },
+            { "/xyapi/app/download", XYApiService.Download },
+            { "/xyapi/app/alldownload", XYApiService.AllDownload },
         };
 
         public static int Main(string[] args)
@@ -120,6 +128,13 @@ namespace WebServices
         public static void ReplyJson(HttpListenerContext context, object value)
         {
             Reply(context, 200, "application/json", JsonConvert.SerializeObject(value));
+        }
+
+        /// <summary>A JSON file of the data folder, "{server}" in it replaced by this server's address.</summary>
+        public static JToken DataJson(HttpListenerContext context, string name)
+        {
+            string text = File.ReadAllText(Path.Combine(DataFolder, name));
+            return JToken.Parse(text.Replace("{server}", context.Request.Url.GetLeftPart(UriPartial.Authority)));
         }
 
         /// <summary>A file under data/files; one byte range ("bytes=a-b", "bytes=a-", "bytes=-n") when asked.</summary>

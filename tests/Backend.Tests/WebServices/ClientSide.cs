@@ -1,11 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
+using AssistantDataProvider;
 using Newtonsoft.Json;
+using Tools.XYApi;
 using UserLogin;
 using WebAPI;
+using WebDataType;
 
 namespace Backend.Tests.WebServices
 {
@@ -74,6 +79,53 @@ namespace Backend.Tests.WebServices
             AutoUpgradeUtils.VersionInfo remote = AutoUpgradeUtils.VersionInfo.GetRemoteVersionInfo(configUrl, out error);
             return remote.VersionCode + "|" + AutoUpgradeUtils.VersionInfo.UpgradeBegin(serialNo, false) + "|"
                 + AutoUpgradeUtils.VersionInfo.Upgradefinish(serialNo, false) + "|" + AutoUpgradeUtils.VersionInfo.Upgradefinish(serialNo, false);
+        }
+
+        /// <summary>OrderRobot's getWorkOrderId (its flag is hidden: empty here): ERROR_ID and WORK_ORDER_ID.</summary>
+        public string[] GetWorkOrderId(string server)
+        {
+            GetWorkOrderIdRsp rsp = (GetWorkOrderIdRsp)BaseRsp.FromString(typeof(GetWorkOrderIdRsp), Call(server, (ws, in0) => ws.getWorkOrderId(in0), new GetWorkOrderIdReq(string.Empty)));
+            return new[] { rsp.ERROR_ID, rsp.WORK_ORDER_ID };
+        }
+
+        /// <summary>OrderRobot's submission of an order under the work-order id: the reply's ERROR_ID.</summary>
+        public string SubmitOrder(string server, string workOrderId, string imei)
+        {
+            FullOrderV2 order = new FullOrderV2 { WORK_ORDER_ID = workOrderId, IMEI = imei, SILENT_ORDER = "2" };
+            order.APP_INSTALL_INFO.setAppResult("a1:a2", "", "", "m1:m2", "", "", null);
+            return BaseRsp.FromString(typeof(BaseRsp), Call(server, (ws, in0) => ws.submitWorkOrderV21118(in0), order)).ERROR_ID;
+        }
+
+        /// <summary>OrderRobot's putFlowGiveData with one record of the IMEI (none when null): the reply's ERROR_ID.</summary>
+        public string PutFlowGiveData(string server, string verifyCode, string imei)
+        {
+            PutFlowGiveDataReq req = new PutFlowGiveDataReq { VERIFY_CODE = verifyCode, DATA_LIST = new List<PutFlowGiveDataReqData>() };
+            if (imei != null)
+            {
+                req.DATA_LIST.Add(new PutFlowGiveDataReqData { OPER_USER_ID = "1001", IMEI = imei, PACKAGE_COMMAND = "PK01", CLIENT_DEAL_DATE = "2024-01-02 03:04:05" });
+            }
+            return BaseRsp.FromString(typeof(BaseRsp), Call(server, (ws, in0) => ws.putFlowGiveData(in0), req)).ERROR_ID;
+        }
+
+        /// <summary>
+        /// The proxy and header-less encryption as WebDataProvider uses them for these calls, with the
+        /// Url it would set (its own, from a hidden file name, is empty here).
+        /// </summary>
+        private static string Call(string server, Func<SampOutWebService.SampOutWebService, string, string> operation, BaseReq req)
+        {
+            using (SampOutWebService.SampOutWebService ws = new SampOutWebService.SampOutWebService { Url = "http://" + server + "/SampOutWebService.asmx", Timeout = 30000 })
+            {
+                return DataEncipherment.getInstance().decStringPlusBase64(operation(ws, DataEncipherment.getInstance().encStringPlusBase64(req.ToString())));
+            }
+        }
+
+        /// <summary>TaskManager's and PersionalAppleAppTool's lookups: "Status|Title|ResUrl" and the sources "type=url;...".</summary>
+        public string[] XYAppLookup(string server, string bundleId)
+        {
+            XYZSWebApi.ApiUrl = "http://" + server + "/xyapi";
+            XYAppInfo info = XYZSWebApi.GetAppDownloadInfo(bundleId, null, "udid-1", null, true);
+            Dictionary<string, XYAppUrlInfo> sources = XYZSWebApi.GetAppAllDownloadInfo(bundleId, null, "udid-1", null);
+            return new[] { info.Status + "|" + info.Title + "|" + info.ResUrl, string.Join(";", sources.Values.Select(s => s.Type + "=" + s.Url)) };
         }
 
         private static T Await<T>(Action<Action<T>> start)
