@@ -10,6 +10,7 @@
 //                                Version, Size, ..., Sources: {type: url}}]; "{server}" as above
 //   dataFolder/files/            served as plain downloads (Range supported); files/configuration.xml
 //                                is the latest client version this server holds (UpgradeService)
+//   dataFolder/files/mobile      the model database getMobileSynData offers, when there (SampOutService)
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
