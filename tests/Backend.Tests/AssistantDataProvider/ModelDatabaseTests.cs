@@ -8,7 +8,7 @@ namespace Backend.Tests.AssistantDataProvider
     public class ModelDatabaseTests
     {
         [Fact]
-        public void FindsAPhoneModelByUsbIdAndByNameAndNoneForAnUnknownOne()
+        public void FindsAPhoneModelByUsbIdAndByNameAndNotSupportedForAnUnknownOne()
         {
             string file = Databases.New(Databases.ModelSchema());
             using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + file))
@@ -27,17 +27,18 @@ namespace Backend.Tests.AssistantDataProvider
                     insert.ExecuteNonQuery();
                 }
             }
+            LocalDataProvider provider = LocalDataProvider.getInstance();
             MobileDatabase.getInstance().setPath(file);
 
-            MobilePhone byUsb = Assert.Single(MobileDatabase.getInstance().queryByUsbId("USB\\VID_12D1&PID_107E"));
+            MobilePhone byUsb = provider.getPhoneInfo("USB\\VID_12D1&PID_107E", "Mate 40").mobileInfo;
             Assert.Equal("HUAWEI/MATE40", byUsb.MODEL_ID);
             Assert.Equal("Huawei", byUsb.VENDOR_NAME);
             Assert.Equal("12D1", byUsb.VID);
-            MobilePhone byName = Assert.Single(MobileDatabase.getInstance().queryByModelName("Pixel 7"));
+            MobilePhone byName = provider.getPhoneInfo(null, "Pixel 7").mobileInfo;
             Assert.Equal("USB\\VID_18D1&PID_4EE7", byName.USB_ID);
             Assert.Equal(string.Empty, byName.HID);
-            Assert.Empty(MobileDatabase.getInstance().queryByUsbId("USB\\VID_0000&PID_0000"));
-            Assert.Empty(MobileDatabase.getInstance().queryByModelName("O'Phone"));
+            Assert.Same(PhoneInfo.NOT_SUPPORTED_PHONEINFO, provider.getPhoneInfo("USB\\VID_0000&PID_0000", "Nothing"));
+            Assert.Same(PhoneInfo.NOT_SUPPORTED_PHONEINFO, provider.getPhoneInfo(null, "O'Phone"));
         }
     }
 }
