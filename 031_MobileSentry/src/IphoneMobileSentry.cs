@@ -55,11 +55,14 @@ public class IphoneMobileSentry : MobileSentry
 	{
 		try
 		{
+			DetectDeviceType.Instance.UsbConnected -= HandleUsbConnected;
+			DetectDeviceType.Instance.UsbDisconnected -= HandleUsbDisconnected;
 			DetectDeviceType.Instance.Stop();
 			if (_iphoneConnector != null)
 			{
 				_iphoneConnector.Stop();
-				// Once nulled, the connector is not rebuilt, so this sentry cannot be restarted.
+				// Once nulled, the connector is not rebuilt, so this sentry cannot be restarted: it
+				// no longer listens to the USB.
 				_iphoneConnector = null;
 			}
 			IphoneMobile = null;

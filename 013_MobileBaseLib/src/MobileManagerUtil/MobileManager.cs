@@ -43,17 +43,21 @@ namespace MobileManagerUtil
         }
 
         /// <summary>
-        /// Starts the Android sentries. isOpenIphone asks for the iPhone side too, which the iPhone
-        /// manager starts on its own.
+        /// Starts the Android sentries, and the iPhone sentry when isOpenIphone.
         /// </summary>
         public void init(MOBILE_SENTRY sentry, bool isOpenIphone)
         {
             AndroidMobileManager.getInstance().init(sentry);
+            if (isOpenIphone)
+            {
+                IphoneManager.GetInstance().init();
+            }
         }
 
         public void destroy()
         {
             AndroidMobileManager.getInstance().destroy();
+            IphoneManager.GetInstance().destroy();
         }
 
         /// <summary>A sentry found the phone: it is announced, then its connecting starts.</summary>

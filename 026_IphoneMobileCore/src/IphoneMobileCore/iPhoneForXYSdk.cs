@@ -14,7 +14,13 @@ namespace IphoneMobileCore
             XYSdk = xySdk;
             DeviceConnectId = args.DeviceConnectId;
             DeviceId = args.DeviceId;
+            ConnectInfo = args;
         }
+
+        /// <summary>
+        /// What the SDK told of the phone when it connected (name, type, battery, jailbreak, ...).
+        /// </summary>
+        public XYSdkDeviceConnectSucceededEventArgs ConnectInfo { get; private set; }
 
         public XYSdk XYSdk { get; private set; }
 

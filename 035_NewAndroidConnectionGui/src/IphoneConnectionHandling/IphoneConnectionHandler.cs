@@ -5,6 +5,7 @@ namespace IphoneConnectionHandling
 	using System.Runtime.CompilerServices;
 	using System.Threading;
 	using DeviceSetupBase;
+	using IphoneConnection;
 	using Logger;
 	using MobileConnector;
 	using Localization;
@@ -59,13 +60,14 @@ namespace IphoneConnectionHandling
 					Dictionary<string, string> dictionary = new Dictionary<string, string>();
 					dictionary.Add(StringTable.POehhQYYk(2808), StringTable.POehhQYYk(2826));
 					dictionary.Add(StringTable.POehhQYYk(2872), StringTable.POehhQYYk(2898));
-					// Exactly one mode entry is added: ADD and REPAIR each get their own, and
-					// every other mode falls into the last branch.
-					if (args.InstallIphoneDriverMode == InstallIphoneDriverMode.ADD)
+					// Exactly one mode entry is added: no components (add them) and components of
+					// another version (repair them) each get their own, and every other mode falls
+					// into the last branch.
+					if (args.InstallIphoneDriverMode == InstallIphoneDriverMode.None)
 					{
 						dictionary.Add(StringTable.POehhQYYk(2938), StringTable.POehhQYYk(2956));
 					}
-					else if (args.InstallIphoneDriverMode == InstallIphoneDriverMode.REPAIR)
+					else if (args.InstallIphoneDriverMode == InstallIphoneDriverMode.Higher || args.InstallIphoneDriverMode == InstallIphoneDriverMode.Lower)
 					{
 						dictionary.Add(StringTable.POehhQYYk(2968), StringTable.POehhQYYk(2986));
 					}
