@@ -56,10 +56,16 @@ namespace Backend.Tests.Phones
             ManualResetEvent gone = new ManualResetEvent(false);
             EventHandler<IphoneMobileCore.Event.ConnectForXYSdkEventArgs> onGone = (s, e) => gone.Set();
             DeviceManagerForXYSdk.getInstance().Disconnect += onGone;
-            File.WriteAllLines(state, lines.Where(line => !line.StartsWith("device ")));
-            Assert.True(gone.WaitOne(5000), "the stand-in iPhone did not go");
-            DeviceManagerForXYSdk.getInstance().Disconnect -= onGone;
-            File.WriteAllLines(state, lines);
+            try
+            {
+                File.WriteAllLines(state, lines.Where(line => !line.StartsWith("device ")));
+                Assert.True(gone.WaitOne(5000), "the stand-in iPhone did not go");
+            }
+            finally
+            {
+                DeviceManagerForXYSdk.getInstance().Disconnect -= onGone;
+                File.WriteAllLines(state, lines);
+            }
         }
 
         /// <summary>The Apple components as Windows lists installed programs (here Mono's registry).</summary>
@@ -97,11 +103,13 @@ namespace Backend.Tests.Phones
             manager.MobileAuthSucceeded += authorised;
             manager.CurmobileDisconnected += gone;
             USBDevice usb = new USBDevice { HId = @"USB\VID_05AC&PID_12A8", InstanceId = @"USB\VID_05AC&PID_12A8\00008030001A2B3C" };
+            IphoneManager iphones = (IphoneManager)DynamicFactory.IphoneManagerObj;
             try
             {
                 InstallAppleComponents(true);
+                Assert.Equal(0, iphones.CheckRun());
                 // MobileManager.init's iPhone side (its Android side would start an adb server).
-                IphoneManager.GetInstance().init();
+                iphones.init();
                 Usb("OnUsbConnected", UsbDeviceTypeEnum.iPhone, usb, false);
                 Assert.Equal("attached", Take(events));
                 IIphoneMobile iphone = Assert.IsAssignableFrom<IIphoneMobile>(found);
@@ -136,7 +144,7 @@ namespace Backend.Tests.Phones
                 manager.MobileConnected -= connected;
                 manager.MobileAuthSucceeded -= authorised;
                 manager.CurmobileDisconnected -= gone;
-                IphoneManager.GetInstance().destroy();
+                iphones.destroy();
                 InstallAppleComponents(false);
             }
         }
