@@ -28,4 +28,17 @@ namespace Tools
             Tasks = tasks;
         }
     }
+
+    /// <summary>
+    /// 检测到旧应用（MD5与目标不同）而被拒绝的任务
+    /// </summary>
+    public class CheckOldAppResultEventArgs : EventArgs
+    {
+        public List<string> TaskIdList { get; private set; }
+
+        public CheckOldAppResultEventArgs(List<string> taskIdList)
+        {
+            TaskIdList = taskIdList;
+        }
+    }
 }

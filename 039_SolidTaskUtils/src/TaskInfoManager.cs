@@ -326,24 +326,24 @@ namespace SolidTaskUtils
         }
 
         /// <summary>
-        /// After a restart, file downloads with any install state go back to waiting for install.
+        /// After a restart, app downloads (Tasking) with any install state go back to waiting for install.
         /// Tasks that were mid-push are instead cleared to no-install and handed to
-        /// InstallerManager. Every file download ends with its push state cleared.
+        /// InstallerManager. Every app download ends with its push state cleared.
         /// </summary>
         public void ResetFinishedTask()
         {
             using (mDownloadedTaskListLock.WriteLock()) {
                 foreach (NewTask task in mDownloadedTaskList)
                 {
-                    if (task.TaskType == NewTask.DownloadTaskType.FILE_DOWNLOAD)
+                    if (task.TaskType == NewTask.DownloadTaskType.Tasking)
                     {
                         if (task.InstallStatus != NewTask.InstallTaskStatus.NONE_INSTALL)
                         {
-                            task.SetInstallStatus(NewTask.InstallTaskStatus.WAITING_INSTALL);
+                            task.SetInstallStatus(NewTask.InstallTaskStatus.WAITING);
                         }
                         if (task.PushStatus == NewTask.PushTaskStatus.PUSHING)
                         {
-                            // Overrides the WAITING_INSTALL set just above for pushing tasks,
+                            // Overrides the WAITING set just above for pushing tasks,
                             // before InstallerManager receives them.
                             task.InstallStatus = NewTask.InstallTaskStatus.NONE_INSTALL;
                             InstallerManager.GetInstance().AddTask(task);

@@ -676,7 +676,7 @@ namespace SolidTaskUtils
                     List<string> deletes = new List<string>();
                     foreach (NewTask task in downloadedHistoryTask)
                     {
-                        if (task.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.DOWNLOADED))
+                        if (task.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.DownloadSucceeded))
                         {
                             if (File.Exists(task.FilePath))
                             {
@@ -706,16 +706,16 @@ namespace SolidTaskUtils
                         if (task.TaskType == NewTask.DownloadTaskType.Tasking)
                         {
                             // 需要继续下载的任务
-                            if (task.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.DOWNLOADING) ||
-                                task.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.WAITING) ||
-                                task.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.RETRY) ||
-                                task.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.CONNECTING) ||
-                                task.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.RETRY))
+                            if (task.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.Downloading) ||
+                                task.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.Wait) ||
+                                task.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.Failed) ||
+                                task.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.Downloading) ||
+                                task.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.Failed))
                             {
                                 mTaskInfoManager.AddHistoryUnfinishedTask(task);
                                 mDownloadFilesManager.AddPauseTask(task);
                             }
-                            else if (task.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.NOT_STARTED))
+                            else if (task.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.None))
                             {
                                 mTaskInfoManager.AddHistoryUnfinishedTask(task);
                             }
@@ -834,7 +834,7 @@ namespace SolidTaskUtils
             // tasks are paused only once they are pushed or waiting to install, yet true is
             // returned in every downloaded case.
             NewTask doingTask = mTaskInfoManager.GetDownloadedTask(taskId);
-            if (doingTask != null && doingTask.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.DOWNLOADED))
+            if (doingTask != null && doingTask.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.DownloadSucceeded))
             {
                 if (doingTask.TaskType == NewTask.DownloadTaskType.Tasking)
                 {
@@ -1126,6 +1126,7 @@ namespace SolidTaskUtils
         public void Init(ClientTypeMode clientTypeMode, string historyTaskInfoFilePath)
         {
             mDownloadFilesManager.Start();
+            mSilentDownloadFilesManager.Start();
             mInstallerManager.Init(clientTypeMode);
             mTaskInfoDbManager.Init(historyTaskInfoFilePath);
 

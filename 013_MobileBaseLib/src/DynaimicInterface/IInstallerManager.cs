@@ -5,11 +5,20 @@ using Tools;
 
 namespace InstallerManagerUtils {
     /// <summary>
-    /// Installs downloaded apps on the phone in hand. Adding and resuming tasks joins it with
-    /// NewTask and TaskArgs.
+    /// Installs downloaded apps on the phone in hand.
     /// </summary>
     public interface IInstallerManager {
         event EventHandler BeforeStop;
+        event EventHandler<TaskArgs> InstallWaiting;
+        event EventHandler<TaskArgs> Installing;
+        event EventHandler<TaskArgs> InstallSucceeded;
+        event EventHandler<TaskArgs> InstallFailed;
+        event EventHandler<TaskArgs> InstallPaused;
+        event EventHandler<TaskArgs> InstallCancel;
+        /// <summary>
+        /// 下载的文件未通过校验（MD5不符），需重新下载
+        /// </summary>
+        event EventHandler<TaskArgs> GeneralIllegalTask;
 
         string CustomPhoneNumber { get; set; }
 
@@ -27,6 +36,12 @@ namespace InstallerManagerUtils {
 
         void AddPackageId(string packageId);
 
+        void AddTask(NewTask task);
+
+        void AddTaskByExternalApp(NewTask task, out NewTask resultTask);
+
+        void ResumeTask(NewTask task);
+
         void ResumeExistTask(string taskId);
 
         void PauseTask(string taskId);
@@ -41,11 +56,21 @@ namespace InstallerManagerUtils {
     }
 
     /// <summary>
-    /// Pushes apps to the phone before they are installed. Adding tasks and its events join it
-    /// with NewTask and TaskArgs.
+    /// Pushes apps to the phone before they are installed.
     /// </summary>
     public interface IPushManager {
+        event EventHandler<TaskArgs> PushWaiting;
+        /// <summary>
+        /// 即将开始推送（已通过是否可推送的检查）
+        /// </summary>
+        event EventHandler<TaskArgs> WillPush;
+        event EventHandler<TaskArgs> Pushing;
+        event EventHandler<TaskArgs> PushSucceeded;
+        event EventHandler<TaskArgs> PushFailed;
+
         void SetMobile(IMobile mobile);
+
+        void AddTask(NewTask task);
 
         void RemoveTask(string taskId);
 

@@ -1,12 +1,15 @@
+using System.Collections.Generic;
 using MobileUtil2;
 using Tools;
 
 namespace DynaimicInterface.SilentUtils {
     /// <summary>
-    /// Silent installs for the phone in hand. Adding silent tasks joins it with ISilentTask.
+    /// Silent installs for the phone in hand.
     /// </summary>
     public interface ISilentManager {
         void Init(ClientTypeMode clientTypeMode);
+
+        void AddSilentTask(List<ISilentTask> tasks);
 
         void Start(IMobile mobile);
 

@@ -5,13 +5,37 @@ using Tools;
 
 namespace DynaimicInterface.SolidTaskUtils {
     /// <summary>
-    /// The task manager as 014 and 015 use it. Its members that carry tasks (NewTask, TaskArgs,
-    /// InstallModeEnum, CheckOldAppResultEventArgs) join it with those classes.
+    /// 下载完成后的安装方式：Auto 下载完立即推送、安装；Local 仅在手机已连接时推送、安装
+    /// </summary>
+    public enum InstallModeEnum {
+        Auto,
+        Local
+    }
+
+    /// <summary>
+    /// The task manager as 014, 015 and the silent manager use it.
     /// </summary>
     public interface ITaskManager {
+        event EventHandler<TaskArgs> DownloadWaiting;
+        event EventHandler<TasksArgs> Downloading;
+        event EventHandler<TaskArgs> DownloadFailed;
+        event EventHandler<TaskArgs> DownloadSucceeded;
+        event EventHandler<TaskArgs> DownloadPaused;
+        event EventHandler<TaskArgs> PushWaiting;
+        event EventHandler<TaskArgs> PushSucceeded;
+        event EventHandler<TaskArgs> PushFailed;
+        event EventHandler<TaskArgs> Pushing;
+        event EventHandler<TaskArgs> InstallWaiting;
+        event EventHandler<TaskArgs> Installing;
+        event EventHandler<TaskArgs> InstallFailed;
+        event EventHandler<TaskArgs> InstallSucceeded;
+        event EventHandler<TaskArgs> InstallPaused;
         event EventHandler BeforeStopInstaller;
+        event EventHandler<CheckOldAppResultEventArgs> CheckOldAppResult;
 
         string SavePath { get; set; }
+
+        InstallModeEnum InstallMode { get; set; }
 
         string CustomPhoneNumber { get; set; }
 
@@ -20,6 +44,25 @@ namespace DynaimicInterface.SolidTaskUtils {
         void Init(ClientTypeMode clientTypeMode, string historyTaskInfoFilePath);
 
         void LoadHistoryTask();
+
+        void AddTask(NewTask task, bool isCheckFileMd5 = true);
+
+        void AddTask(List<NewTask> tasks, bool isCheckFileMd5 = true);
+
+        void AddInitTask(NewTask task);
+
+        void AddSilentTask(List<NewTask> tasks);
+
+        void ClearAllSilentTask();
+
+        void RequestXYAppInfoToNewTask(string taskId, string saveDirPath, string bunndleId, out string error,
+            out NewTask appTask, out NewTask iconTask, string iphoneUDID = "");
+
+        List<NewTask> GetAllDownloadTaskList();
+
+        List<NewTask> GetDownloadedTaskList();
+
+        List<NewTask> GetTaskCompletedList();
 
         void AddPackageId(string packageId);
 

@@ -3,6 +3,10 @@ namespace DynaimicInterface.SilentUtils {
     /// 静默任务（由服务器的静默安装配置解析而来）
     /// </summary>
     public interface ISilentTask {
+        string ID { get; }
+        string MD5 { get; }
+        string URL { get; }
+        string FilePath { get; }
         string Cmd { get; }
         bool IsCreateIcon { get; }
         bool IsOnlyDownload { get; }

@@ -478,8 +478,8 @@ namespace VELRINIX.BLL
         /// <param name="isAutoInstall"></param>
         private void SetAutoInstallAction(bool isAutoInstall)
         {
-            // True selects installing right after download; false selects OpenInstall.
-            taskManager.InstallMode = isAutoInstall ? InstallModeEnum.AutoInstall : InstallModeEnum.OpenInstall;
+            // True selects installing right after download; false selects Local (installed only if a phone is connected when the download ends).
+            taskManager.InstallMode = isAutoInstall ? InstallModeEnum.Auto : InstallModeEnum.Local;
         }
     }
 }
