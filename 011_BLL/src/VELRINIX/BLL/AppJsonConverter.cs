@@ -182,12 +182,12 @@ namespace VELRINIX.BLL
                     return;
                 }
 
-                appTask = new NewTask(appInfo.taskId, appInfo.md5, resourceUrl, saveTempPath, false, NewTask.DownloadTaskType.NONE);
+                appTask = new NewTask(appInfo.taskId, appInfo.md5, resourceUrl, saveTempPath, false, NewTask.DownloadTaskType.Unknown);
                 appTask.IsMatch = match;
                 appTask.TemplateId = appInfo.id;
                 appTask.AppIdForOrder = appInfo.appid;
-                appTask.TaskType = NewTask.DownloadTaskType.APP;
-                appTask.PriorityType = NewTask.DownloadPriorityType.NORMAL;
+                appTask.TaskType = NewTask.DownloadTaskType.Tasking;
+                appTask.PriorityType = NewTask.DownloadPriorityType.Normal;
                 appTask.PackageName = packageName;
                 appTask.Version = appInfo.version;
                 appTask.Name = appInfo.appname;
@@ -208,9 +208,9 @@ namespace VELRINIX.BLL
                         appTask = null;
                         return;
                     }
-                    iconTask = new NewTask(iconTaskId, "", appInfo.iconUrl, iconFilePath, true, NewTask.DownloadTaskType.NONE);
-                    iconTask.TaskType = NewTask.DownloadTaskType.ICON;
-                    iconTask.PriorityType = NewTask.DownloadPriorityType.HIGH;
+                    iconTask = new NewTask(iconTaskId, "", appInfo.iconUrl, iconFilePath, true, NewTask.DownloadTaskType.Unknown);
+                    iconTask.TaskType = NewTask.DownloadTaskType.Icon;
+                    iconTask.PriorityType = NewTask.DownloadPriorityType.High;
 
                     // The app task keeps the icon's temp position and paths so it can find the
                     // icon file later without looking up the icon task.

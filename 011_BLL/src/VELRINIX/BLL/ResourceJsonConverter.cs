@@ -117,7 +117,7 @@ namespace VELRINIX.BLL
                     Logger.Logger.GetLogger(typeof(ResourceJsonConverter)).Error("资源保存路径不在保存目录内,filename：" + resourceInfo.filename);
                     return;
                 }
-                resourceTask = new NewTask(resourceInfo.taskId, resourceInfo.md5, resourceInfo.url, saveTempPath, false, NewTask.DownloadTaskType.NONE);
+                resourceTask = new NewTask(resourceInfo.taskId, resourceInfo.md5, resourceInfo.url, saveTempPath, false, NewTask.DownloadTaskType.Unknown);
                 // Resources have no match flag in the JSON and are always treated as matched.
                 resourceTask.IsMatch = true;
                 resourceTask.TemplateId = resourceInfo.dataId;
@@ -125,13 +125,13 @@ namespace VELRINIX.BLL
                 // A null resourceType throws here, which is caught below and drops the whole item.
                 if ( resourceInfo.resourceType.Equals("firmware", StringComparison.OrdinalIgnoreCase) )
                 {
-                    resourceTask.TaskType = NewTask.DownloadTaskType.ROM;
-                    resourceTask.PriorityType = NewTask.DownloadPriorityType.LOW;
+                    resourceTask.TaskType = NewTask.DownloadTaskType.Rom;
+                    resourceTask.PriorityType = NewTask.DownloadPriorityType.Low;
                 }
                 else if ( resourceInfo.resourceType.Equals("music", StringComparison.OrdinalIgnoreCase) )
                 {
-                    resourceTask.TaskType = NewTask.DownloadTaskType.RINGTONE;
-                    resourceTask.PriorityType = NewTask.DownloadPriorityType.NORMAL;
+                    resourceTask.TaskType = NewTask.DownloadTaskType.Ringtone;
+                    resourceTask.PriorityType = NewTask.DownloadPriorityType.Normal;
                 }
                 else
                 {
@@ -158,9 +158,9 @@ namespace VELRINIX.BLL
                         resourceTask = null;
                         return;
                     }
-                    iconTask = new NewTask(iconTaskId, "", resourceInfo.icon, iconFilePath, true, NewTask.DownloadTaskType.NONE);
-                    iconTask.TaskType = NewTask.DownloadTaskType.ICON;
-                    iconTask.PriorityType = NewTask.DownloadPriorityType.HIGH;
+                    iconTask = new NewTask(iconTaskId, "", resourceInfo.icon, iconFilePath, true, NewTask.DownloadTaskType.Unknown);
+                    iconTask.TaskType = NewTask.DownloadTaskType.Icon;
+                    iconTask.PriorityType = NewTask.DownloadPriorityType.High;
 
                     resourceTask.IconTempFilePos = iconTask.TempFilePos;
                     resourceTask.IconRelativePath = @"icon\" + iconFileName;
