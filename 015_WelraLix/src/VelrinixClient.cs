@@ -192,11 +192,7 @@ namespace WelraLix
 
             ClientUtils.Uninstaller.GetInstance().StorePath = Path.Combine(Tools.PathHelper.CommonDocPath + @"\UninstallBackup\", userName);
 
-            m_fileUploadManager = new FileManager.FileUploadManager(DynamicFactory.AndroidMobileManagerObj,
-                new Tools.Database(),
-                onBeginHttpGet,
-                versionInfo,
-                userName);
+            m_fileUploadManager = new FileManager.FileUploadManager();
 
             // Event subscription and device monitoring start last, after the upload manager
             // exists, because connect and tunnel handlers use it.

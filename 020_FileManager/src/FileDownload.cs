@@ -132,19 +132,7 @@ namespace FileManager
         /// <returns>true：md5相同；false：文件不存在 或 md5不相同；</returns>
         public static bool FileIsExists(string path,string fileName,string md5 = null)
         {
-            string filePath = string.Empty;
-            // A relative path is resolved against the parent of the application base directory,
-            // not against the current working directory.
-            if (!Path.IsPathRooted(path))
-            {
-                // Only one trailing separator is trimmed; "a//" becomes "a/".
-                if (path.EndsWith("\\") || path.EndsWith("/"))
-                {
-                    path = path.Substring(0, path.Length - 1);
-                }
-                path = Path.Combine(new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.FullName, path);
-            }
-            filePath = Path.Combine(path, fileName);
+            string filePath = getFilePath(path, fileName);
             // When an md5 is given, a missing file or an empty hash both give false, so no
             // separate existence check is needed.
             if (md5 != null)
@@ -156,6 +144,31 @@ namespace FileManager
             {
                 return File.Exists(filePath);
             }
+        }
+
+        /// <summary>
+        /// 检查文件是否存在且大小为 size（size 为 0 时只判断是否存在）
+        /// </summary>
+        public static bool FileIsExists(string path, string fileName, long size)
+        {
+            FileInfo file = new FileInfo(getFilePath(path, fileName));
+            return file.Exists && (size == 0 || file.Length == size);
+        }
+
+        private static string getFilePath(string path, string fileName)
+        {
+            // A relative path is resolved against the parent of the application base directory,
+            // not against the current working directory.
+            if (!Path.IsPathRooted(path))
+            {
+                // Only one trailing separator is trimmed; "a//" becomes "a/".
+                if (path.EndsWith("\\") || path.EndsWith("/"))
+                {
+                    path = path.Substring(0, path.Length - 1);
+                }
+                path = Path.Combine(new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.FullName, path);
+            }
+            return Path.Combine(path, fileName);
         }
     }
 }

@@ -56,9 +56,9 @@ namespace FileManager
                     FileUploadTask task = null;
                     lock(mLock)
                     {
-                        //从任务列表中优先读取第一个启动的任务，（New、Retry、Resume）
+                        //从任务列表中优先读取第一个启动的任务，（Init、Retry、Resume）
                         task = mFileUploadTaskDict.Values.Where((s) => {
-                            return (s.TaskStatusMode == FileUploadTask.TaskStatus.New || s.TaskStatusMode == FileUploadTask.TaskStatus.Retry || s.TaskStatusMode == FileUploadTask.TaskStatus.Resume
+                            return (s.TaskStatusMode == FileUploadTask.TaskStatus.Init || s.TaskStatusMode == FileUploadTask.TaskStatus.Retry || s.TaskStatusMode == FileUploadTask.TaskStatus.Resume
                                 || s.TaskStatusMode == FileUploadTask.TaskStatus.SolveFileConflict);
                         }).FirstOrDefault();
                     }

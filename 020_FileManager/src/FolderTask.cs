@@ -39,15 +39,15 @@ namespace FileManager
             : base(id, baseUri, folderPath)
         {
             string strReg = null;
-            // For [".txt", ".doc"] this builds "((.txt)|(.doc))$". Each entry is inserted as raw
-            // regex, so the dot matches any character.
+            // For ["*.txt", ".doc"] this builds "((\.txt)|(\.doc))$": a leading "*" is dropped and
+            // each entry is matched literally.
             foreach (string filter in filterList)
             {
                 if (strReg != null)
                 {
                     strReg += "|";
                 }
-                strReg += "(" + filter + ")";
+                strReg += "(" + Regex.Escape(filter.TrimStart('*')) + ")";
             }
             // An empty list leaves the filter null, which means no filtering at all.
             if (strReg != null)

@@ -1,5 +1,6 @@
 // Stand-in for an Android phone: its state (properties, file system, installed packages) and the
-// services it answers: shell: (a small shell), sync: (push and pull) and tcp: (its agent app).
+// services it answers: shell: (a small shell), sync: (push and pull) and tcp: (its agent app and
+// its HTTP file server).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -478,17 +479,62 @@ namespace AndroidPhone
         }
 
         // ---- the agent app on its device port: HEAD or GET /PACKAGE answers 200 when PACKAGE is installed.
+        // It also serves the phone's files over HTTP: GET /folder/PATH lists a folder as JSON
+        // {"files":[{"fileName","fileSize","isDir"}]}, POST /file/PATH/NAME stores the body as PATH/NAME
+        // (from the offset a "Range: bytes=N-" header gives, else from the start).
 
         private void Agent(AdbStream stream)
         {
-            StringBuilder request = new StringBuilder();
-            byte[] buffer = new byte[1024];
-            int n;
-            while (!request.ToString().Contains("\r\n\r\n") && (n = stream.Read(buffer, 0, buffer.Length)) > 0)
+            List<byte> head = new List<byte>();
+            byte[] one = new byte[1];
+            while (!(head.Count >= 4 && head[head.Count - 1] == '\n' && head[head.Count - 3] == '\n') && stream.Read(one, 0, 1) > 0)
             {
-                request.Append(Encoding.ASCII.GetString(buffer, 0, n));
+                head.Add(one[0]);
             }
-            string[] line = request.ToString().Split('\r')[0].Split(' ');
+            string[] lines = Encoding.ASCII.GetString(head.ToArray()).Split(new[] { "\r\n" }, StringSplitOptions.None);
+            string[] line = lines[0].Split(' ');
+            string path = line.Length > 1 ? Uri.UnescapeDataString(line[1]) : "/";
+            Dictionary<string, string> headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            foreach (string header in lines.Skip(1).Where(l => l.Contains(":")))
+            {
+                headers[header.Substring(0, header.IndexOf(':')).Trim()] = header.Substring(header.IndexOf(':') + 1).Trim();
+            }
+            if (path.StartsWith("/folder/"))
+            {
+                string dir = Local(path.Substring("/folder".Length));
+                IEnumerable<FileSystemInfo> entries = Directory.Exists(dir) ? new DirectoryInfo(dir).GetFileSystemInfos() : new FileSystemInfo[0];
+                string json = "{\"files\":[" + string.Join(",", entries.Select(e => "{\"fileName\":\"" + e.Name.Replace("\\", "\\\\").Replace("\"", "\\\"")
+                    + "\",\"fileSize\":" + (e is FileInfo ? ((FileInfo)e).Length : 0) + ",\"isDir\":" + (e is DirectoryInfo ? "true" : "false") + "}")) + "]}";
+                byte[] body = Encoding.UTF8.GetBytes(json);
+                stream.Write("HTTP/1.1 200 OK\r\nContent-Type: application/json\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+                stream.Write(body);
+                return;
+            }
+            if (line[0] == "POST" && path.StartsWith("/file/"))
+            {
+                string value;
+                if (headers.TryGetValue("Expect", out value) && value.Equals("100-continue", StringComparison.OrdinalIgnoreCase))
+                {
+                    stream.Write("HTTP/1.1 100 Continue\r\n\r\n");
+                }
+                long offset = headers.TryGetValue("Range", out value) ? long.Parse(value.Substring("bytes=".Length).TrimEnd('-')) : 0;
+                long length = headers.TryGetValue("Content-Length", out value) ? long.Parse(value) : 0;
+                string local = Local(path.Substring("/file".Length));
+                Directory.CreateDirectory(Path.GetDirectoryName(local));
+                using (FileStream file = new FileStream(local, FileMode.OpenOrCreate, FileAccess.Write))
+                {
+                    file.SetLength(Math.Min(offset, file.Length));
+                    file.Seek(0, SeekOrigin.End);
+                    byte[] buffer = new byte[64 * 1024];
+                    int n;
+                    for (long left = length; left > 0 && (n = stream.Read(buffer, 0, (int)Math.Min(buffer.Length, left))) > 0; left -= n)
+                    {
+                        file.Write(buffer, 0, n);
+                    }
+                }
+                stream.Write("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                return;
+            }
             bool found = line.Length > 1 && IsInstalled(line[1].TrimStart('/'));
             stream.Write((found ? "HTTP/1.1 200 OK" : "HTTP/1.1 404 Not Found") + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
         }

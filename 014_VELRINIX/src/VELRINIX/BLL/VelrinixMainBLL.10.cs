@@ -120,7 +120,7 @@ namespace VELRINIX.BLL
                     string fileName = para["fileName"].ToString();
                     string RemoteFileSize = para["IsCheckSize"].ToString();
 
-                    var Exists = FileDownload.FileIsExists(LocalFilePath, fileName, RemoteFileSize);
+                    var Exists = FileDownload.FileIsExists(LocalFilePath, fileName, Convert.ToInt64(RemoteFileSize));
                     CallJs(callback, new object[] { BuildResultJson(Exists, null) });
                 }
             }
@@ -212,7 +212,7 @@ namespace VELRINIX.BLL
             paraDict.Add("bTaskProceeding", false);
             paraDict.Add("strDownloadProgress", "0%");
             paraDict.Add("iDownloadSpeed", 0);
-            paraDict.Add("TaskStates", Tools.NewTask.DownloadTaskStatus.failed);
+            paraDict.Add("TaskStates", Tools.NewTask.DownloadTaskStatus.Failed);
             paraDict.Add("ExtraMessage", "");
             CallJs("downLoadFile", new object[] { BuildResultJson(true, paraDict) });
         }
@@ -372,20 +372,20 @@ namespace VELRINIX.BLL
         {
             if (!string.IsNullOrEmpty(operateMode) && !operateMode.Equals("stop", StringComparison.OrdinalIgnoreCase))
             {
-                FileConflictOperate fileConflictOperate = FileConflictOperate.None;
+                FileConflictOperate fileConflictOperate = FileConflictOperate.Ask;
                 switch (operateMode.ToLower())
                 {
                     case "mobile":
-                        fileConflictOperate = FileConflictOperate.Mobile;
+                        fileConflictOperate = FileConflictOperate.Skip;
                         break;
                     case "transfer":
-                        fileConflictOperate = FileConflictOperate.Center;
+                        fileConflictOperate = FileConflictOperate.Overlay;
                         break;
                     case "auto":
-                        fileConflictOperate = FileConflictOperate.Auto;
+                        fileConflictOperate = FileConflictOperate.Rename;
                         break;
                     default:
-                        fileConflictOperate = FileConflictOperate.None;
+                        fileConflictOperate = FileConflictOperate.Ask;
                         break;
                 }
                 wJBFisou0a.SolveFileConflict(taskId, fileConflictOperate, isAllUse);
