@@ -55,7 +55,7 @@ namespace CefDependency
             var match = ActionNameRegex.Match(uri.OriginalString);
             if (match.Success)
             {
-                actionName = match.Groups[1].Value;
+                actionName = match.Groups[2].Value;
                 // The Query value keeps its leading "?". Repeated keys are merged by Get into one
                 // comma-joined value, for example "?id=1&id=2" gives "1,2".
                 var qs = HttpUtility.ParseQueryString(uri.Query);

@@ -9,6 +9,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
+using CefSharp;
 using DrareLio;
 using Logger;
 using Newtonsoft.Json;
@@ -186,7 +187,7 @@ namespace CefDependency
                     }
 
                     //开始异步请求返回的url中的资源
-                    List<string> onlineResourceUrls = url.fetchResourceUrls(onlineApiResult.Content);
+                    List<string> onlineResourceUrls = url.TryGetResources(onlineApiResult.Content);
                     // With no linked resources there is nothing to wait for, so the page is stored
                     // at once. The browser is not answered on this path.
                     if (onlineResourceUrls.Count == 0)//直接返回
@@ -232,7 +233,7 @@ namespace CefDependency
                         // depend on it.
                         callbackTask = (task) =>
                         {
-                            if (task.DownloadStatus == NewTask.DownloadTaskStatus.Succeed)
+                            if (task.DownloadStatus == NewTask.DownloadTaskStatus.DownloadSucceeded)
                             {
                                 // IsNoNeedDownload keeps the cached metadata as it is. Otherwise
                                 // the entry takes the URL, ETag, Last-Modified and file path
@@ -290,7 +291,7 @@ namespace CefDependency
                         };
 
                         var now = new DateTime(DateTime.Now.Ticks);
-                        string path = url.getOfflinePath(onlineResourceUrl, now);
+                        string path = url.TrySaveResource(onlineResourceUrl, now);
 
                         // A known resource is downloaded with its stored ETag and Last-Modified,
                         // so the download manager can skip a file that has not changed.

@@ -3,8 +3,6 @@ namespace CefDependency
     using log4net;
     using DrareLio;
     using Tools;
-    using TaskManager;
-    using TaskManager.Events;
     using Newtonsoft.Json;
     using System.Windows.Forms;
     using System.Web;

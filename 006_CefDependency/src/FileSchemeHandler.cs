@@ -5,6 +5,7 @@ namespace CefDependency
     using System.Web;
     using System.Text;
 
+    using CefSharp;
     using UiResource;
     using Security;
     ///当前客户端文件请求模式处理器
