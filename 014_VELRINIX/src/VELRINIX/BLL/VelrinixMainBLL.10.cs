@@ -83,7 +83,7 @@ namespace VELRINIX.BLL
                         filePath = dirInfoNew.FullName;
                     }
                     string saveAllPath = string.Format("{0}\\{1}", filePath, fileName);
-                    NewTask task = new NewTask(Guid.NewGuid().ToString(), taskId, Url, saveAllPath, true, NewTask.DownloadTaskType.file);
+                    NewTask task = new NewTask(Guid.NewGuid().ToString(), taskId, Url, saveAllPath, true, NewTask.DownloadTaskType.File);
                     if (fileDownload != null)
                     {
                         fileDownload = new FileDownload();
@@ -152,7 +152,7 @@ namespace VELRINIX.BLL
                     if (IsDownloadOrPush.Equals("Pull"))//拉取下载
                     {
                         NewTask task = new NewTask(Guid.NewGuid().ToString(), string.Empty, mobilePath, saveAllPath, true,
-                            NewTask.DownloadTaskType.file);
+                            NewTask.DownloadTaskType.File);
                         if (mobileFileDownloader == null)
                         {
                             mobileFileDownloader = new FileDownload();

@@ -361,7 +361,7 @@ namespace VELRINIX.BLL
                     List<Dictionary<string, string>> result = new List<Dictionary<string, string>> { temp };
                     string json = BuildResultJson(true, result);
                     InvokeJs("onDownloadAndRunList_uncurrent", new object[] { json });
-                    if (tempTask.TaskType == NewTask.DownloadTaskType.eUserDown)
+                    if (tempTask.TaskType == NewTask.DownloadTaskType.Tasking)
                     {
                         CountlySDK.Segmentation segmentation = new CountlySDK.Segmentation();
                         segmentation.Add("resVerId", MonitorInfo.GetInstance().UserId);

@@ -35,7 +35,7 @@ namespace VELRINIX.BLL
                 task.Add("RESOURCE", o.Task.ResourceType);
                 task.Add("VERSION", o.Task.Version);
                 task.Add("SIZE", o.Task.Size);
-                task.Add("IMG", o.Task.IconAddress);
+                task.Add("IMG", o.Task.IconUrl);
                 task.Add("FBSFILEPATH", o.Task.FilePath);
                 List<Dictionary<string, string>> lDics = new List<Dictionary<string, string>>();
                 lDics.Add(task);
@@ -44,7 +44,7 @@ namespace VELRINIX.BLL
 
                 // Only normal install tasks count toward install_task_add. Other task types still
                 // send the interface notice above.
-                if (o.Task.TaskType == NewTask.DownloadTaskType.NormalInstallTask)
+                if (o.Task.TaskType == NewTask.DownloadTaskType.Tasking)
                 {
                     // countly统计
                     CountlySDK.Segmentation segmentation = new CountlySDK.Segmentation()
@@ -83,7 +83,7 @@ namespace VELRINIX.BLL
                 task.Add("RESOURCE", o.Task.ResourceType);
                 task.Add("VERSION", o.Task.Version);
                 task.Add("SIZE", o.Task.Size);
-                task.Add("IMG", o.Task.IconAddress);
+                task.Add("IMG", o.Task.IconUrl);
                 task.Add("FBSFILEPATH", o.Task.FilePath);
                 List<Dictionary<string, string>> lDics = new List<Dictionary<string, string>>();
                 lDics.Add(task);
@@ -112,7 +112,7 @@ namespace VELRINIX.BLL
                 task.Add("RESOURCE", o.Task.ResourceType);
                 task.Add("VERSION", o.Task.Version);
                 task.Add("SIZE", o.Task.Size);
-                task.Add("IMG", o.Task.IconAddress);
+                task.Add("IMG", o.Task.IconUrl);
                 task.Add("FBSFILEPATH", o.Task.FilePath);
                 List<Dictionary<string, string>> lDics = new List<Dictionary<string, string>>();
                 lDics.Add(task);
@@ -139,7 +139,7 @@ namespace VELRINIX.BLL
                 task.Add("RESOURCE", o.Task.ResourceType);
                 task.Add("VERSION", o.Task.Version);
                 task.Add("SIZE", o.Task.Size);
-                task.Add("IMG", o.Task.IconAddress);
+                task.Add("IMG", o.Task.IconUrl);
                 task.Add("FBSFILEPATH", o.Task.FilePath);
                 List<Dictionary<string, string>> lDics = new List<Dictionary<string, string>>();
                 lDics.Add(task);
@@ -148,7 +148,7 @@ namespace VELRINIX.BLL
 
                 // Unlike OnTaskCompleted, silence is checked only here, so silent tasks still
                 // notify the interface but add nothing to the statistics.
-                if (!o.Task.IsSilent && o.Task.TaskType == NewTask.DownloadTaskType.NormalInstallTask)
+                if (!o.Task.IsSilent && o.Task.TaskType == NewTask.DownloadTaskType.Tasking)
                 {
                     // countly统计
                     CountlySDK.Segmentation segmentation = new CountlySDK.Segmentation()
@@ -187,7 +187,7 @@ namespace VELRINIX.BLL
                 task.Add("RESOURCE", o.Task.ResourceType);
                 task.Add("VERSION", o.Task.Version);
                 task.Add("SIZE", o.Task.Size);
-                task.Add("IMG", o.Task.IconAddress);
+                task.Add("IMG", o.Task.IconUrl);
                 task.Add("FBSFILEPATH", o.Task.FilePath);
                 List<Dictionary<string, string>> lDics = new List<Dictionary<string, string>>();
                 lDics.Add(task);
@@ -196,7 +196,7 @@ namespace VELRINIX.BLL
 
                 // The failure statistic has one extra segment beyond the others, error_code, which
                 // holds the same ErrorInfo that is sent in WEIGHT.
-                if (!o.Task.IsSilent && o.Task.TaskType == NewTask.DownloadTaskType.NormalInstallTask)
+                if (!o.Task.IsSilent && o.Task.TaskType == NewTask.DownloadTaskType.Tasking)
                 {
                     // countly统计
                     CountlySDK.Segmentation segmentation = new CountlySDK.Segmentation()
@@ -234,7 +234,7 @@ namespace VELRINIX.BLL
                 task.Add("RESOURCE", o.Task.ResourceType);
                 task.Add("VERSION", o.Task.Version);
                 task.Add("SIZE", o.Task.Size);
-                task.Add("IMG", o.Task.IconAddress);
+                task.Add("IMG", o.Task.IconUrl);
                 task.Add("FBSFILEPATH", o.Task.FilePath);
                 List<Dictionary<string, string>> lDics = new List<Dictionary<string, string>>();
                 lDics.Add(task);
@@ -271,7 +271,7 @@ namespace VELRINIX.BLL
                 task.Add("RESOURCE", o.Task.ResourceType);
                 task.Add("VERSION", o.Task.Version);
                 task.Add("SIZE", o.Task.Size);
-                task.Add("IMG", o.Task.IconAddress);
+                task.Add("IMG", o.Task.IconUrl);
                 task.Add("FBSFILEPATH", o.Task.FilePath);
                 List<Dictionary<string, string>> lDics = new List<Dictionary<string, string>>();
                 lDics.Add(task);

@@ -46,7 +46,7 @@ namespace VELRINIX.BLL
                     dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(11756), task.ResourceType);
                     dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(11784), task.Version);
                     dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(11802), task.Size);
-                    dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(11814), task.IconAddress);
+                    dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(11814), task.IconUrl);
                     dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(11826), task.FilePath);
                     // The receiver gets a list even though only one task is reported, so the JSON
                     // shape matches the other task messages built through BuildResultJson.
@@ -96,7 +96,7 @@ namespace VELRINIX.BLL
                     dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(12136), task.ResourceType);
                     dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(12164), task.Version);
                     dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(12182), task.Size);
-                    dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(12194), task.IconAddress);
+                    dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(12194), task.IconUrl);
                     dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(12206), task.FilePath);
                     List<Dictionary<string, string>> dictionaryLists = new List<Dictionary<string, string>> {};
                     dictionaryLists.Add(dictionary);
@@ -137,7 +137,7 @@ namespace VELRINIX.BLL
                     dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(12512), task.ResourceType);
                     dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(12540), task.Version);
                     dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(12558), task.Size);
-                    dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(12570), task.IconAddress);
+                    dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(12570), task.IconUrl);
                     dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(12582), task.FilePath);
                     List<Dictionary<string, string>> dictionaryLists = new List<Dictionary<string, string>> {};
                     dictionaryLists.Add(dictionary);

@@ -50,7 +50,7 @@ namespace VELRINIX.BLL
                 dic.Add("errorInfo", item.ErrorInfo);
                 dic.Add("templateId", item.TemplateId);
                 dic.Add("phoneType", item.PhoneType);
-                dic.Add("iconAddress", item.IconAddress);
+                dic.Add("iconAddress", item.IconUrl);
                 dic.Add("resourceType", item.ResourceType);
                 dic.Add("resourceName", item.Name);
                 dic.Add("version", item.Version);
@@ -58,18 +58,20 @@ namespace VELRINIX.BLL
                 dic.Add("url", item.FilePath);
                 // Tasks whose download has not completed are reported by download status only;
                 // install and move status are read only after the download is complete.
-                if (item.IsNotTargetDownloadStatus(NewTask.DownloadTaskStatus.Complete))
+                if (item.IsNotTargetDownloadStatus(NewTask.DownloadTaskStatus.DownloadSucceeded))
                 {
-                    // A download status outside these five cases adds nothing to the list, so the
+                    // A download status outside these four cases adds nothing to the list, so the
                     // page gets no row for that task on this push.
                     switch (item.DownloadStatus)
                     {
-                        case NewTask.DownloadTaskStatus.Error:
+                        case NewTask.DownloadTaskStatus.Failed:
                             dic.Add("statusName", "downloadError");
                             dic.Add("loadingSpeed", "");
                             dic.Add("loadingProgress", "");
                             list.Add(dic);
                             break;
+                        // Downloading also covers connecting and the file check after the
+                        // download (one status for them in NewTask).
                         case NewTask.DownloadTaskStatus.Downloading:
                             dic.Add("statusName", "downloading");
                             // Speed is sent as text with the unit attached, for example a speed of
@@ -78,21 +80,13 @@ namespace VELRINIX.BLL
                             dic.Add("loadingProgress", item.DownloadProgres + "%");
                             list.Add(dic);
                             break;
-                        // File checking is shown to the page as still downloading, with progress
-                        // kept and speed left empty.
-                        case NewTask.DownloadTaskStatus.File_Checking:
-                            dic.Add("statusName", "downloading");
-                            dic.Add("loadingSpeed", "");
-                            dic.Add("loadingProgress", item.DownloadProgres + "%");
-                            list.Add(dic);
-                            break;
-                        case NewTask.DownloadTaskStatus.Waiting:
+                        case NewTask.DownloadTaskStatus.Wait:
                             dic.Add("statusName", "preparing");
                             dic.Add("loadingSpeed", "");
                             dic.Add("loadingProgress", "");
                             list.Add(dic);
                             break;
-                        case NewTask.DownloadTaskStatus.NotStart:
+                        case NewTask.DownloadTaskStatus.None:
                             // For tasks not yet started, the page label is taken from ExtraMessage
                             // rather than a fixed status name, so the page must accept whatever
                             // text is set there.
@@ -108,30 +102,30 @@ namespace VELRINIX.BLL
                 // Every completed-download row gets an empty speed before the install or move
                 // branch adds the rest of its fields.
                 dic.Add("loadingSpeed", "");
-                if (item.TaskType == NewTask.DownloadTaskType.ApkDownload)
+                if (item.TaskType == NewTask.DownloadTaskType.Tasking)
                 {
                     switch (item.InstallStatus)
                     {
-                        case NewTask.InstallTaskStatus.Complete:
+                        case NewTask.InstallTaskStatus.SUCCEEDED:
                             dic.Add("statusName", "installComplete");
                             dic.Add("loadingProgress", "");
                             list.Add(dic);
                             break;
-                        case NewTask.InstallTaskStatus.Installing:
+                        case NewTask.InstallTaskStatus.INSTALLING:
                             dic.Add("statusName", "installing");
                             dic.Add("loadingProgress", item.InstallProgress + "%");
                             list.Add(dic);
                             break;
-                        case NewTask.InstallTaskStatus.Error:
+                        case NewTask.InstallTaskStatus.INSTALLFAILED:
                         // An install error is shown the same as not yet started, as waiting to
                         // install at "0%", so the page can offer the install again instead of an
                         // error.
-                        case NewTask.InstallTaskStatus.NotStart:
+                        case NewTask.InstallTaskStatus.NONE_INSTALL:
                             dic.Add("statusName", "waitingInstall");
                             dic.Add("loadingProgress", "0%");
                             list.Add(dic);
                             break;
-                        case NewTask.InstallTaskStatus.Waiting:
+                        case NewTask.InstallTaskStatus.WAITING:
                             dic.Add("statusName", "installWaiting");
                             dic.Add("loadingProgress", "");
                             list.Add(dic);
@@ -139,7 +133,7 @@ namespace VELRINIX.BLL
                     }
                     continue;
                 }
-                // Completed downloads that are neither ApkDownload nor PackageDownload, such as
+                // Completed downloads that are neither Tasking nor PackageDownload, such as
                 // DebugApk, get no status name and are never added to the list.
                 if (item.TaskType == NewTask.DownloadTaskType.PackageDownload)
                 {
@@ -218,14 +212,14 @@ namespace VELRINIX.BLL
                 }
                 // The downloaded list is filtered again by status, so a task from
                 // GetDownloadedTaskList whose download status is not Complete is left out.
-                if (item.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.Complete))
+                if (item.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.DownloadSucceeded))
                 {
                     Dictionary<string, string> dic = new Dictionary<string, string>();
                     dic.Add("taskId", item.ID);
                     dic.Add("errorInfo", item.ErrorInfo);
                     dic.Add("templateId", item.TemplateId);
                     dic.Add("phoneType", item.PhoneType);
-                    dic.Add("iconAddress", item.IconAddress);
+                    dic.Add("iconAddress", item.IconUrl);
                     dic.Add("resourceType", item.ResourceType);
                     dic.Add("resourceName", item.Name);
                     dic.Add("version", item.Version);
@@ -281,7 +275,7 @@ namespace VELRINIX.BLL
                 dic.Add("errorInfo", item.ErrorInfo);
                 dic.Add("templateId", item.TemplateId);
                 dic.Add("phoneType", item.PhoneType);
-                dic.Add("iconAddress", item.IconAddress);
+                dic.Add("iconAddress", item.IconUrl);
                 dic.Add("resourceType", item.ResourceType);
                 dic.Add("resourceName", item.Name);
                 dic.Add("version", item.Version);
@@ -296,15 +290,15 @@ namespace VELRINIX.BLL
                 // appear as complete; any other task type adds no row.
                 switch (item.TaskType)
                 {
-                    case NewTask.DownloadTaskType.ApkDownload:
-                        if (item.IsTargetInstallStatus(NewTask.InstallTaskStatus.Success))
+                    case NewTask.DownloadTaskType.Tasking:
+                        if (item.IsTargetInstallStatus(NewTask.InstallTaskStatus.SUCCEEDED))
                         {
                             dic.Add("statusName", "installComplete");
                             list.Add(dic);
                         }
                         break;
                     case NewTask.DownloadTaskType.PackageDownload:
-                        if (item.IsTargetMoveStatus(NewTask.MoveAllStatus.Success))
+                        if (item.IsTargetMoveStatus(NewTask.MoveAllStatus.Complete))
                         {
                             dic.Add("statusName", "retrieveComplete");
                             list.Add(dic);
@@ -360,11 +354,11 @@ namespace VELRINIX.BLL
                 }
                 // Only APK, debug APK and package tasks are counted; the same type filter is
                 // applied to both the doing list and the done list below.
-                if (item.TaskType == NewTask.DownloadTaskType.ApkDownload || item.TaskType == NewTask.DownloadTaskType.DebugApk || item.TaskType == NewTask.DownloadTaskType.PackageDownload)
+                if (item.TaskType == NewTask.DownloadTaskType.Tasking || item.TaskType == NewTask.DownloadTaskType.DebugApk || item.TaskType == NewTask.DownloadTaskType.PackageDownload)
                 {
                     // An ID counts as in progress only while its download is not Complete, so one
                     // task is not listed as both doing and done from this loop.
-                    if (item.IsNotTargetDownloadStatus(NewTask.DownloadTaskStatus.Complete))
+                    if (item.IsNotTargetDownloadStatus(NewTask.DownloadTaskStatus.DownloadSucceeded))
                     {
                         doingTaskList.Add(item.ID);
                     }
@@ -378,7 +372,7 @@ namespace VELRINIX.BLL
                 {
                     continue;
                 }
-                if (item.TaskType == NewTask.DownloadTaskType.ApkDownload || item.TaskType == NewTask.DownloadTaskType.DebugApk || item.TaskType == NewTask.DownloadTaskType.PackageDownload)
+                if (item.TaskType == NewTask.DownloadTaskType.Tasking || item.TaskType == NewTask.DownloadTaskType.DebugApk || item.TaskType == NewTask.DownloadTaskType.PackageDownload)
                 {
                     doneTaskList.Add(item.ID);
                 }

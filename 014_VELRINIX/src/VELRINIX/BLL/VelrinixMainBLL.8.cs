@@ -68,7 +68,7 @@ namespace VELRINIX.BLL
                 // Resource type matching is ordinal and ignores case.
                 if (resourceType.Equals(E("ZmJzcA==", "dea3a1a0"), StringComparison.OrdinalIgnoreCase))
                 {
-                    newTask.TaskType = NewTask.DownloadTaskType.DownloadApp;
+                    newTask.TaskType = NewTask.DownloadTaskType.Tasking;
                 }
                 else if (resourceType.Equals(E("amZ1enlwdA==", "f3574e7c3"), StringComparison.OrdinalIgnoreCase))
                 {
@@ -76,14 +76,14 @@ namespace VELRINIX.BLL
                 }
                 else if (resourceType.Equals(E("Ym1oZA==", "d2785f21"), StringComparison.OrdinalIgnoreCase))
                 {
-                    newTask.TaskType = NewTask.DownloadTaskType.DownloadFirmware;
+                    newTask.TaskType = NewTask.DownloadTaskType.Rom;
                 }
 
                 newTask.IsMatch = true;
                 newTask.TemplateId = matchId;
                 newTask.AppIdForOrder = "";
-                newTask.TaskType = NewTask.DownloadTaskType.DownloadApp;
-                newTask.PriorityType = NewTask.DownloadPriorityType.VeryVeryHigh;
+                newTask.TaskType = NewTask.DownloadTaskType.Tasking;
+                newTask.PriorityType = NewTask.DownloadPriorityType.High;
                 newTask.PackageName = "";
                 newTask.Version = appVersion;
                 newTask.Name = appName;
@@ -112,9 +112,9 @@ namespace VELRINIX.BLL
                         fullFileName,
                         true,
                         NewTask.DownloadTaskType.Unknown);
-                    // The icon runs at Normal priority, so it never competes with the VeryVeryHigh
+                    // The icon runs at Normal priority, so it never competes with the High
                     // main download.
-                    newIconTask.TaskType = NewTask.DownloadTaskType.DownloadImage;
+                    newIconTask.TaskType = NewTask.DownloadTaskType.Icon;
                     newIconTask.PriorityType = NewTask.DownloadPriorityType.Normal;
                 }
             }
