@@ -166,8 +166,8 @@ namespace VELRINIX.BLL
 
                 string saveDir = System.IO.Path.GetDirectoryName(appInfo.path);
                 // A leading backslash is stripped because Path.Combine would treat a rooted second
-                // part as absolute and discard SavePath.
-                if ( saveDir.StartsWith("\\") )
+                // part as absolute and discard SavePath (under Mono's path mapping it reads "/").
+                if ( saveDir.StartsWith("\\") || saveDir.StartsWith("/") )
                 {
                     saveDir = saveDir.Substring(1);
                 }

@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using Adb;
+using Backend.Tests.Adb;
+using Backend.Tests.WebServices;
+using DynaimicInterface;
+using DynaimicInterface.SolidTaskUtils;
+using MobileBaseLib;
+using MobileConnector;
+using MobileUtil2;
+using Tools;
+using VELRINIX.BLL;
+using Xunit;
+
+namespace Backend.Tests.Tasks
+{
+    /// <summary>
+    /// App tasks from the server's JSON (011) through the task manager as the client gets it
+    /// (DynamicFactory.TaskManager()): downloaded from the web-services stand-in, then pushed and
+    /// installed on the stand-in phone as far as the hidden adb commands let them, and the history
+    /// read back after a restart (a second AppDomain).
+    /// </summary>
+    [Collection("AndroidPhone")]
+    public class AppTasksTests : IClassFixture<WebServicesFixture>
+    {
+        private readonly PhoneFixture phone;
+        private readonly WebServicesFixture web;
+
+        public AppTasksTests(PhoneFixture phone, WebServicesFixture web)
+        {
+            this.phone = phone;
+            this.web = web;
+        }
+
+        private static string Take(BlockingCollection<string> items)
+        {
+            string item;
+            Assert.True(items.TryTake(out item, 120000), "no task event came");
+            return item;
+        }
+
+        [Fact]
+        public void QueuesAppTasksFromTheServerJsonDownloadsPushesInstallsAndKeepsTheHistory()
+        {
+            string bin = AppDomain.CurrentDomain.BaseDirectory;
+            string served = Path.Combine(bin, "WebServices", "data", "files", "apps", "standin.apk");
+            Directory.CreateDirectory(Path.GetDirectoryName(served));
+            File.Copy(Path.Combine(bin, "Adb", "standin.apk"), served, true);
+            string md5 = MD5Helper.GetMd5OfFile(served);
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            string db = Path.Combine(dir, "TaskInfo.db");
+            string json = "{\"dlPackageInfo\":{\"id\":\"pkg1\",\"exInfo\":\"\"},\"dlAppInfo\":["
+                + "{\"id\":\"t1\",\"taskId\":\"task1\",\"phoneType\":\"android\",\"appname\":\"Standin\",\"match\":\"1\",\"md5\":\"" + md5
+                + "\",\"appIdmark\":\"com.example.standin\",\"url\":\"apps/standin.apk\",\"path\":\"\\\\apps\\\\standin.apk\"},"
+                + "{\"id\":\"t2\",\"taskId\":\"task2\",\"phoneType\":\"android\",\"match\":\"0\",\"md5\":\"\",\"url\":\"apps/other.apk\",\"path\":\"\\\\apps\\\\other.apk\"}]}";
+
+            ITaskManager manager = DynamicFactory.TaskManager();
+            BlockingCollection<string> events = new BlockingCollection<string>();
+            manager.DownloadSucceeded += (s, e) => events.Add("downloaded " + e.Task.ID);
+            manager.PushSucceeded += (s, e) => events.Add("pushed " + e.Task.ID);
+            manager.PushFailed += (s, e) => events.Add("push failed " + e.Task.ID);
+            manager.InstallSucceeded += (s, e) => events.Add("installed " + e.Task.ID);
+            manager.InstallFailed += (s, e) => events.Add("install failed " + e.Task.ID);
+            AdbDevice device = new AdbDevice(phone.Serial, AdbDevice.AdbDeviceState.STATUS_DEVICE);
+            AndroidMobile mobile = new AndroidMobile(new AdbConnector(null, device, null, null));
+            mobile.setFunction(new AndroidFunction(device, null));
+            try
+            {
+                manager.Init(ClientTypeMode.Tool, db);
+                manager.LoadHistoryTask();
+                manager.SetMobile(mobile);
+                manager.StartInstaller();
+
+                List<NewTask> apps, unmatched, icons;
+                string packageId, packageExInfo, error;
+                AppJsonConverter.Init("http://" + web.Server + "/", dir);
+                AppJsonConverter.Parse(json, out apps, out unmatched, out icons, out packageId, out packageExInfo, out error);
+                Assert.Null(error);
+                Assert.Equal("pkg1", packageId);
+                Assert.Equal(new[] { "task1" }, apps.Select(t => t.ID));
+                Assert.Equal(new[] { "task2" }, unmatched.Select(t => t.ID));
+                manager.AddTask(icons, true);
+                manager.AddTask(apps, true);
+
+                Assert.Equal("downloaded task1", Take(events));
+                string file = Path.Combine(dir, "apps", md5 + ".apk");
+                Assert.Equal(File.ReadAllBytes(served), File.ReadAllBytes(file));
+                // Push and install to the phone are hidden adb commands (empty), so both fail: the
+                // failed push still hands the app to the installer.
+                Assert.Equal("push failed task1", Take(events));
+                Assert.Equal("install failed task1", Take(events));
+                Assert.Equal(NewTask.InstallTaskStatus.INSTALLFAILED, manager.GetDownloadedTaskList().Single().InstallStatus);
+
+                for (int i = 0; i < 100 && Count(db, "DownloadedTaskInfoTable2") == 0; i++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
+                AppDomain restarted = AppDomain.CreateDomain("restarted", null, new AppDomainSetup { ApplicationBase = bin });
+                try
+                {
+                    History history = (History)restarted.CreateInstanceAndUnwrap(typeof(History).Assembly.FullName, typeof(History).FullName);
+                    Assert.Equal(new[] { "task1 DownloadSucceeded " + file }, history.Downloaded(db));
+                }
+                finally
+                {
+                    try { AppDomain.Unload(restarted); } catch (CannotUnloadAppDomainException) { }
+                }
+            }
+            finally
+            {
+                manager.StopInstaller();
+                manager.SetMobile(null);
+                File.Delete(served);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        private static long Count(string db, string table)
+        {
+            using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + db))
+            {
+                connection.Open();
+                using (SQLiteCommand command = new SQLiteCommand("select count(*) from [" + table + "]", connection))
+                {
+                    return (long)command.ExecuteScalar();
+                }
+            }
+        }
+
+        /// <summary>The client started again: its task manager loads the history from the database.</summary>
+        public sealed class History : MarshalByRefObject
+        {
+            public string[] Downloaded(string db)
+            {
+                ITaskManager manager = DynamicFactory.TaskManager();
+                manager.Init(ClientTypeMode.Tool, db);
+                manager.LoadHistoryTask();
+                string[] tasks = manager.GetDownloadedTaskList().Select(t => t.ID + " " + t.DownloadStatus + " " + t.FilePath).ToArray();
+                manager.Destroy();
+                return tasks;
+            }
+        }
+    }
+}
