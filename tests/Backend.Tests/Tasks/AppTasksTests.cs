@@ -116,7 +116,68 @@ namespace Backend.Tests.Tasks
                 manager.StopInstaller();
                 manager.SetMobile(null);
                 File.Delete(served);
-                Directory.Delete(dir, true);
+                Delete(dir);
+            }
+        }
+
+        /// <summary>CheckDownloadTaskMD5: the server names the MD5 of the app it wants; a downloaded
+        /// file with another MD5 is an old app, dropped (file too) and reported.</summary>
+        [Fact]
+        public void ADownloadedAppWhoseMd5IsNotTheOneTheServerNamesIsDroppedAsAnOldApp()
+        {
+            string bin = AppDomain.CurrentDomain.BaseDirectory;
+            string served = Path.Combine(bin, "WebServices", "data", "files", "old.apk");
+            File.Copy(Path.Combine(bin, "Adb", "standin.apk"), served, true);
+            string md5 = MD5Helper.GetMd5OfFile(served);
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            NewTask task = new NewTask("old1", md5, "http://" + web.Server + "/old.apk", Path.Combine(dir, "old.apk"), false, NewTask.DownloadTaskType.Tasking);
+            ITaskManager manager = DynamicFactory.TaskManager();
+            BlockingCollection<string> events = new BlockingCollection<string>();
+            EventHandler<TaskArgs> downloaded = (s, e) => events.Add("downloaded " + e.Task.ID);
+            EventHandler<CheckOldAppResultEventArgs> oldApp = (s, e) => events.Add("old " + string.Join(",", e.TaskIdList));
+            manager.DownloadSucceeded += downloaded;
+            manager.CheckOldAppResult += oldApp;
+            try
+            {
+                // No phone and installs only with a phone: the app stays downloaded.
+                manager.InstallMode = InstallModeEnum.Local;
+                manager.Init(ClientTypeMode.Tool, Path.Combine(dir, "TaskInfo.db"));
+                manager.AddTask(task, true);
+                Assert.Equal("downloaded old1", Take(events));
+                // Listeners hear of the download before the task joins the downloaded list.
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => manager.GetDownloadedTaskList().Any(t => t.ID == "old1"), 10000));
+                manager.CheckAppMD5("old1", md5.ToUpper());
+                manager.CheckAppMD5("old1", new string('0', 32));
+                Assert.Equal("old old1", Take(events));
+                Assert.DoesNotContain(manager.GetDownloadedTaskList(), t => t.ID == "old1");
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => !File.Exists(task.FilePath), 10000));
+                Assert.Empty(events);
+            }
+            finally
+            {
+                manager.InstallMode = InstallModeEnum.Auto;
+                manager.DownloadSucceeded -= downloaded;
+                manager.CheckOldAppResult -= oldApp;
+                File.Delete(served);
+                Delete(dir);
+            }
+        }
+
+        /// <summary>The task database is written in the background: its journal may come and go meanwhile.</summary>
+        private static void Delete(string dir)
+        {
+            for (int i = 0; ; i++)
+            {
+                try
+                {
+                    Directory.Delete(dir, true);
+                    return;
+                }
+                catch (IOException) when (i < 50)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
             }
         }
 
