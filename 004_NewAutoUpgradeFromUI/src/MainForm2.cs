@@ -6,6 +6,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Newtonsoft.Json;
+using ClientUtils;
 
 namespace NewAutoUpgrade.FromUI {
     /// <summary>
@@ -217,6 +218,8 @@ namespace NewAutoUpgrade.FromUI {
             // Calls made before the window handle exists are dropped. Script errors are logged
             // rather than thrown to the caller.
             if(IsHandleCreated) {
+                // Each call to the page is logged as method(args).
+                Logger.Logger.GetLogger(this).Info(packParams(method, args));
                 try {
                     webBrowser1.Document.InvokeScript(method,args);
                 } catch(Exception e) {

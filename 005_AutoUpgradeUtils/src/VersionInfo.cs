@@ -290,6 +290,13 @@ namespace AutoUpgradeUtils
                 dateTimeAtt.Value = dateTime;
                 rootElement.Attributes.Append(dateTimeAtt);
 
+            if (!string.IsNullOrEmpty(versionInfo.ClientVersionId))
+            {
+                XmlAttribute clientVersionIdAtt = xmlDoc.CreateAttribute("clientVersionId");
+                clientVersionIdAtt.Value = versionInfo.ClientVersionId;
+                rootElement.Attributes.Append(clientVersionIdAtt);
+            }
+
             XmlAttribute typeAtt = xmlDoc.CreateAttribute("type");
             typeAtt.Value = versionInfo.ClientType;
             rootElement.Attributes.Append(typeAtt);
