@@ -135,7 +135,8 @@ namespace AutoUpgradeUtils
                     if (watcher == null)
                     {
                         watcher = new FileSystemWatcher();
-                        watcher.NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName | NotifyFilters.LastWrite | NotifyFilters.LastAccess;
+                        // Not LastAccess: the reload reads the file, which would raise the event again.
+                        watcher.NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName | NotifyFilters.LastWrite;
                         System.IO.FileInfo fileInfo = new System.IO.FileInfo(mCurrentConfigPath);
                         watcher.Path = fileInfo.Directory.FullName;
                         watcher.Filter = "configuration.xml";
