@@ -135,7 +135,8 @@ namespace AutoUpgradeUtils
                     if (watcher == null)
                     {
                         watcher = new FileSystemWatcher();
-                        watcher.NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName | NotifyFilters.LastWrite | NotifyFilters.LastAccess;
+                        // Not LastAccess: the reload reads the file, which would raise the event again.
+                        watcher.NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName | NotifyFilters.LastWrite;
                         System.IO.FileInfo fileInfo = new System.IO.FileInfo(mCurrentConfigPath);
                         watcher.Path = fileInfo.Directory.FullName;
                         watcher.Filter = "configuration.xml";
@@ -289,6 +290,13 @@ namespace AutoUpgradeUtils
                 XmlAttribute dateTimeAtt = xmlDoc.CreateAttribute("datetime");
                 dateTimeAtt.Value = dateTime;
                 rootElement.Attributes.Append(dateTimeAtt);
+
+            if (!string.IsNullOrEmpty(versionInfo.ClientVersionId))
+            {
+                XmlAttribute clientVersionIdAtt = xmlDoc.CreateAttribute("clientVersionId");
+                clientVersionIdAtt.Value = versionInfo.ClientVersionId;
+                rootElement.Attributes.Append(clientVersionIdAtt);
+            }
 
             XmlAttribute typeAtt = xmlDoc.CreateAttribute("type");
             typeAtt.Value = versionInfo.ClientType;
