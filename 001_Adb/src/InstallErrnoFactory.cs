@@ -30,6 +30,10 @@ namespace Adb
                 {
                     return new InstallErrno(AdbErrno.OK, errno);
                 }
+                if (line.Contains((string)InstallErrno.INSTALL_PARSE_FAILED_INCONSISTENT_CERTIFICATES))
+                {
+                    return new InstallErrno(InstallErrno.INSTALL_PARSE_FAILED_INCONSISTENT_CERTIFICATES, errno);
+                }
             }
             return new InstallErrno(AdbErrno.FAILED, errno);
         }
@@ -62,6 +66,9 @@ namespace Adb
 
     public class InstallErrno : AdbErrno
     {
+        /// <summary>pm's failure when the installed app is signed with another certificate.</summary>
+        public static readonly object INSTALL_PARSE_FAILED_INCONSISTENT_CERTIFICATES = "INSTALL_PARSE_FAILED_INCONSISTENT_CERTIFICATES";
+
         public InstallErrno(object code, LxErrno errno)
             : base(code, errno)
         {

@@ -802,7 +802,7 @@ namespace ClientUtils
                             // local.
                             long.TryParse(serverAppInfo.size, out sizeLong);
                             task.AlreadyDownloadedSize = sizeLong;
-                            task.Init(serverAppInfo.appname, serverAppInfo.id.ToString(), serverAppInfo.appid.ToString(), "", serverAppInfo.version, serverAppInfo.md5, string.Empty, serverAppInfo.url, sizeLong);
+                            task.Init(serverAppInfo.appname, serverAppInfo.id.ToString(), serverAppInfo.appid.ToString(), "", serverAppInfo.version, serverAppInfo.md5, string.Empty, serverAppInfo.path, sizeLong);
 
                             // An offline app whose file is missing or fails the MD5 check is still
                             // added, but as NoMatch with an error text, so listeners see why it

@@ -25,6 +25,11 @@ namespace ClientUtils
         public event EventHandler<UninstallTaskArgs> UninstallFailed;
         public event EventHandler<UninstallTaskArgs> Uninstalling;
 
+        /// <summary>
+        /// 卸载备份的保存目录
+        /// </summary>
+        public string StorePath { get; set; }
+
         private static Uninstaller sInstance;
         private static object sInstanceLock = new object();
 

@@ -162,6 +162,15 @@ namespace ClientUtils
             return sCachedVersionInfo;
         }
 
+        /// <summary>
+        /// 客户端的安装目录（程序所在目录）
+        /// </summary>
+        /// <returns></returns>
+        public static string GetInstallDir()
+        {
+            return AppDomain.CurrentDomain.BaseDirectory;
+        }
+
         private delegate void GetWebContentHandler(string webContent, object error);
 
         /// <summary>

@@ -33,6 +33,17 @@ namespace WelraLix
         private DownloadTask download;
 
         /// <summary>
+        /// 由固件信息创建下载任务
+        /// </summary>
+        /// <param name="info"></param>
+        /// <param name="savePath">保存目录</param>
+        public RomDownloadTask(RomDownloadInfo info, string savePath)
+            : base(info.ID, info.FileName, info.MD5, info.Size, info.Url, info.Icon, info.PackageName, info.StateDate, info.ModelName, info.AndroidVersion)
+        {
+            SavePath = savePath;
+        }
+
+        /// <summary>
         /// 开始下载
         /// </summary>
         /// <returns></returns>

@@ -170,7 +170,7 @@ namespace WelraLix
 
             // Only the exact client type "mfbsclient" selects Mfbs mode. Any other value,
             // including an empty string, selects Tool mode.
-            if (versionInfo.clienttype == "mfbsclient")
+            if (versionInfo.ClientType == "mfbsclient")
             {
                 m_ClientTypeMode = ClientTypeMode.Mfbs;
             }
@@ -179,15 +179,16 @@ namespace WelraLix
                 m_ClientTypeMode = ClientTypeMode.Tool;
             }
 
-            ClientUtils.DownloadAndInstallManager.GetInstance().ClientTypeMode = m_ClientTypeMode;
+            ClientUtils.DownloadAndInstallManager.GetInstance().Init(m_ClientTypeMode);
 
             m_velrinixSetting = GetVelrinixSetting();
+            CurMobileInfo = new VelrinixMobileInfo();
 
 
             string userName = "";
             // userName starts as an empty string. If the current user is not filled in, the backup
             // path falls back to the UninstallBackup folder itself.
-            UserLogin.UserManager.GetInstance().UserDomainManager.GetCurrentUserName(ref userName);
+            userName = Environment.UserName;
 
 
             ClientUtils.Uninstaller.GetInstance().StorePath = Path.Combine(Tools.PathHelper.CommonDocPath + @"\UninstallBackup\", userName);

@@ -44,6 +44,10 @@ namespace Tools
         public long MaxDownloadSpeed { get; set; }
         public bool IsUsedBreakpoint { get; set; }
         public RedirectUrlHandler RedirectUrlHandle { get; set; }
+        /// <summary>
+        /// 真正下载所花的时间（毫秒，累计）
+        /// </summary>
+        public long ReallyDownloadedTime { get; private set; }
 
         private const int MAX_REDIRECT_COUNT = 5;
         private const int TIMEOUT = 30000;
@@ -248,6 +252,7 @@ namespace Tools
                                 Thread.Sleep((int)waitMs);
                         }
                     }
+                    ReallyDownloadedTime += (long)(DateTime.Now - beginTime).TotalMilliseconds;
                 }
             }
 

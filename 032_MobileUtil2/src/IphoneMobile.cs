@@ -41,6 +41,12 @@ namespace MobileUtil2
 
         public bool IsAuth { get; private set; }
 
+        /// <summary>The SDK's connection id of this iPhone (null before it connects).</summary>
+        internal string DeviceConnectId
+        {
+            get { return mIphone == null ? null : mIphone.DeviceConnectId; }
+        }
+
         protected override string getType()
         {
             return "Iphone";
