@@ -126,19 +126,15 @@ namespace VELRINIX.BLL
                 dic.Add(@"Speed", speedValue.ToString() + @"K/S");
 
                 string downloadStauts = string.Empty;
-                if (roomDownloadNode.RomDownloadStauts == RomDownloadStauts.None)
+                if (roomDownloadNode.RomDownloadStauts == RomDownloadStauts.WaitingDownload)
                 {
                     downloadStauts = @"Waiting";
-                }
-                else if (roomDownloadNode.RomDownloadStauts == RomDownloadStauts.Initializing)
-                {
-                    downloadStauts = @"Initializing";
                 }
                 else if (roomDownloadNode.RomDownloadStauts == RomDownloadStauts.Downloading)
                 {
                     downloadStauts = @"Downloading";
                 }
-                else if (roomDownloadNode.RomDownloadStauts == RomDownloadStauts.Success)
+                else if (roomDownloadNode.RomDownloadStauts == RomDownloadStauts.DownloadSuccess)
                 {
                     downloadStauts = @"Success";
                 }
