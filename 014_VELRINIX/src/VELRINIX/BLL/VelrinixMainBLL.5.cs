@@ -174,7 +174,7 @@ namespace VELRINIX.BLL
                     }
                     catch (Exception ex)
                     {
-                        LogHelper.Error("RunAppleInstall", ex);
+                        Logger.Logger.GetLogger(this).Error("RunAppleInstall", ex);
                     }
                     // Reached after both success and a logged failure, so a failed install does
                     // not block later attempts.
@@ -577,10 +577,10 @@ namespace VELRINIX.BLL
         public bool CheckItunes()
         {
             // The lock serialises detection, so concurrent callers never run
-            // ItunesDetector.CheckItunes at the same time.
+            // the check at the same time.
             lock (itunesLock)
             {
-                return ItunesDetector.CheckItunes();
+                return AppleUtils.IsItunesVersionCorrect(true);
             }
         }
         #endregion
