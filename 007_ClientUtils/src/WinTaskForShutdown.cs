@@ -167,7 +167,7 @@ namespace ClientUtils
             bool result = ShutdownByCmd(10);
             if (result == false)
             {
-                Logger.Logger.GetLogger(typeof(Shutdown)).Error("尝试关机不成功");
+                Logger.Logger.GetLogger(typeof(WinTaskForShutdown)).Error("尝试关机不成功");
             }
             return result;
         }

@@ -37,7 +37,8 @@ namespace WelraLix
             GOTONE,
             MZONE,
             SHENZHOU,
-            RePair
+            RePair,
+            UCOM
         }
     }
 }

@@ -1,8 +1,6 @@
 using Tools;
 using FileManager;
-using Velrinix.Core.RomDownloaded;
 using MobileUtil2;
-using ILoger = Tools.ILoger;
 using log4net;
 
 namespace WelraLix

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DynaimicInterface;
-using Common.Tools;
 using MobileManagerUtil;
 using Tools;
 

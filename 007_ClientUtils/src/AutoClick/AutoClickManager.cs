@@ -8,6 +8,7 @@ using ClientUtils.AutoClick;
 using System.Net;
 using ICSharpCode.SharpZipLib.Zip;
 using Tools;
+using Adb;
 
 
 namespace ClientUtils.AutoClick
