@@ -2,6 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using ClientUtils;
+using MobileBaseLib;
+using MobileUtil2;
+using UserLogin;
 
 namespace WelraLixOld
 {
@@ -10,11 +14,6 @@ namespace WelraLixOld
     /// 代理，用于界面连接目标手机执行长时间任务时弹出此窗口
     /// </summary>
     public delegate void ShowConnectionWizard(Form MainForm, bool is_show);
-    /// <summary>
-    /// Same signature as ClientUtils.BeginHttpGetHandler but a separate type, so delegates of the
-    /// two types can't be assigned to each other.
-    /// </summary>
-    public delegate void BeginHttpGetHandler(string url, Action<object, string> info);
     /// <summary>
     /// 登录结束事件
     /// </summary>
