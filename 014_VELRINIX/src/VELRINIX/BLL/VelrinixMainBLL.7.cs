@@ -25,7 +25,6 @@ using DownloadJsonConverterUtils;
 using UserLogin;
 using Tools;
 using SilentTaskUtils;
-using ClientUtils.PipeUtils;
 
 namespace VELRINIX.BLL
 {
