@@ -7,6 +7,7 @@ using System.Threading;
 using Adb;
 using ClientUtils;
 using IphoneMobileCore;
+using Microsoft.Win32;
 using MobileSentry;
 using USB;
 using WelraLix;
@@ -28,8 +29,24 @@ namespace Backend.Tests.Client
         public readonly string Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         private readonly USBDevice usb = new USBDevice { HId = @"USB\VID_05AC&PID_12A8", InstanceId = @"USB\VID_05AC&PID_12A8\00008030001A2B3C" };
 
+        private const string UNINSTALL = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\ClientTests ";
+        private static readonly string[] AppleComponents = { "iTunes", "Apple Mobile Device Support", "Apple Application Support" };
+        /// <summary>The client's handlers on the phone manager (events of DynamicFactory.MobileManagerObj).</summary>
+        private static readonly string[][] Handlers = { new[] { "MobileAttached", "OnMobileAttached" }, new[] { "MobileConnected", "OnMobileConnected" },
+            new[] { "CurmobileDisconnected", "OnMobileDisconnected" }, new[] { "MobileAuthFailed", "HandleMobileAuthFailed" },
+            new[] { "MobileAuthSucceeded", "HandleMobileAuthSucceeded" }, new[] { "MobileAuthorizing", "HandleMobileAuthorizing" } };
+
         public ClientIphoneFixture()
         {
+            // The iPhone connects once the Apple components are installed (as Windows lists programs; here Mono's registry).
+            foreach (string name in AppleComponents)
+            {
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UNINSTALL + name))
+                {
+                    key.SetValue("Publisher", "Apple Inc.");
+                    key.SetValue("DisplayName", name);
+                }
+            }
             VelrinixSetting.GetInstance().SetAppSavePath(Path.Combine(Dir, "app"));
             VelrinixSetting.GetInstance().SetFirmwareSavePath(Path.Combine(Dir, "rom"));
             Client = VelrinixClient.GetInstance((url, done) => done("offline", null), VersionInfo.GetCurrentVersionInfo(), true);
@@ -85,6 +102,17 @@ namespace Backend.Tests.Client
         public void Dispose()
         {
             Client.Destroy();
+            // The process goes on after the client: its handlers are taken off the phone manager.
+            object manager = DynaimicInterface.DynamicFactory.MobileManagerObj;
+            foreach (string[] handler in Handlers)
+            {
+                EventInfo e = manager.GetType().GetEvent(handler[0]);
+                e.RemoveEventHandler(manager, Delegate.CreateDelegate(e.EventHandlerType, Client, handler[1]));
+            }
+            foreach (string name in AppleComponents)
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(UNINSTALL + name, false);
+            }
             AdbClientCore.killServer();
             AdbClient.ConfigPort(0);
             if (Directory.Exists(Dir))
