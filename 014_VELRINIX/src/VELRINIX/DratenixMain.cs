@@ -11,6 +11,16 @@ namespace VELRINIX
     public partial class DratenixMain
     {
         public VelrinixMainView mVelrinixMainView;
+
+        /// <summary>
+        /// 启动插件: args 为外壳传来的参数(登录用), browserContext 为页面所在的浏览器
+        /// </summary>
+        public DratenixMain(string[] args, IBrowserContext browserContext)
+        {
+            MainParan.LoginArgs = args;
+            InitVelrinixMainFrom(browserContext);
+        }
+
         private void InitVelrinixMainFrom(IBrowserContext fHome)
         {
             StartMessageServer();

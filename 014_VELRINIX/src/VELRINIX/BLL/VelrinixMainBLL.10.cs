@@ -84,14 +84,14 @@ namespace VELRINIX.BLL
                     }
                     string saveAllPath = string.Format("{0}\\{1}", filePath, fileName);
                     NewTask task = new NewTask(Guid.NewGuid().ToString(), taskId, Url, saveAllPath, true, NewTask.DownloadTaskType.File);
-                    if (fileDownload != null)
+                    if (fileDownload == null)
                     {
                         fileDownload = new FileDownload();
                         fileDownload.DownloadFailed += new EventHandler<TaskArgs>(OnDownloadFailed);
                         fileDownload.DownloadSucceeded += new EventHandler<TaskArgs>(OnDownloadSucceeded);
                         fileDownload.Downloading += new EventHandler<TasksArgs>(OnDownloading);
-                        fileDownload.AddTask(task);
                     }
+                    fileDownload.AddTask(task);
                 }
             }
             catch (Exception ex)
@@ -326,7 +326,7 @@ namespace VELRINIX.BLL
                         task = new FileTask(taskId, new Uri(mobilePath), transferPath);
                     }
                     task.CallBack = UploadFileCallBack;
-                    wJBFisou0a.Add(task);
+                    mUploader.Add(task);
                 }
             }
             catch (Exception ex)
@@ -341,7 +341,7 @@ namespace VELRINIX.BLL
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ResumeUploadMobileFile(string taskId)
         {
-            wJBFisou0a.Resume(taskId);
+            mUploader.Resume(taskId);
         }
         /// <summary>
         /// 重试上传手机端文件
@@ -350,7 +350,7 @@ namespace VELRINIX.BLL
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RetryUploadMobileFile(string taskId)
         {
-            wJBFisou0a.Retry(taskId);
+            mUploader.Retry(taskId);
         }
         /// <summary>
         /// 取消上传手机端文件
@@ -359,7 +359,7 @@ namespace VELRINIX.BLL
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CancelUploadMobileFile(string taskId)
         {
-            wJBFisou0a.Remove(taskId);
+            mUploader.Remove(taskId);
         }
         /// <summary>
         /// 处理手机端文件冲突
@@ -388,7 +388,7 @@ namespace VELRINIX.BLL
                         fileConflictOperate = FileConflictOperate.Ask;
                         break;
                 }
-                wJBFisou0a.SolveFileConflict(taskId, fileConflictOperate, isAllUse);
+                mUploader.SolveFileConflict(taskId, fileConflictOperate, isAllUse);
             }
             else
             {

@@ -2,11 +2,9 @@ namespace VELRINIX.BLL
 {
     using CefDependency;
     using ClientUtils;
-    using DownloadJsonConverterUtils;
     using WelraLix;
     using FileManager;
     using IphoneComponent;
-    using Logger;
     using Newtonsoft.Json;
     using System;
     using System.Collections;
@@ -148,12 +146,12 @@ namespace VELRINIX.BLL
         #endregion
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal virtual object InvokeJsWithResult(string method, params object[] args)
+        internal virtual object InvokeMethod(string method, params object[] args)
         {
             return null;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal virtual void InvokeJs(string method, params object[] args)
+        internal virtual void ApplyMethod(string method, params object[] args)
         {
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -234,7 +232,7 @@ namespace VELRINIX.BLL
                     temp.Add("version", tempTask.Version);
                     temp.Add("size", tempTask.Size);
 
-                    temp.Add("iconurl", tempTask.IconAddress);
+                    temp.Add("iconurl", tempTask.IconUrl);
                     temp.Add("filePath", tempTask.FilePath);
 
                     List<Dictionary<string, string>> result = new List<Dictionary<string, string>> { temp };
@@ -286,7 +284,7 @@ namespace VELRINIX.BLL
                         temp.Add("resourceType", task.ResourceType);
                         temp.Add("version", task.Version);
                         temp.Add("size", task.Size);
-                        temp.Add("iconurl", task.IconAddress);
+                        temp.Add("iconurl", task.IconUrl);
                         temp.Add("filePath", task.FilePath);
                         result.Add(temp);
                     }
@@ -322,7 +320,7 @@ namespace VELRINIX.BLL
                     temp.Add("resourceType", tempTask.ResourceType);
                     temp.Add("version", tempTask.Version);
                     temp.Add("size", tempTask.Size);
-                    temp.Add("iconurl", tempTask.IconAddress);
+                    temp.Add("iconurl", tempTask.IconUrl);
                     temp.Add("filePath", tempTask.FilePath);
 
                     List<Dictionary<string, string>> result = new List<Dictionary<string, string>> { temp };
@@ -355,7 +353,7 @@ namespace VELRINIX.BLL
                     temp.Add("resourceType", tempTask.ResourceType);
                     temp.Add("version", tempTask.Version);
                     temp.Add("size", tempTask.Size);
-                    temp.Add("iconurl", tempTask.IconAddress);
+                    temp.Add("iconurl", tempTask.IconUrl);
                     temp.Add("filePath", tempTask.FilePath);
 
                     List<Dictionary<string, string>> result = new List<Dictionary<string, string>> { temp };

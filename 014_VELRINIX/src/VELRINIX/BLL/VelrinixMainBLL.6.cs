@@ -2,7 +2,6 @@ namespace VELRINIX.BLL
 {
     using System;
     using System.Collections.Generic;
-    using ClientUiInterop;
     using Tools;
     using System.IO;
     using System.Threading;
@@ -13,10 +12,8 @@ namespace VELRINIX.BLL
     using SilentTaskUtils;
     using DynaimicInterface.SolidTaskUtils;
     using System.Runtime.CompilerServices;
-    using Logger;
     using ClientUtils;
     using FileManager;
-    using VELRINIX.Public;
     using VELRINIX.UI;
     using MobileBaseLib;
     using System.Drawing;
@@ -685,7 +682,7 @@ namespace VELRINIX.BLL
             string result = BuildResultJson(true, portResult);
             object[] parameters = new object[] { result };
 
-            this.wJBFisou0a.IsConnected = true;
+            this.mUploader.IsConnected = true;
 
             // The port result always goes to the fixed page function setHsIp, not to a callback
             // chosen by the page.

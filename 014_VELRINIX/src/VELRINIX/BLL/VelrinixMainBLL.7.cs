@@ -1,12 +1,5 @@
 using DynaimicInterface;
-using DynaimicInterface.ApkTaskUtils;
-using DynaimicInterface.DownloadTaskUtils;
 using DynaimicInterface.SolidTaskUtils;
-using DynaimicInterface.IosTaskUtils;
-using DynaimicInterface.Velrinix.DBUtils;
-using DynaimicInterface.IphoneTaskUtils;
-using VELRINIX.Common;
-using VELRINIX.GUI;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -15,17 +8,11 @@ using System.Windows.Forms;
 using log4net;
 using Logger;
 using System.Threading;
-using DynaimicInterface.LocalDataUtils.Zhihuijia;
-using DynaimicInterface.AssistantGui;
-using DynamicUpdate;
-using DynaimicInterface.LocalData;
-using DynaimicInterface.LocalDataUtils;
-using DownloadBizConverter;
-using DownloadJsonConverterUtils;
 using UserLogin;
 using Tools;
 using SilentTaskUtils;
 using ClientUtils.PipeUtils;
+using Synchronization;
 
 namespace VELRINIX.BLL
 {

@@ -11,11 +11,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
+using Synchronization;
 using Timing;
 using Tools;
 using Tools.KeyValueDbUtils;
 using Tools.XYApi;
-using UC0domVDWVEQRdoptp;
 using UserLogin;
 
 namespace VELRINIX.BLL
@@ -187,7 +187,7 @@ namespace VELRINIX.BLL
         {
             // This reports the built-in defaults, not the paths currently saved in the settings.
             var pathDic = new Dictionary<string, string>();
-            pathDic.Add(E("YXBwU2F2ZVBhdGg=", "04b9e763"), t44FeokagK);
+            pathDic.Add(E("YXBwU2F2ZVBhdGg=", "04b9e763"), defaultAppSavePath);
             pathDic.Add(E("ZmlybXdhcmVTYXZlUGF0aA==", "98143285"), defaultFirmwareSavePath);
             GoSABM0oMP(callback, new object[] { BuildResultJson(true, pathDic) });
         }
@@ -212,7 +212,7 @@ namespace VELRINIX.BLL
                 // The sentinel string from the page is treated the same as a missing value.
                 if (string.IsNullOrEmpty(appSavePath) || appSavePath.Equals(E("dW5kZWZpbmVk", "db245cbf550")))
                 {
-                    appSavePath = t44FeokagK;
+                    appSavePath = defaultAppSavePath;
                 }
 
                 if (string.IsNullOrEmpty(firmwareSavePath) || firmwareSavePath.Equals(E("dW5kZWZpbmVk", "a9b1ed1a12e4")))
@@ -222,7 +222,7 @@ namespace VELRINIX.BLL
             }
             catch (Exception e)
             {
-                appSavePath = t44FeokagK;
+                appSavePath = defaultAppSavePath;
                 firmwareSavePath = defaultFirmwareSavePath;
                 Logger.Logger.GetLogger(this).Error(E("c2V0RG93bmxvYWRQYXRo5byC5bi477ya5Z+65LqONSVgbENt44iYMtuc5bi4NhgqKYgkHg==", "dd2eea7b4") + json, e);
             }

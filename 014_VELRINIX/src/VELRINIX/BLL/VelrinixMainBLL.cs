@@ -171,7 +171,7 @@ namespace VELRINIX.BLL
                 velrinixClient = WelraLix.VelrinixClient.GetInstance(BeginHttpGet, mVersionInfo, true);
                 velrinixClient.OnMobileAdd += new WelraLix.VelrinixClient.MobileStatusChangeEventHandler(OnMobileConnected);
                 velrinixClient.OnMobileRemove += new WelraLix.VelrinixClient.MobileStatusChangeEventHandler(OnMobileDisconnected);
-                velrinixClient.OnFullPhoneDesGot += new EventHandler(OnDisplaySettingsChanged);
+                velrinixClient.OnFullPhoneDesGot += new EventHandler(OnDisplaySettingsChanged2);
                 velrinixClient.MobileAuthorizing += new EventHandler(OnMobileAuthorizing);
                 velrinixClient.MobileAuthSucceeded += new EventHandler(OnMobileAuthSucceeded);
                 velrinixClient.MobileAuthFailed += new EventHandler(OnMobileAuthFailed);

@@ -36,6 +36,25 @@ namespace VELRINIX.UI
 
         private Assembly aExeassembly;
 
+        /// <summary>
+        /// The full-screen view of the phone's screen: the first image comes from fetchCaptureFile
+        /// when the window loads, and each frame of the player fetches a new one.
+        /// </summary>
+        public Screen_Shot_FullSreen(FetchMobileScreen fetchCaptureFile)
+        {
+            InitializeComponent();
+            mFetchCaptureFileCallback = fetchCaptureFile;
+            aExeassembly = Assembly.GetExecutingAssembly();
+            // Frames are fetched on the player's thread and shown on the window's own.
+            mScreenPlayer = new ScreenPlayer(() => BeginInvoke(new MethodInvoker(update_screen_shot)), null);
+            components = new Container();
+            Timer refreshTimer = new Timer(components);
+            refreshTimer.Interval = 500;
+            refreshTimer.Tick += new EventHandler(RefreshTimer_Tick);
+            refreshTimer.Start();
+            WindowState = FormWindowState.Maximized;
+        }
+
         [DllImport("user32.dll", EntryPoint = "GetLastInputInfo")]
         public static extern bool GetLastInputInfo(ref LASTINPUTINFO plii);
 

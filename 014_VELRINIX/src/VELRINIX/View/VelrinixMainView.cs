@@ -123,6 +123,14 @@ namespace VELRINIX.View
             Logger.Logger.GetLogger("VelrinixMainView.Log").Debug(text);
         }
 
+        /// <summary>
+        /// 外壳的窗口关闭时
+        /// </summary>
+        internal void OnWindowClose()
+        {
+            Destroy();
+        }
+
         internal new void Destroy()
         {
             Logger.Logger.GetLogger(this).Info("pppppppppppppppp enter destory");
