@@ -16,7 +16,11 @@ namespace Tools.KeyValueDbUtils
 
         protected readonly SQLiteDBHelper mDbHelper;
 
-        /// <param name="createIfNotExists">create the file's folder and the table when missing</param>
+        /// <summary>Whether the table is still to be created on first use.</summary>
+        private bool mCreateTable;
+
+        /// <param name="createIfNotExists">create the file's folder and, on first use, the table when missing
+        /// (so a file that cannot be opened fails only when the store is used)</param>
         public KeyValueDbManager(string dbPath, string password, bool createIfNotExists = true)
         {
             mDbHelper = new SQLiteDBHelper(dbPath, password);
@@ -24,7 +28,16 @@ namespace Tools.KeyValueDbUtils
             {
                 string dir = Path.GetDirectoryName(Path.GetFullPath(dbPath));
                 Directory.CreateDirectory(dir);
+                mCreateTable = true;
+            }
+        }
+
+        private void CreateTable()
+        {
+            if (mCreateTable)
+            {
                 mDbHelper.ExecuteNonQuery(CREATE_TABLE);
+                mCreateTable = false;
             }
         }
 
@@ -37,6 +50,7 @@ namespace Tools.KeyValueDbUtils
 
         public void InsertOrUpdateKeyValue(string key, string value)
         {
+            CreateTable();
             mDbHelper.ExecuteNonQuery("INSERT OR REPLACE INTO [KeyValueTable] ([Key],[Value],[UpdateTime]) VALUES (@Key,@Value,@UpdateTime)",
                 new SQLiteParameter("@Key", key),
                 new SQLiteParameter("@Value", value),
@@ -45,6 +59,7 @@ namespace Tools.KeyValueDbUtils
 
         protected KeyValueInfo GetKeyValueInfo(string key)
         {
+            CreateTable();
             DataTable table = mDbHelper.ExecuteDataTable("SELECT [Key],[Value],[UpdateTime] FROM [KeyValueTable] WHERE [Key]=@Key",
                 new SQLiteParameter("@Key", key));
             if (table.Rows.Count == 0)
