@@ -1,8 +1,8 @@
-namespace Tools
+namespace WelraLix
 {
     /// <summary>
-    /// Stand-in for the resource strings 015 reads (the resources are missing): every string is
-    /// string.Empty.
+    /// Stand-in for the part's missing string resources (Res): the texts are hidden, so every
+    /// lookup returns string.Empty.
     /// </summary>
     internal static class Res
     {
