@@ -11,7 +11,6 @@ using System.Threading;
 using UserLogin;
 using Tools;
 using SilentTaskUtils;
-using ClientUtils.PipeUtils;
 using Synchronization;
 
 namespace VELRINIX.BLL
