@@ -31,27 +31,27 @@ namespace Backend.Tests.Plugin
         [Fact]
         public void TheShellStartsThePluginAndCallsThePagesMethods()
         {
-            Assert.True(FunctionLibrary.Initialized);
-            Assert.Equal("file:///html/PC/DRATENIX/app.html", f.Library.GetUiIndexFile());
-            Assert.Contains("GetMobileStatus : function", FunctionLibrary.GetJavascriptExtensionText("VELRINIX"));
-            Assert.Equal("", f.Call("NoSuchFunction"));
+            Assert.Equal("True", f.Plugin.Eval(p => FunctionLibrary.Initialized.ToString()));
+            Assert.Equal("file:///html/PC/DRATENIX/app.html", f.Plugin.Eval(p => p.Library.GetUiIndexFile()));
+            Assert.Contains("GetMobileStatus : function", f.Plugin.Eval(p => FunctionLibrary.GetJavascriptExtensionText("VELRINIX")));
+            Assert.Equal("", f.Plugin.Call("NoSuchFunction"));
         }
 
         [Fact]
         public void GetMobileStatusSaysNoPhoneIsConnected()
         {
-            f.Call("GetMobileStatus", "onStatus");
-            Assert.Equal("2", (string)Data(f.Js("onStatus"))["connectResult"]);
+            f.Plugin.Call("GetMobileStatus", "onStatus");
+            Assert.Equal("2", (string)Data(f.Plugin.Js("onStatus"))["connectResult"]);
         }
 
         [Fact]
         public void LocalStorageKeepsAValue()
         {
-            f.Call("SetLocalStorage", "FilterPhones", "138", "onSet");
-            Data(f.Js("onSet"));
-            f.Call("GetLocalStorage", "FilterPhones", "onGet");
+            f.Plugin.Call("SetLocalStorage", "FilterPhones", "138", "onSet");
+            Data(f.Plugin.Js("onSet"));
+            f.Plugin.Call("GetLocalStorage", "FilterPhones", "onGet");
             // The value's key in the answer is a hidden string (empty here).
-            Assert.Equal("138", (string)Data(f.Js("onGet"))[""]);
+            Assert.Equal("138", (string)Data(f.Plugin.Js("onGet"))[""]);
         }
     }
 }
