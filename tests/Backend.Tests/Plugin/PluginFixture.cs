@@ -1,11 +1,16 @@
 using System;
-using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
 using Adb;
 using Backend.Tests.WebServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using VELRINIX;
+using VELRINIX.BLL;
 using Xunit;
 
 namespace Backend.Tests.Plugin
@@ -21,9 +26,14 @@ namespace Backend.Tests.Plugin
         public readonly PluginSide Plugin;
         private readonly AppDomain domain;
         private readonly string cwd = Directory.GetCurrentDirectory();
+        private readonly string display = Environment.GetEnvironmentVariable("DISPLAY");
+        private readonly Process xvfb;
 
         public PluginFixture()
         {
+            // The client's timers are window timers: an X display of its own.
+            xvfb = Process.Start(new ProcessStartInfo("Xvfb", "-displayfd 1 -nolisten tcp") { UseShellExecute = false, RedirectStandardOutput = true });
+            Environment.SetEnvironmentVariable("DISPLAY", ":" + xvfb.StandardOutput.ReadLine());
             string config = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".config");
             File.WriteAllText(config, "<configuration><appSettings>"
                 + "<add key='loginConfigUrl' value='http://" + Web.Server + "/xml/ServerTest.xml' />"
@@ -39,6 +49,9 @@ namespace Backend.Tests.Plugin
             try { AppDomain.Unload(domain); } catch (CannotUnloadAppDomainException) { }
             Directory.SetCurrentDirectory(cwd);
             Web.Dispose();
+            xvfb.Kill();
+            xvfb.WaitForExit(5000);
+            Environment.SetEnvironmentVariable("DISPLAY", display);
         }
     }
 
@@ -49,11 +62,19 @@ namespace Backend.Tests.Plugin
     public sealed class PluginSide : MarshalByRefObject, IBrowserContext
     {
         public readonly FunctionLibrary Library = new FunctionLibrary();
-        private readonly BlockingCollection<string> scripts = new BlockingCollection<string>();
+        private readonly List<string> scripts = new List<string>();
 
         public PluginSide()
         {
             Library.Initialize("", this);
+            // The page logs the user in first; the task, silent, firmware and upload managers are
+            // then set up five seconds later.
+            Call("SetUserLoginInfo", "{\"userInfo\":{\"user\":{\"fOperUserId\":\"u1\",\"userName\":\"Ann\",\"staffCode\":\"s9\"}}}");
+            FieldInfo uploader = typeof(VelrinixMainBLL).GetField("mUploader", BindingFlags.Instance | BindingFlags.NonPublic);
+            for (int i = 0; i < 300 && uploader.GetValue(FunctionLibrary.VelrinixMainView) == null; i++)
+            {
+                Thread.Sleep(100);
+            }
         }
 
         public override object InitializeLifetimeService()
@@ -67,19 +88,34 @@ namespace Backend.Tests.Plugin
             return Library.ReflectionInvoke(JsonConvert.SerializeObject(new[] { new { Function = function, Parameters = JsonConvert.SerializeObject(args) } }));
         }
 
-        /// <summary>The first argument of the next call of window.function(...), other scripts skipped.</summary>
-        public string Js(string function, int ms = 20000)
+        /// <summary>The first argument of the first call of window.function(...) whose argument holds
+        /// text (waits for it); the other scripts are kept for later.</summary>
+        public string Js(string function, string text = "", int ms = 60000)
         {
             DateTime end = DateTime.Now.AddMilliseconds(ms);
-            string script;
-            while (scripts.TryTake(out script, Math.Max(0, (int)(end - DateTime.Now).TotalMilliseconds)))
+            lock (scripts)
             {
-                if (script.StartsWith("window." + function + "("))
+                while (true)
                 {
-                    return (string)JArray.Parse("[" + script.Substring(function.Length + 8, script.Length - function.Length - 9) + "]")[0];
+                    foreach (string script in scripts)
+                    {
+                        if (script.StartsWith("window." + function + "("))
+                        {
+                            string arg = (string)JArray.Parse("[" + script.Substring(function.Length + 8, script.Length - function.Length - 9) + "]")[0];
+                            if (arg.Contains(text))
+                            {
+                                scripts.Remove(script);
+                                return arg;
+                            }
+                        }
+                    }
+                    TimeSpan left = end - DateTime.Now;
+                    if (left <= TimeSpan.Zero || !Monitor.Wait(scripts, left))
+                    {
+                        throw new TimeoutException("no call of " + function + " in " + string.Join(" ", scripts.Select(t => t.Substring(0, Math.Min(t.Length, 300)))));
+                    }
                 }
             }
-            throw new TimeoutException("no call of " + function);
         }
 
         /// <summary>Reads the client's state in the plug-in's AppDomain.</summary>
@@ -90,7 +126,11 @@ namespace Backend.Tests.Plugin
 
         public void ExecuteJavaScript(string jsCode)
         {
-            scripts.Add(jsCode);
+            lock (scripts)
+            {
+                scripts.Add(jsCode);
+                Monitor.PulseAll(scripts);
+            }
         }
 
         public void SetWindowResource(WindowResourceType resourceType, string iconPath, string displayName)

@@ -83,7 +83,7 @@ namespace VELRINIX.BLL
                         filePath = dirInfoNew.FullName;
                     }
                     string saveAllPath = string.Format("{0}\\{1}", filePath, fileName);
-                    NewTask task = new NewTask(Guid.NewGuid().ToString(), taskId, Url, saveAllPath, true, NewTask.DownloadTaskType.File);
+                    NewTask task = new NewTask(taskId, string.Empty, Url, saveAllPath, true, NewTask.DownloadTaskType.File);
                     if (fileDownload == null)
                     {
                         fileDownload = new FileDownload();
