@@ -65,6 +65,8 @@ namespace Backend.Tests.Plugin
             Assert.Equal("no mobile connected!", (string)Data(f.Plugin.Js("onUpgradable"), false));
             f.Plugin.Call("RefreshMobilePicture", "onPicture");
             Data(f.Plugin.Js("onPicture"), false);
+            // The full-screen window opens (on the display) with no picture to show.
+            Assert.Equal("True", f.Plugin.Call("FullScreenMobilePicture"));
         }
 
         [Fact]
