@@ -9,6 +9,7 @@ using System.Net;
 using ICSharpCode.SharpZipLib.Zip;
 using Tools;
 using Adb;
+using System.Configuration;
 
 
 namespace ClientUtils.AutoClick
@@ -154,7 +155,7 @@ namespace ClientUtils.AutoClick
             String result = String.Empty;
             try
             {
-                HttpWebRequest httpRequest = (HttpWebRequest)WebRequest.Create("https://leancloud.cn/1.1/functions/autoClickV1");
+                HttpWebRequest httpRequest = (HttpWebRequest)WebRequest.Create(ConfigurationManager.AppSettings["autoClickServer"] ?? "https://leancloud.cn/1.1/functions/autoClickV1");
                 httpRequest.Method = "POST";
                 httpRequest.ContentType = "application/json; charset=utf-8";
                 httpRequest.Headers.Set("X-LC-Id", "YOUR_LEANCLOUD_APP_ID");

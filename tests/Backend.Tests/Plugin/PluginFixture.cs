@@ -38,6 +38,7 @@ namespace Backend.Tests.Plugin
             File.WriteAllText(config, "<configuration><appSettings>"
                 + "<add key='loginConfigUrl' value='http://" + Web.Server + "/xml/ServerTest.xml' />"
                 + "<add key='upgradeServer' value='" + Web.Server + "/welralix/api/update/pubapi/checkupdate' />"
+                + "<add key='autoClickServer' value='http://" + Web.Server + "/autoClickV1' />"
                 + "</appSettings></configuration>");
             domain = AppDomain.CreateDomain("plugin", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
             Plugin = (PluginSide)domain.CreateInstanceAndUnwrap(typeof(PluginSide).Assembly.FullName, typeof(PluginSide).FullName);
