@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Adb;
+using Backend.Tests.Iphone;
 using ClientUtils;
 using IphoneMobileCore;
 using Microsoft.Win32;
@@ -29,8 +30,6 @@ namespace Backend.Tests.Client
         public readonly string Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         private readonly USBDevice usb = new USBDevice { HId = @"USB\VID_05AC&PID_12A8", InstanceId = @"USB\VID_05AC&PID_12A8\00008030001A2B3C" };
 
-        private const string UNINSTALL = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\ClientTests ";
-        private static readonly string[] AppleComponents = { "iTunes", "Apple Mobile Device Support", "Apple Application Support" };
         /// <summary>The client's handlers on the phone manager (events of DynamicFactory.MobileManagerObj).</summary>
         private static readonly string[][] Handlers = { new[] { "MobileAttached", "OnMobileAttached" }, new[] { "MobileConnected", "OnMobileConnected" },
             new[] { "CurmobileDisconnected", "OnMobileDisconnected" }, new[] { "MobileAuthFailed", "HandleMobileAuthFailed" },
@@ -39,14 +38,7 @@ namespace Backend.Tests.Client
         public ClientIphoneFixture()
         {
             // The iPhone connects once the Apple components are installed (as Windows lists programs; here Mono's registry).
-            foreach (string name in AppleComponents)
-            {
-                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UNINSTALL + name))
-                {
-                    key.SetValue("Publisher", "Apple Inc.");
-                    key.SetValue("DisplayName", name);
-                }
-            }
+            IphoneFixture.InstallAppleComponents(true);
             VelrinixSetting.GetInstance().SetAppSavePath(Path.Combine(Dir, "app"));
             VelrinixSetting.GetInstance().SetFirmwareSavePath(Path.Combine(Dir, "rom"));
             Client = VelrinixClient.GetInstance((url, done) => done("offline", null), VersionInfo.GetCurrentVersionInfo(), true);
@@ -71,33 +63,15 @@ namespace Backend.Tests.Client
         /// <summary>The iPhone comes on the USB; the SDK then reports it (its state file's device line goes and comes back).</summary>
         public void Plug()
         {
-            Usb("OnUsbConnected", UsbDeviceTypeEnum.iPhone, usb, false);
-            string state = Environment.GetEnvironmentVariable("XYSDK_STATE");
-            string[] lines = File.ReadAllLines(state);
-            ManualResetEvent gone = new ManualResetEvent(false);
-            EventHandler<IphoneMobileCore.Event.ConnectForXYSdkEventArgs> onGone = (s, e) => gone.Set();
-            DeviceManagerForXYSdk.getInstance().Disconnect += onGone;
-            try
-            {
-                File.WriteAllLines(state, lines.Where(line => !line.StartsWith("device ")));
-                Assert.True(gone.WaitOne(5000), "the stand-in iPhone did not go");
-            }
-            finally
-            {
-                DeviceManagerForXYSdk.getInstance().Disconnect -= onGone;
-                File.WriteAllLines(state, lines);
-            }
+            IphoneFixture.Usb("OnUsbConnected", UsbDeviceTypeEnum.iPhone, usb, false);
+            IphoneFixture.Replug();
         }
 
         public void Unplug()
         {
-            Usb("OnUsbDisconnected", usb);
+            IphoneFixture.Usb("OnUsbDisconnected", usb);
         }
 
-        private static void Usb(string method, params object[] args)
-        {
-            typeof(DetectDeviceType).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(DetectDeviceType.Instance, args);
-        }
 
         public void Dispose()
         {
@@ -109,10 +83,7 @@ namespace Backend.Tests.Client
                 EventInfo e = manager.GetType().GetEvent(handler[0]);
                 e.RemoveEventHandler(manager, Delegate.CreateDelegate(e.EventHandlerType, Client, handler[1]));
             }
-            foreach (string name in AppleComponents)
-            {
-                Registry.LocalMachine.DeleteSubKeyTree(UNINSTALL + name, false);
-            }
+            IphoneFixture.InstallAppleComponents(false);
             AdbClientCore.killServer();
             AdbClient.ConfigPort(0);
             if (Directory.Exists(Dir))

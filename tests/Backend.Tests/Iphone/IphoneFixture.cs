@@ -1,10 +1,14 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using ICSharpCode.SharpZipLib.Zip;
 using IDBTool;
 using IphoneMobileCore;
 using IphoneMobileCore.Event;
+using Microsoft.Win32;
+using MobileSentry;
 using Xunit;
 
 namespace Backend.Tests.Iphone
@@ -53,6 +57,55 @@ namespace Backend.Tests.Iphone
                 zip.Write(plist, 0, plist.Length);
             }
             return path;
+        }
+
+        /// <summary>Tells the USB detector (DetectDeviceType) that a device came or went, as its listing would.</summary>
+        public static void Usb(string method, params object[] args)
+        {
+            typeof(DetectDeviceType).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(DetectDeviceType.Instance, args);
+        }
+
+        /// <summary>Unplugs the stand-in iPhone (its state file's device line) and plugs it in again.</summary>
+        public static void Replug()
+        {
+            string state = Environment.GetEnvironmentVariable("XYSDK_STATE");
+            string[] lines = File.ReadAllLines(state);
+            ManualResetEvent gone = new ManualResetEvent(false);
+            EventHandler<ConnectForXYSdkEventArgs> onGone = (s, e) => gone.Set();
+            DeviceManagerForXYSdk.getInstance().Disconnect += onGone;
+            try
+            {
+                File.WriteAllLines(state, lines.Where(line => !line.StartsWith("device ")));
+                Assert.True(gone.WaitOne(5000), "the stand-in iPhone did not go");
+            }
+            finally
+            {
+                DeviceManagerForXYSdk.getInstance().Disconnect -= onGone;
+                File.WriteAllLines(state, lines);
+            }
+        }
+
+        private const string UNINSTALL = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\BackendTests ";
+        private static readonly string[] AppleComponents = { "iTunes", "Apple Mobile Device Support", "Apple Application Support" };
+
+        /// <summary>The Apple components as Windows lists installed programs (here Mono's registry).</summary>
+        public static void InstallAppleComponents(bool installed)
+        {
+            foreach (string name in AppleComponents)
+            {
+                if (installed)
+                {
+                    using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UNINSTALL + name))
+                    {
+                        key.SetValue("Publisher", "Apple Inc.");
+                        key.SetValue("DisplayName", name);
+                    }
+                }
+                else
+                {
+                    Registry.LocalMachine.DeleteSubKeyTree(UNINSTALL + name, false);
+                }
+            }
         }
 
         public void Dispose()

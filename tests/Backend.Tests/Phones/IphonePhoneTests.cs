@@ -26,8 +26,6 @@ namespace Backend.Tests.Phones
     [Collection("Iphone")]
     public class IphonePhoneTests
     {
-        private const string UNINSTALL = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\";
-        private static readonly string[] AppleComponents = { "iTunes", "Apple Mobile Device Support", "Apple Application Support" };
 
         private readonly IphoneFixture f;
 
@@ -43,50 +41,8 @@ namespace Backend.Tests.Phones
             return item;
         }
 
-        private static void Usb(string method, params object[] args)
-        {
-            typeof(DetectDeviceType).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(DetectDeviceType.Instance, args);
-        }
 
-        /// <summary>Unplugs the stand-in iPhone (its state file's device line) and plugs it in again.</summary>
-        private void Replug()
-        {
-            string state = Path.Combine(f.Dir, "XYSDK.state");
-            string[] lines = File.ReadAllLines(state);
-            ManualResetEvent gone = new ManualResetEvent(false);
-            EventHandler<IphoneMobileCore.Event.ConnectForXYSdkEventArgs> onGone = (s, e) => gone.Set();
-            DeviceManagerForXYSdk.getInstance().Disconnect += onGone;
-            try
-            {
-                File.WriteAllLines(state, lines.Where(line => !line.StartsWith("device ")));
-                Assert.True(gone.WaitOne(5000), "the stand-in iPhone did not go");
-            }
-            finally
-            {
-                DeviceManagerForXYSdk.getInstance().Disconnect -= onGone;
-                File.WriteAllLines(state, lines);
-            }
-        }
 
-        /// <summary>The Apple components as Windows lists installed programs (here Mono's registry).</summary>
-        private static void InstallAppleComponents(bool installed)
-        {
-            foreach (string name in AppleComponents)
-            {
-                if (installed)
-                {
-                    using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UNINSTALL + "BackendTests " + name))
-                    {
-                        key.SetValue("Publisher", "Apple Inc.");
-                        key.SetValue("DisplayName", name);
-                    }
-                }
-                else
-                {
-                    Registry.LocalMachine.DeleteSubKeyTree(UNINSTALL + "BackendTests " + name, false);
-                }
-            }
-        }
 
         [Fact]
         public void TheIphoneSentryFindsTheStandInIphoneWhichBecomesTheCurrentPhoneWithItsDetails()
@@ -106,16 +62,16 @@ namespace Backend.Tests.Phones
             IphoneManager iphones = (IphoneManager)DynamicFactory.IphoneManagerObj;
             try
             {
-                InstallAppleComponents(true);
+                IphoneFixture.InstallAppleComponents(true);
                 Assert.Equal(0, iphones.CheckRun());
                 // MobileManager.init's iPhone side (its Android side would start an adb server).
                 iphones.init();
-                Usb("OnUsbConnected", UsbDeviceTypeEnum.iPhone, usb, false);
+                IphoneFixture.Usb("OnUsbConnected", UsbDeviceTypeEnum.iPhone, usb, false);
                 Assert.Equal("attached", Take(events));
                 IIphoneMobile iphone = Assert.IsAssignableFrom<IIphoneMobile>(found);
                 // The Apple service cannot be started here (Windows), so the connection waits for
                 // the phone in that step: it connects when the SDK reports it.
-                Replug();
+                IphoneFixture.Replug();
                 Assert.Equal(new[] { "authorised", "connected True" }, new[] { Take(events), Take(events) }.OrderBy(e => e));
                 Assert.True(iphone.IsAuth);
                 Assert.Equal("00008030-001A2B3C4D5E6F70", iphone.UDID);
@@ -135,7 +91,7 @@ namespace Backend.Tests.Phones
                 iphone.GetPackagesName(json => packages = json);
                 Assert.Contains("\"PakcageName\":\"com.apple.Pages\"", packages);
 
-                Usb("OnUsbDisconnected", usb);
+                IphoneFixture.Usb("OnUsbDisconnected", usb);
                 Assert.Equal("gone", Take(events));
             }
             finally
@@ -145,7 +101,7 @@ namespace Backend.Tests.Phones
                 manager.MobileAuthSucceeded -= authorised;
                 manager.CurmobileDisconnected -= gone;
                 iphones.destroy();
-                InstallAppleComponents(false);
+                IphoneFixture.InstallAppleComponents(false);
             }
         }
 
