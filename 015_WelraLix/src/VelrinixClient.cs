@@ -182,12 +182,10 @@ namespace WelraLix
             ClientUtils.DownloadAndInstallManager.GetInstance().Init(m_ClientTypeMode);
 
             m_velrinixSetting = GetVelrinixSetting();
-            CurMobileInfo = new VelrinixMobileInfo();
 
 
             string userName = "";
-            // userName starts as an empty string. If the current user is not filled in, the backup
-            // path falls back to the UninstallBackup folder itself.
+            // The uninstall backups are kept per user, under the current user's name.
             userName = Environment.UserName;
 
 
@@ -318,7 +316,14 @@ namespace WelraLix
         public void InitMobileManager(bool isOpenIphone)
         {
             // All handlers are attached before init, so a phone that is already plugged in when
-            // monitoring starts is not missed.
+            // monitoring starts is not missed. A second call (the page's) detaches them first, so
+            // each event is still handled once.
+            DynaimicInterface.DynamicFactory.MobileManagerObj.MobileAttached -= OnMobileAttached;
+            DynaimicInterface.DynamicFactory.MobileManagerObj.MobileConnected -= OnMobileConnected;
+            DynaimicInterface.DynamicFactory.MobileManagerObj.CurmobileDisconnected -= OnMobileDisconnected;
+            DynaimicInterface.DynamicFactory.MobileManagerObj.MobileAuthFailed -= HandleMobileAuthFailed;
+            DynaimicInterface.DynamicFactory.MobileManagerObj.MobileAuthSucceeded -= HandleMobileAuthSucceeded;
+            DynaimicInterface.DynamicFactory.MobileManagerObj.MobileAuthorizing -= HandleMobileAuthorizing;
             DynaimicInterface.DynamicFactory.MobileManagerObj.MobileAttached += OnMobileAttached;
 
             
@@ -369,6 +374,8 @@ namespace WelraLix
 
                     m_silentManager.Start(m_mobile);
 
+                    // The phone's info exists from the first phone on (GetMobileStatus reads none before).
+                    CurMobileInfo = CurMobileInfo ?? new VelrinixMobileInfo();
                     CurMobileInfo.SetCurrentMobile(m_mobile);
                     if (OnMobileAdd != null)
                     {

@@ -51,6 +51,10 @@ namespace DynaimicInterface.SolidTaskUtils {
 
         void AddInitTask(NewTask task);
 
+        void InsertDownloadedTaskByExternalApp(int index, NewTask task, out NewTask resultTask);
+
+        void AddWaitingInstallTaskByExternalApp(NewTask task, out NewTask resultTask);
+
         void AddSilentTask(List<NewTask> tasks);
 
         void ClearAllSilentTask();

@@ -24,7 +24,7 @@ namespace Backend.Tests.Client
         {
             this.iphone = iphone;
             this.f = f;
-            if (f.Events.Count > 0 || f.Client.CurMobileInfo.Connectstatu != VelrinixMobileInfo.ConnectStatus.CONNECTED)
+            if (f.Events.Count > 0 || f.Client.CurMobileInfo == null || f.Client.CurMobileInfo.Connectstatu != VelrinixMobileInfo.ConnectStatus.CONNECTED)
             {
                 Assert.StartsWith("add ", f.Take());
             }
@@ -46,11 +46,14 @@ namespace Backend.Tests.Client
             Assert.Equal("00008030-001A2B3C4D5E6F70", f.Client.IphoneUDID);
             Assert.True(f.Client.IsIphoneAuth);
 
+            // The page's InitMobileManager starts the watch again: each phone event is still handled once.
+            f.Client.InitMobileManager(true);
             f.Unplug();
             Assert.Equal("remove iPhone 11 DISCONNECT", f.Take());
             Assert.Null(f.Client.IphoneUDID);
             f.Plug();
             Assert.Equal("add IPHONE iPhone 11 CONNECTED", f.Take());
+            Assert.False(f.Events.TryTake(out string again, 3000), again);
         }
 
         [Fact]

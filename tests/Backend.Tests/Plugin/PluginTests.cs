@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Tools;
 using VELRINIX;
@@ -39,6 +40,12 @@ namespace Backend.Tests.Plugin
             Assert.Equal("file:///html/PC/DRATENIX/app.html", f.Plugin.Eval(p => p.Library.GetUiIndexFile()));
             Assert.Contains("GetMobileStatus : function", f.Plugin.Eval(p => FunctionLibrary.GetJavascriptExtensionText("VELRINIX")));
             Assert.Equal("", f.Plugin.Call("NoSuchFunction"));
+            // The window's icons (from Resource.dll beside the program) are saved and handed to the browser.
+            Assert.True(File.Exists(f.Plugin.Js("TaskBar")));
+            Assert.True(File.Exists(f.Plugin.Js("Tray")));
+            // An asynchronous call runs the view's method and sends its result to the callback.
+            f.Plugin.Call("__AsyncInvoke", "GetCurrentTheme", "[]", "onAsync");
+            Assert.Equal(f.Plugin.Call("GetCurrentTheme"), f.Plugin.Js("onAsync"));
         }
 
         [Fact]
@@ -48,8 +55,10 @@ namespace Backend.Tests.Plugin
             JToken config = Data(f.Plugin.Js("onConfig"));
             Assert.Equal("120", (string)config["versionCode"]);
             Assert.Equal("Client", (string)config["name"]);
+            Assert.Equal("Ann", f.Plugin.Eval(p => MonitorInfo.GetInstance().UserName));
+            // The agreement's fields need the user and a phone: without a phone they are empty.
             f.Plugin.Call("GetProtocolInfo", "onProtocol");
-            Assert.Equal("Ann", (string)Data(f.Plugin.Js("onProtocol"))["$ManagerName"]);
+            Assert.Empty(Data(f.Plugin.Js("onProtocol")));
             f.Plugin.Call("GetLoginUrl", "onLoginUrl");
             Assert.Equal("", (string)Data(f.Plugin.Js("onLoginUrl"))["url"]);
         }
@@ -58,7 +67,9 @@ namespace Backend.Tests.Plugin
         public void WithoutAPhoneTheStatusAndThePhonesAppsSayNone()
         {
             f.Plugin.Call("GetMobileStatus", "onStatus");
-            Assert.Equal("2", (string)Data(f.Plugin.Js("onStatus"))["connectResult"]);
+            Assert.Equal("0", (string)Data(f.Plugin.Js("onStatus"))["connectResult"]);
+            f.Plugin.Call("GetMobileInfo", "onInfo");
+            Assert.Equal("", (string)Data(f.Plugin.Js("onInfo"))["$MobileModel"]);
             f.Plugin.Call("ListMobileApps", "user", "onApps");
             Assert.Contains("no android or iphone connected", (string)Data(f.Plugin.Js("onApps"), false));
             f.Plugin.Call("GetUpgradableAppList", "onUpgradable");
@@ -105,6 +116,21 @@ namespace Backend.Tests.Plugin
             {
                 File.Delete(served);
             }
+        }
+
+        [Fact]
+        public void AnImportedAppIsQueuedOnceAsADownloadedAppWaitingForInstall()
+        {
+            string apk = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Adb", "standin.apk");
+            string copy = MD5Helper.GetMd5OfFile(apk) + ".apk";
+            // The same file twice: two tasks of one app, of which one is queued.
+            f.Plugin.Call("ImportCustomApp", JsonConvert.SerializeObject(new[] { apk, apk }), "true", "onImport");
+            Data(f.Plugin.Js("onImport"));
+            f.Plugin.Js("SendVelrinixTaskDownLoadStatus", copy);
+            f.Plugin.Call("GetDownloadedList", "onDownloaded");
+            JToken imported = Data(f.Plugin.Js("onDownloaded")).Single(t => ((string)t["url"]).EndsWith(copy));
+            f.Plugin.Call("GetTaskIdArray", "onIds");
+            Assert.Contains((string)imported["taskId"], Data(f.Plugin.Js("onIds"))[0]["doneTaskList"].Select(t => (string)t));
         }
 
         [Fact]

@@ -551,8 +551,17 @@ namespace VELRINIX.BLL
                     args[i] = (Int32)val;
                 }
             }
+            // The view's method of that name runs on the pool thread; its result goes to callback.
             ThreadPool.QueueUserWorkItem(delegate
             {
+                try
+                {
+                    CallBack(callback, GetType().GetMethod(method).Invoke(this, args));
+                }
+                catch (Exception e)
+                {
+                    Logger.Logger.GetLogger(this).Error("__AsyncInvoke: " + method, e);
+                }
             });
         }
         #endregion

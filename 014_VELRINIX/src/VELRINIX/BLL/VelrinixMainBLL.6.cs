@@ -36,7 +36,7 @@ namespace VELRINIX.BLL
 
             // The current device info is read once into a local, so every key below is taken from
             // the same snapshot.
-            VelrinixMobileInfo curMobileInfo = velrinixClient.CurMobileInfo;
+            VelrinixMobileInfo curMobileInfo = velrinixClient.CurMobileInfo ?? new VelrinixMobileInfo();
 
             // Each key may be added only once, because Dictionary.Add throws on a duplicate key. A
             // key added both in a platform branch and in the common part below would abort the
@@ -457,7 +457,7 @@ namespace VELRINIX.BLL
             List<Dictionary<string, string>> items = JsonConvert.DeserializeObject<List<Dictionary<string, string>>>(json);
             BusinessInfo businessPrintInfo = new BusinessInfo();
 
-            VelrinixMobileInfo curMobileInfo = velrinixClient.CurMobileInfo;
+            VelrinixMobileInfo curMobileInfo = velrinixClient.CurMobileInfo ?? new VelrinixMobileInfo();
 
             // $ClientNumber is read only when exactly one item is sent. With zero or several
             // items, the phone number stays unset.

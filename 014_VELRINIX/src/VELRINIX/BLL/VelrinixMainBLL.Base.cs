@@ -52,12 +52,13 @@ namespace VELRINIX.BLL
 
         /// <summary>
         /// The entry points that need the task and silent managers wait on gates named like the
-        /// semaphores InitTaskManager and InitSilentManager release once their manager is ready.
+        /// semaphores InitTaskManager and InitSilentManager release once their manager is ready;
+        /// InitMobileManager and SetReceiver wait on the view's type name, released by InitTaskManager.
         /// Register blocks its first caller until then, so each gate waits on a pool thread.
         /// </summary>
         private void RegisterGates()
         {
-            foreach (string name in new string[] { AppStrings.GetString(3136), AppStrings.GetString(3106) })
+            foreach (string name in new string[] { AppStrings.GetString(3136), AppStrings.GetString(3106), GetType().Name })
             {
                 SingleInstanceGate gate = SingleInstanceGate.Get(name);
                 ThreadPool.QueueUserWorkItem(o => gate.Register(() => Logger.Logger.GetLogger(this).Info("gate open: " + name), name));

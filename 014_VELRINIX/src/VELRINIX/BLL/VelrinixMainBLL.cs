@@ -342,6 +342,7 @@ namespace VELRINIX.BLL
             taskManager.Init(mVersionInfo.ClientTypeMode, InnerCommon.TaskInfoConfigFilePath); 
             taskManager.LoadHistoryTask();
             semaphore.Release();
+            new Semaphore(0, 1, GetType().Name).Release();
 
             taskManager.DownloadSucceeded += new EventHandler<Tools.TaskArgs>(OnTaskCompleted);
             taskManager.DownloadFailed += new EventHandler<Tools.TaskArgs>(OnTaskFinished);
