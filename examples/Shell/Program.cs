@@ -1,5 +1,7 @@
 using System;
 using System.Configuration;
+using System.Windows.Forms;
+using ClientUtils;
 using VELRINIX;
 
 namespace Shell
@@ -32,6 +34,11 @@ namespace Shell
         {
             // The XY app API the client asks for app downloads (app setting xyApiUrl).
             Tools.XYApi.XYZSWebApi.ApiUrl = ConfigurationManager.AppSettings["xyApiUrl"];
+
+            // The browser's window, the owner of the plug-in's file dialogs.
+            Form window = new Form();
+            ClientSetting.MainForm = window;
+            ClientSetting.MaximumForm = window;
 
             FunctionLibrary library = new FunctionLibrary();
             library.Initialize(string.Join(" ", args), new ConsoleBrowserContext());

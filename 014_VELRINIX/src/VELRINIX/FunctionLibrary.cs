@@ -74,6 +74,7 @@ namespace VELRINIX
             {
                 InnerCommon.OnResourceInitialized += FunctionLibrary.browserWindow.SetWindowResource;
             }
+            InnerCommon.Init(AppDomain.CurrentDomain.BaseDirectory);
             if (velrinixMainView == null)
             {
                 DratenixMain fzsmain = new DratenixMain(Resolve(args), browserWindow);

@@ -134,8 +134,10 @@ namespace Backend.Tests.Plugin
             }
         }
 
+        /// <summary>Kept beside the scripts as window.TaskBar("iconPath") and window.Tray("iconPath").</summary>
         public void SetWindowResource(WindowResourceType resourceType, string iconPath, string displayName)
         {
+            ExecuteJavaScript("window." + resourceType + "(" + JsonConvert.SerializeObject(iconPath) + ")");
         }
 
         public void Close()
