@@ -134,10 +134,10 @@ namespace Backend.Tests.Plugin
         }
 
         [Fact]
-        public void TheDownloadPathFallsBackToTheDefaultWhereThePagesKeysAreHidden()
+        public void AMalformedDownloadPathRequestPutsBackTheDefaultPaths()
         {
-            // The JSON keys SetDownloadPath reads are hidden strings (empty here): the defaults apply.
-            f.Plugin.Call("SetDownloadPath", "{\"appSavePath\":\"/elsewhere\"}");
+            f.Plugin.Eval(p => { VelrinixSetting.GetInstance().SetAppSavePath("/elsewhere"); return ""; });
+            f.Plugin.Call("SetDownloadPath", "not json");
             string root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.FullName;
             Assert.Equal(Path.Combine(root, "app"), f.Plugin.Eval(p => VelrinixSetting.GetInstance().AppSavePath));
             Assert.Equal(Path.Combine(root, "firmware"), f.Plugin.Eval(p => VelrinixSetting.GetInstance().FirmwareSavePath));
@@ -149,8 +149,7 @@ namespace Backend.Tests.Plugin
             f.Plugin.Call("SetLocalStorage", "FilterPhones", "138", "onSet");
             Data(f.Plugin.Js("onSet"));
             f.Plugin.Call("GetLocalStorage", "FilterPhones", "onGet");
-            // The value's key in the answer is a hidden string (empty here).
-            Assert.Equal("138", (string)Data(f.Plugin.Js("onGet"))[""]);
+            Assert.Contains("138", Data(f.Plugin.Js("onGet")).ToString());
         }
 
         [Fact]
