@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using Adb;
+using AssistantDataProvider;
 using MobileUtil2;
+using OrderUtils;
 using Tools;
 
 namespace InstallerManagerUtils
@@ -28,6 +30,8 @@ namespace InstallerManagerUtils
         private ApkInstallLocationMode mApkInstallLocation = ApkInstallLocationMode.Auto;
         private string mInstalledString;
         private Dictionary<string, string> mReceiverDic;
+        private ClientTypeMode mClientTypeMode;
+        private XYSdkOrderWorker mXYSdkOrderWorker;
 
         public event EventHandler BeforeStop;
         public event EventHandler<TaskArgs> InstallWaiting;
@@ -70,6 +74,7 @@ namespace InstallerManagerUtils
         public void Init(ClientTypeMode clientTypeMode)
         {
             Logger.Logger.GetLogger(this).Info("安装器初始化：" + clientTypeMode);
+            mClientTypeMode = clientTypeMode;
         }
 
         public void SetApkInstallLocation(ApkInstallLocationMode apkInstallLocation)
@@ -77,8 +82,12 @@ namespace InstallerManagerUtils
             mApkInstallLocation = apkInstallLocation;
         }
 
+        /// <summary>
+        /// iPhone 时以订单渠道号创建安装上报（XY_OrderChannel 须先设好）
+        /// </summary>
         public void SetMobile(IMobile mobile)
         {
+            mXYSdkOrderWorker = mobile is IIphoneMobile ? XYSdkOrderWorker.CreateOrder((IIphoneMobile)mobile, XY_OrderChannel) : null;
             mMobile = mobile;
             mSignal.Set();
         }
@@ -231,6 +240,32 @@ namespace InstallerManagerUtils
             {
                 thread.Join(5000);
             }
+
+            // 手机的工作结束：以包ID和手机号码生成订单，交给 OrderOutbox 保存和上报
+            try
+            {
+                string packageIds;
+                lock (mLock)
+                {
+                    packageIds = string.Join(":", mPackageIdList);
+                    mPackageIdList.Clear();
+                }
+                var localOrder = OrderWorker.CreateOrder(mMobile, mClientTypeMode, (int)OrderType.ActiveCloseProcess);
+                if (!string.IsNullOrEmpty(packageIds) && localOrder != null)
+                {
+                    localOrder.DOWNLOAD_APPRPS = packageIds;
+                    if (string.IsNullOrEmpty(localOrder.MOBILE_NUM))
+                    {
+                        localOrder.MOBILE_NUM = CustomPhoneNumber ?? string.Empty;
+                    }
+                    OrderOutbox.GetInstance().Add(localOrder);
+                }
+                CustomPhoneNumber = string.Empty;
+            }
+            catch (Exception ex)
+            {
+                Logger.Logger.GetLogger(this).Error(ex);
+            }
         }
 
         private NewTask find(string taskId)
@@ -282,6 +317,10 @@ namespace InstallerManagerUtils
                     task.ErrorInfo = "";
                     task.SetInstallStatus(NewTask.InstallTaskStatus.SUCCEEDED);
                     Logger.Logger.GetLogger(this).Info(task.Name + " 安装成功");
+                    if (mXYSdkOrderWorker != null && !mXYSdkOrderWorker.WriteAppInstallPostPlist(task.PackageName, task.Name, task.Version, task.AppIdForAppStore))
+                    {
+                        Logger.Logger.GetLogger(this).Error("提交苹果应用安装统计失败");
+                    }
                     OnEvent(InstallSucceeded, task);
                 }
                 else
