@@ -181,6 +181,13 @@ namespace WelraLix
 
             ClientUtils.DownloadAndInstallManager.GetInstance().Init(m_ClientTypeMode);
 
+            // The order store sits beside the client's other databases; the order robots read it, so
+            // they start only once it is loaded (Destroy stops them).
+            if (OrderOutbox.GetInstance().Init(CommonHelper.GetMyDocumentPathOrCurrentDrivePath()))
+            {
+                OrderRobotCommand.GetInstance().Start(versionInfo.Version);
+            }
+
             m_velrinixSetting = GetVelrinixSetting();
             CurMobileInfo = new VelrinixMobileInfo();
 
