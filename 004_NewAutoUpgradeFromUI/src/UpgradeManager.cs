@@ -16,9 +16,10 @@ namespace NewAutoUpgrade.FromUI {
     /// &lt;install&gt;\UpgradeFile\. An upgrade sends the begin notice, downloads each listed package that is
     /// newer than the current one of its type from http://{upgradeServer}/{type}_{versioncode}.zip
     /// (resumable, MD5 checked), kills the listed processes, unpacks the packages over the install
-    /// folder (their entries are paths under it), makes the latest configuration the current one, runs
-    /// the listed apps (paths under the install folder) and sends the finish notice. The notices'
-    /// serial number is the latest configuration's clientVersionId.
+    /// folder (their entries are paths under it; one that does not unzip ends the upgrade as a failed
+    /// download does), makes the latest configuration the current one, runs the listed apps (paths under
+    /// the install folder) and sends the finish notice. The notices' serial number is the latest
+    /// configuration's clientVersionId.
     /// </summary>
     public class UpgradeManager {
         public VersionInfo mLatestVersionInfo;
@@ -110,7 +111,10 @@ namespace NewAutoUpgrade.FromUI {
                     }
                 }
                 DownloadUpgradeFinished?.Invoke();
-                Install(latest, packages);
+                if(!Install(latest, packages)) {
+                    DownloadUpgradeFailed?.Invoke();
+                    return;
+                }
                 VersionInfo.Upgradefinish(latest.ClientVersionId, isPublic);
             } catch(Exception e) {
                 Logger.Logger.GetLogger(this).Error("Upgrade", e);
@@ -136,7 +140,7 @@ namespace NewAutoUpgrade.FromUI {
             return isSucceeded;
         }
 
-        private void Install(VersionInfo latest, List<PackageVersionInfo> packages) {
+        private bool Install(VersionInfo latest, List<PackageVersionInfo> packages) {
             foreach(string processName in latest.KillProcessList) {
                 foreach(Process process in Process.GetProcessesByName(Path.GetFileNameWithoutExtension(processName))) {
                     try {
@@ -149,13 +153,16 @@ namespace NewAutoUpgrade.FromUI {
             }
             foreach(PackageVersionInfo package in packages) {
                 string unpackPath = mUpgradePath + package.Type;
-                CommonHelper.unzipAsDir(package.PackagePath, unpackPath);
+                if(!CommonHelper.unzipAsDir(package.PackagePath, unpackPath)) {
+                    return false;
+                }
                 FileDirectory.MoveDirectory(unpackPath, mInstallPath);
             }
             File.Copy(mUpgradePath + "configuration.xml", mCurrentConfigFile, true);
             foreach(string app in latest.RunAppList) {
                 Process.Start(mInstallPath + app);
             }
+            return true;
         }
     }
 }

@@ -13,7 +13,8 @@ namespace Backend.Tests.Upgrader
     /// <summary>
     /// The web-services stand-in on a free port, serving a temp data folder: files/configuration.xml (the
     /// latest version, with a newer fbs package, fbs_120.zip, and a res package no newer than the installed
-    /// one), the same under badmd5/ with a wrong MD5, nothing under missing/. Starts Xvfb when there is no display.
+    /// one), the same under badmd5/ with a wrong MD5 and under badzip/ with a package of the right MD5 and size
+    /// that is no zip (its bytes reversed), nothing under missing/. Starts Xvfb when there is no display.
     /// </summary>
     public sealed class UpgraderFixture : IDisposable
     {
@@ -42,10 +43,15 @@ namespace Backend.Tests.Upgrader
             string zip = Path.Combine(files, "fbs_120.zip");
             new FastZip().CreateZip(zip, package, true, null);
             File.Copy(zip, Path.Combine(files, "badmd5", "fbs_120.zip"));
-            string md5;
+            byte[] broken = File.ReadAllBytes(zip);
+            Array.Reverse(broken);
+            Directory.CreateDirectory(Path.Combine(files, "badzip"));
+            File.WriteAllBytes(Path.Combine(files, "badzip", "fbs_120.zip"), broken);
+            string md5, brokenMd5;
             using (MD5 hash = MD5.Create())
             {
                 md5 = BitConverter.ToString(hash.ComputeHash(File.ReadAllBytes(zip))).Replace("-", "");
+                brokenMd5 = BitConverter.ToString(hash.ComputeHash(broken)).Replace("-", "");
             }
             string latest = "<welralix><update-res versioncode='120' version='2.1.0' datetime='2024/01/01 00:00:00' type='Mfbs' clientVersionId='up-120' ispub='1'>"
                 + "<name>Client</name><upgradeDescription>Faster installs.\nFewer errors.</upgradeDescription><Packages>"
@@ -53,6 +59,7 @@ namespace Backend.Tests.Upgrader
                 + "</Packages><KillProcess /><RunApp /></update-res></welralix>";
             File.WriteAllText(Path.Combine(files, "configuration.xml"), string.Format(latest, md5));
             File.WriteAllText(Path.Combine(files, "badmd5", "configuration.xml"), string.Format(latest, new string('0', 32)));
+            File.WriteAllText(Path.Combine(files, "badzip", "configuration.xml"), string.Format(latest, brokenMd5));
 
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();

@@ -88,6 +88,18 @@ namespace Backend.Tests.Upgrader
             }
         }
 
+        [Fact]
+        public void APackageThatDoesNotUnzipIsReportedAndEndsTheUpgrade()
+        {
+            using (Install install = new Install(fixture, "/badzip"))
+            {
+                install.Upgrader.Call("upgradeStart");
+                Assert.True(Until(() => install.Upgrader.PageCalls().Contains("{\"progressRate\":\"0%\",\"status\":\"downloadFailed\"}")));
+                Assert.Contains("versioncode='100'", File.ReadAllText(Path.Combine(install.Root, "update", "client", "configuration.xml")));
+                Assert.False(fixture.Requested("updateFinished"));
+            }
+        }
+
         private static bool Until(Func<bool> condition)
         {
             for (Stopwatch watch = Stopwatch.StartNew(); watch.ElapsedMilliseconds < 30000; Thread.Sleep(50))
