@@ -82,59 +82,6 @@ namespace AssistantDataProvider
 			}
 		}
 		/// <summary>
-		/// 从序列化信息中恢复订单: 读GetObjectData写下的各项。
-		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected LocalOrder(SerializationInfo info, StreamingContext context)
-			: this()
-		{
-			ID = GetValueOByName<Int64>(info, "ID");
-			WORK_ORDER_ID = GetValueOByName<string>(info, "WORK_ORDER_ID");
-			CUST_NO = GetValueOByName<string>(info, "CUST_NO");
-			CUST_NAME = GetValueOByName<string>(info, "CUST_NAME");
-			PAY_NO = GetValueOByName<string>(info, "PAY_NO");
-			SERVICE_ID = GetValueOByName<string>(info, "SERVICE_ID");
-			PAY_METHOD = GetValueOByName<string>(info, "PAY_METHOD");
-			PAY_RATE = GetValueOByName<int>(info, "PAY_RATE");
-			IS_MONTH_CYCLE = GetValueOByName<int>(info, "IS_MONTH_CYCLE");
-			REMARK = GetValueOByName<string>(info, "REMARK");
-			OPER_USER_ID = GetValueOByName<string>(info, "OPER_USER_ID");
-			OPER_USER_NAME = GetValueOByName<string>(info, "OPER_USER_NAME");
-			MODEL_ID = GetValueOByName<string>(info, "MODEL_ID");
-			IMEI = GetValueOByName<string>(info, "IMEI");
-			CURR_SYSTEM_VERSION = GetValueOByName<string>(info, "CURR_SYSTEM_VERSION");
-			RUN_OPER_SYSTEM = GetValueOByName<string>(info, "RUN_OPER_SYSTEM");
-			SUB_OPER_USER_ID = GetValueOByName<string>(info, "SUB_OPER_USER_ID");
-			CLIENT_TYPE = GetValueOByName<string>(info, "CLIENT_TYPE");
-			MOBILE_MAC_ADDR = GetValueOByName<string>(info, "MOBILE_MAC_ADDR");
-			MOBILE_INST_ID = GetValueOByName<string>(info, "MOBILE_INST_ID");
-			LEV_CHANNEL_ID = GetValueOByName<string>(info, "LEV_CHANNEL_ID");
-			IMSI = GetValueOByName<string>(info, "IMSI");
-			MOBILE_NUM = GetValueOByName<string>(info, "MOBILE_NUM");
-			IS_OFFLINE_ORDER = GetValueOByName<int>(info, "IS_OFFLINE_ORDER");
-			CREATE_LOCAL_DATE = GetValueOByName<string>(info, "CREATE_LOCAL_DATE");
-			IS_CREATE_LOCAL_DATE_ERROR = GetValueOByName<int>(info, "IS_CREATE_LOCAL_DATE_ERROR");
-			COMMIT_LOCAL_DATE = GetValueOByName<string>(info, "COMMIT_LOCAL_DATE");
-			IS_COMMIT_LOCAL_DATE_ERROR = GetValueOByName<int>(info, "IS_COMMIT_LOCAL_DATE_ERROR");
-			DOWNLOAD_APPS = GetValueOByName<string>(info, "DOWNLOAD_APPS");
-			DOWNLOAD_APPRPS = GetValueOByName<string>(info, "DOWNLOAD_APPRPS");
-			SUCCEE_APPS = GetValueOByName<string>(info, "SUCCEE_APPS");
-			FAIL_APPS = GetValueOByName<string>(info, "FAIL_APPS");
-			REPEAT_APPS = GetValueOByName<string>(info, "REPEAT_APPS");
-			MOBILE_CONN_TIME = GetValueOByName<string>(info, "MOBILE_CONN_TIME");
-			REAL_DL_APP_SIZE = GetValueOByName<string>(info, "REAL_DL_APP_SIZE");
-			REAL_DL_APP_TIME = GetValueOByName<string>(info, "REAL_DL_APP_TIME");
-			INST_APP_SUCC_SIZE = GetValueOByName<string>(info, "INST_APP_SUCC_SIZE");
-			INST_APP_SUCC_TIME = GetValueOByName<string>(info, "INST_APP_SUCC_TIME");
-			MOBILE_BRAND = GetValueOByName<string>(info, "MOBILE_BRAND");
-			MOBILE_TYPE = GetValueOByName<string>(info, "MOBILE_TYPE");
-			MOBILE_MODEL_NAME = GetValueOByName<string>(info, "MOBILE_MODEL_NAME");
-			MOBILE_HARDWARE_ID = GetValueOByName<string>(info, "MOBILE_HARDWARE_ID");
-			MOBILE_VENDOR_NAME = GetValueOByName<string>(info, "MOBILE_VENDOR_NAME");
-			MOBILE_CID = GetValueOByName<string>(info, "MOBILE_CID");
-			OrderExtend = GetValueOByName<LocalOrderExtend>(info, "OrderExtend");
-		}
-		/// <summary>
 		/// 从序列化信息中取得值。
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
