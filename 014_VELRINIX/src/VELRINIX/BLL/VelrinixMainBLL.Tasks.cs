@@ -161,9 +161,9 @@ namespace VELRINIX.BLL
                 List<Dictionary<string, string>> datas = JsonConvert.DeserializeObject<List<Dictionary<string, string>>>(json);
                 foreach (Dictionary<string, string> data in datas)
                 {
-                    String taskId = data[AppConfig.AppStrings.Get(19858)];
-                    String md5 = data[AppConfig.AppStrings.Get(19874)];
-                    this.taskManager.CheckAppMD5(taskId, md5);
+                    String appName = data[AppConfig.AppStrings.Get(19858)];
+                    String packageId = data[AppConfig.AppStrings.Get(19874)];
+                    this.taskManager.CheckAppMD5(appName, packageId);
                 }
             }
             catch (Exception e)
@@ -213,7 +213,7 @@ namespace VELRINIX.BLL
             // Init must come before Parse so the converter resolves paths against the current
             // AppSavePath.
             AppJsonConverter.Init(this.basePath, this.velrinixClient.GetVelrinixSetting().AppSavePath);
-            AppJsonConverter.Parse(json, out xyTasks, out androidTasks, out iosTasks, out iosParentPath,
+            AppJsonConverter.Parse(json, out iosTasks, out androidTasks, out xyTasks, out iosParentPath,
                 out androidParentPath, out err);
 
             if (err == null)
@@ -267,7 +267,7 @@ namespace VELRINIX.BLL
                         string err = null;
                         NewTask taskModel = null;
                         NewTask appModel = null;
-                        this.taskManager.RequestXYAppInfoToNewTask(id, this.velrinixClient.GetVelrinixSetting().AppSavePath, ruleID, out err, out appModel, out taskModel, this.velrinixClient.IphoneUDID);
+                        this.taskManager.RequestXYAppInfoToNewTask(id, this.velrinixClient.GetVelrinixSetting().AppSavePath, ruleID, out err, out taskModel, out appModel, this.velrinixClient.IphoneUDID);
                         if (err == null)
                         {
                             // The app model is queued before its task model, both with false as
