@@ -132,7 +132,19 @@ namespace FileManager
         /// <returns>true：md5相同；false：文件不存在 或 md5不相同；</returns>
         public static bool FileIsExists(string path,string fileName,string md5 = null)
         {
-            string filePath = getFilePath(path, fileName);
+            string filePath = string.Empty;
+            // A relative path is resolved against the parent of the application base directory,
+            // not against the current working directory.
+            if (!Path.IsPathRooted(path))
+            {
+                // Only one trailing separator is trimmed; "a//" becomes "a/".
+                if (path.EndsWith("\\") || path.EndsWith("/"))
+                {
+                    path = path.Substring(0, path.Length - 1);
+                }
+                path = Path.Combine(new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.FullName, path);
+            }
+            filePath = Path.Combine(path, fileName);
             // When an md5 is given, a missing file or an empty hash both give false, so no
             // separate existence check is needed.
             if (md5 != null)
@@ -151,24 +163,12 @@ namespace FileManager
         /// </summary>
         public static bool FileIsExists(string path, string fileName, long size)
         {
-            FileInfo file = new FileInfo(getFilePath(path, fileName));
-            return file.Exists && (size == 0 || file.Length == size);
-        }
-
-        private static string getFilePath(string path, string fileName)
-        {
-            // A relative path is resolved against the parent of the application base directory,
-            // not against the current working directory.
             if (!Path.IsPathRooted(path))
             {
-                // Only one trailing separator is trimmed; "a//" becomes "a/".
-                if (path.EndsWith("\\") || path.EndsWith("/"))
-                {
-                    path = path.Substring(0, path.Length - 1);
-                }
                 path = Path.Combine(new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.FullName, path);
             }
-            return Path.Combine(path, fileName);
+            FileInfo file = new FileInfo(Path.Combine(path, fileName));
+            return file.Exists && (size == 0 || file.Length == size);
         }
     }
 }
