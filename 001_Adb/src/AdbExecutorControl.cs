@@ -20,11 +20,8 @@ namespace Adb
 		
 		private static int _state;
 
-		private string _args;
-
 		[MethodImpl(MethodImplOptions.NoInlining)]public AdbExecutorControl (string args)
 		{
-			_args = args;
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]static AdbExecutorControl ()
