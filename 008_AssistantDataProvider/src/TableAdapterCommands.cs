@@ -116,4 +116,71 @@ namespace AssistantDataProvider
             return DbType.String;
         }
     }
+
+    /// <summary>
+    /// What the typed table adapters of the order database (the connection string
+    /// AssistantDataProviderConnectionString) share: the adapter TableAdapterCommands builds for
+    /// TTable (the database assigns the ID), its connection and transaction, Fill and the row updates.
+    /// </summary>
+    public class TableAdapterBase<TTable> : System.ComponentModel.Component where TTable : DataTable, new()
+    {
+        private SQLiteDataAdapter _adapter;
+        private SQLiteConnection _connection;
+        private SQLiteTransaction _transaction;
+
+        protected internal SQLiteDataAdapter Adapter
+        {
+            get
+            {
+                if (_adapter == null)
+                {
+                    _adapter = TableAdapterCommands.Build(Connection, new TTable(), true);
+                }
+                return _adapter;
+            }
+        }
+
+        internal SQLiteConnection Connection
+        {
+            get
+            {
+                if (_connection == null)
+                {
+                    _connection = new SQLiteConnection(global::AssistantDataProvider.Properties.Settings.Default.AssistantDataProviderConnectionString);
+                }
+                return _connection;
+            }
+            set
+            {
+                _connection = value;
+                TableAdapterCommands.SetConnection(Adapter, value, _transaction);
+            }
+        }
+
+        internal SQLiteTransaction Transaction
+        {
+            get { return _transaction; }
+            set
+            {
+                _transaction = value;
+                TableAdapterCommands.SetConnection(Adapter, Connection, value);
+            }
+        }
+
+        public virtual int Fill(TTable dataTable)
+        {
+            dataTable.Clear();
+            return Adapter.Fill(dataTable);
+        }
+
+        public virtual int Update(DataRow dataRow)
+        {
+            return Adapter.Update(new DataRow[] { dataRow });
+        }
+
+        public virtual int Update(DataRow[] dataRows)
+        {
+            return Adapter.Update(dataRows);
+        }
+    }
 }

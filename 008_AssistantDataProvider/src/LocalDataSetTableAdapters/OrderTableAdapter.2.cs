@@ -3,7 +3,7 @@ namespace AssistantDataProvider.LocalDataSetTableAdapters
     /// <summary>
     ///Represents the connection and commands used to retrieve and save data.
     ///</summary>
-    public partial class OrderTableAdapter : global::System.ComponentModel.Component
+    public partial class OrderTableAdapter
     {
 	/// <summary>
 	/// Inserts one order row. Each argument fills the InsertCommand parameter at its position:

@@ -1,5 +1,5 @@
 namespace AssistantDataProvider.LocalDataSetTableAdapters {
-    public partial class OrderTableAdapter : global::System.ComponentModel.Component {
+    public partial class OrderTableAdapter {
 
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "4.0.0.0")]
