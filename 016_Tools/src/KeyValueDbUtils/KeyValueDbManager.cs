@@ -17,19 +17,14 @@ namespace Tools.KeyValueDbUtils
         protected readonly SQLiteDBHelper mDbHelper;
 
         /// <summary>Whether the table is still to be created on first use.</summary>
-        private bool mCreateTable;
+        private bool mCreateTable = true;
 
-        /// <param name="createIfNotExists">create the file's folder and, on first use, the table when missing
-        /// (so a file that cannot be opened fails only when the store is used)</param>
-        public KeyValueDbManager(string dbPath, string password, bool createIfNotExists = true)
+        /// <summary>Creates the file's folder and, on first use, the table when missing
+        /// (so a file that cannot be opened fails only when the store is used).</summary>
+        public KeyValueDbManager(string dbPath, string password)
         {
             mDbHelper = new SQLiteDBHelper(dbPath, password);
-            if (createIfNotExists)
-            {
-                string dir = Path.GetDirectoryName(Path.GetFullPath(dbPath));
-                Directory.CreateDirectory(dir);
-                mCreateTable = true;
-            }
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(dbPath)));
         }
 
         private void CreateTable()
@@ -75,7 +70,7 @@ namespace Tools.KeyValueDbUtils
     public class KeyValueDbManager2 : KeyValueDbManager
     {
         public KeyValueDbManager2(string dbPath, string password, bool createIfNotExists)
-            : base(dbPath, password, createIfNotExists)
+            : base(dbPath, password)
         {
         }
 
