@@ -1,5 +1,6 @@
 // Stand-in for the login server (044 LoginManager) and the login-config XML (045 LoginWebAPI):
-// logins are checked against data/accounts.xml.
+// logins are checked against data/accounts.xml; an online login starts a session (the cookie "session")
+// that logout ends.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -12,6 +13,9 @@ namespace WebServices
 {
     internal static class LoginService
     {
+        /// <summary>The sessions of online logins not yet logged out.</summary>
+        private static readonly HashSet<string> Sessions = new HashSet<string>();
+
         /// <summary>
         /// The login-config XML, with "{server}" replaced by this server's address, so that the
         /// URLs the client builds from it point back here.
@@ -36,13 +40,23 @@ namespace WebServices
                 + "<message>" + (success ? string.Empty : SecurityElement.Escape("wrong account or password")) + "</message>"
                 + (success ? "<userInfo>" + account.InnerXml + "</userInfo>" : string.Empty)
                 + "</login></result>";
+            if (success)
+            {
+                string session = Guid.NewGuid().ToString("N");
+                lock (Sessions) { Sessions.Add(session); }
+                context.Response.SetCookie(new Cookie("session", session, "/"));
+            }
             Program.Reply(context, 200, "text/xml", xml);
         }
 
-        /// <summary>Logout: the client only needs the request to succeed.</summary>
+        /// <summary>Logout: success when the request's session cookie names a session logged in, which it ends.</summary>
         public static void Logout(HttpListenerContext context, string rest)
         {
-            Program.Reply(context, 200, "text/xml", "<result><logout><success>true</success></logout></result>");
+            Cookie session = context.Request.Cookies["session"];
+            bool success;
+            lock (Sessions) { success = session != null && Sessions.Remove(session.Value); }
+            Program.Reply(context, 200, "text/xml", "<result><logout><success>" + (success ? "true" : "false")
+                + "</success><message>" + (success ? string.Empty : "not logged in") + "</message></logout></result>");
         }
 
         /// <summary>
