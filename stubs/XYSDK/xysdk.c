@@ -3,7 +3,8 @@
  *
  * It plays one iPhone whose state is a text file, read and written on every call: $XYSDK_STATE,
  * else XYSDK.state beside this library. One "tag {json}" a line ('#' lines are comments):
- *   device {...}    the phone is plugged in while this line is there (fields of the connect callback)
+ *   device {...}    the phone is plugged in while this line is there (fields of the connect callback);
+ *                   "devicetrust":true when the phone trusts this computer (SDK_Auth fails without it)
  *   detail {...}    fields of SDK_GetDeviceDetailInfo
  *   capacity {...}  fields of SDK_GetDeviceCapacity (appcount and addresscount are counted here)
  *   app {...}       one installed app (fields of SDK_GetAppList): SDK_InstallApp* add, SDK_UninstallApp removes
@@ -26,6 +27,7 @@
 
 typedef int (*callback_t)(const char *json, int len, int n);
 
+#define ERR_DEVICETRUST 0x01000000
 #define ERR_DEVICECONNECT 0x01000001
 #define ERR_DETAILINFO 0x01000003
 #define ERR_CAPACITY 0x01000005
@@ -165,6 +167,19 @@ static int json_str(const char *json, const char *key, char *out, size_t n)
         return 1;
     }
     return 0;
+}
+
+/* Whether "key" is true in a JSON text. */
+static int json_true(const char *json, const char *key)
+{
+    char pat[128];
+    const char *p;
+    snprintf(pat, sizeof pat, "\"%s\"", key);
+    if (!json || !(p = strstr(json, pat)))
+        return 0;
+    for (p += strlen(pat); *p == ' ' || *p == ':'; p++)
+        ;
+    return strncmp(p, "true", 4) == 0;
 }
 
 static void put_str(FILE *f, const char *s)
@@ -497,8 +512,10 @@ API(SDK_Auth)
 {
     call_t c;
     if (call_begin(&c, in, len, 2562)) {
-        add(&c.out, "{\"callbacktype\":2562,\"sdkerrcode\":0,\"sdkexterrcode\":0,\"deviceconnectId\":\"%d\",\"sdkprogress\":50,\"isover\":false}", connect_id);
-        add(&c.out, "{\"callbacktype\":2562,\"sdkerrcode\":0,\"sdkexterrcode\":0,\"deviceconnectId\":\"%d\",\"sdkprogress\":100,\"isover\":true}", connect_id);
+        if (!json_true(state_find(&c.st, "device"), "devicetrust"))
+            add_error(&c.out, 2562, ERR_DEVICETRUST);
+        else
+            add(&c.out, "{\"callbacktype\":2562,\"sdkerrcode\":0,\"sdkexterrcode\":0,\"deviceconnectId\":\"%d\",\"sdkprogress\":100,\"isover\":true}", connect_id);
     }
     return call_end(&c, cb);
 }
