@@ -12,7 +12,7 @@
  * Files uploaded to the phone go under "<state file>.media". An .ipa is read for its
  * Payload/<name>.app/Info.plist (XML plists only). After InitXYSDK a thread watches the device line
  * and reports connect (256, 257) and disconnect (258). Every answer goes to the caller's callback as
- * NUL-terminated UTF-8 JSON before the call returns; exports that no job uses refuse with -1.
+ * NUL-terminated UTF-8 JSON before the call returns. Exports that nothing calls are left out.
  */
 #define _GNU_SOURCE
 #include <dlfcn.h>
@@ -701,18 +701,6 @@ API(SDK_GetContactData)
     return call_end(&c, cb);
 }
 
-/* The phone holds no files to look up. */
-int SDK_FileIsExist(void) { return 0; }
-
-#define REFUSED(name) int name(void) { return -1; }
-REFUSED(SDK_BackupContactData) REFUSED(SDK_RecoverContactData) REFUSED(SDK_GetMediaData)
-REFUSED(SDK_ExportMusicData) REFUSED(SDK_ImportMusicData) REFUSED(SDK_DelMusicData)
-REFUSED(SDK_ExportVedioData) REFUSED(SDK_ImportVedioData) REFUSED(SDK_DelVedioData)
-REFUSED(SDK_GetAlbumData) REFUSED(SDK_GetPhotoIconData) REFUSED(SDK_ExportPhotoData)
-REFUSED(SDK_ImportPhotoData) REFUSED(SDK_ImportPhotoByApp) REFUSED(SDK_DelPhotoData)
-REFUSED(SDK_GetAlbumThumbnail) REFUSED(SDK_RenameAlbum) REFUSED(SDK_GetDirList)
-REFUSED(SDK_MakeDir) REFUSED(SDK_DeleteFile) REFUSED(SDK_RenameFile)
-REFUSED(SDK_ImportFile) REFUSED(SDK_ExportFile) REFUSED(SDK_GetAppIcon)
-REFUSED(SDK_GetAppSize) REFUSED(SDK_WriteAppInstallPostPlist) REFUSED(SDK_GetDeviceCapacityBySync)
-REFUSED(SDK_GetDeviceBaseInfo) REFUSED(SDK_GetDeviceInfo) REFUSED(SDK_ReadFileSync)
-REFUSED(SDK_WriteFileSync) REFUSED(SDK_GetDeviceIdfa)
+/* 052's XYSdkOrderWorker calls this after each iPhone install (InstallerWorker) to write the install
+ * report plist: refused, as before. */
+int SDK_WriteAppInstallPostPlist(void) { return -1; }
