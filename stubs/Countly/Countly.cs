@@ -1,5 +1,6 @@
 // Stand-in for CountlySDK, the analytics SDK (not served): the members the client calls. Recorded
-// events are kept in memory, counted per key with their segmentation, and are not sent anywhere.
+// events are kept in memory, one entry per call in the order recorded, each with its key and segmentation,
+// and are not sent anywhere.
 using System.Collections;
 using System.Collections.Generic;
 
