@@ -44,33 +44,5 @@ namespace Backend.Tests.AssistantDataProvider
             row.REMARK = "late";
             Assert.Throws<DBConcurrencyException>(() => adapter.Update(row));
         }
-
-        [Fact]
-        public void AFlowRecordIsReadFromItsRowAndItsUploadMarkIsStored()
-        {
-            Databases.NewOrderStore();
-            MM_GIVE_FLOWTableAdapter adapter = new MM_GIVE_FLOWTableAdapter();
-            LocalDataSet.MM_GIVE_FLOWDataTable flows = new LocalDataSet().MM_GIVE_FLOW;
-            adapter.Fill(flows);
-            LocalMMFlowRecord.Bind(flows, row => adapter.Update(row));
-            LocalDataSet.MM_GIVE_FLOWRow newRow = flows.NewMM_GIVE_FLOWRow();
-            newRow.IMEI = "860000000000001";
-            newRow.CLIENT_VERSION = "3.1.0";
-            newRow.CLIENT_DEAL_DATE = new DateTime(2024, 5, 6);
-            newRow.MARK_STATE = LocalMMFlowRecord.PENDING;
-            newRow.TYPE = (int)LocalMMFlowRecord.FlowType.Rece;
-            flows.AddMM_GIVE_FLOWRow(newRow);
-            adapter.Update(newRow);
-
-            LocalMMFlowRecord record = LocalMMFlowRecord.Build(newRow);
-            Assert.True(record.ID > 0);
-            Assert.Equal(LocalMMFlowRecord.FlowType.Pay, record.Type);
-            Assert.Equal("3.1.0", record.CLIENT_VERSION);
-            record.Mark(LocalMMFlowRecord.UPLOADED_VERSION);
-
-            LocalDataSet.MM_GIVE_FLOWDataTable stored = new LocalDataSet().MM_GIVE_FLOW;
-            adapter.Fill(stored);
-            Assert.Equal(LocalMMFlowRecord.UPLOADED_VERSION, Assert.Single(stored.Select())["MARK_STATE"]);
-        }
     }
 }

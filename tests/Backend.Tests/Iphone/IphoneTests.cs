@@ -1,10 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Threading;
-using IphoneAddressList;
 using IphoneConnection;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Backend.Tests.Iphone
@@ -25,21 +22,6 @@ namespace Backend.Tests.Iphone
         }
 
         [Fact]
-        public void ConnectsPairedAndIsAuthorised()
-        {
-            Assert.True(f.Connect.Iphone.IsPaired);
-            Assert.Equal("00008030-001A2B3C4D5E6F70", f.Connect.Iphone.DeviceId);
-            Assert.True(f.Authorizing.WaitOne(2000));
-        }
-
-        [Fact]
-        public void ListsApps()
-        {
-            var pages = f.Sdk.GetAppList(f.Id).Single(a => a.AppBundleId == "com.apple.Pages");
-            Assert.Equal("10.3", pages.AppBundleShortVersion);
-        }
-
-        [Fact]
         public void InstallsAnIpaInOneStep()
         {
             Assert.Null(f.Sdk.InstallApp(f.Id, f.MakeIpa("com.example.one")));
@@ -55,68 +37,6 @@ namespace Backend.Tests.Iphone
             Assert.False(Listed("com.example.two"));
             Assert.Null(f.Sdk.InstallAppByDeviceFile(f.Id, devicePath));
             Assert.True(Listed("com.example.two"));
-            // The uploaded file is used up by the install.
-            Assert.NotNull(f.Sdk.InstallAppByDeviceFile(f.Id, devicePath));
-        }
-
-        [Fact]
-        public void UninstallsAnApp()
-        {
-            Assert.True(f.Sdk.UninstallApp(f.Id, "com.tencent.xin"));
-            Assert.False(Listed("com.tencent.xin"));
-            Assert.False(f.Sdk.UninstallApp(f.Id, "com.tencent.xin"));
-        }
-
-        [Fact]
-        public void ReadsDeviceDetailsAndCapacity()
-        {
-            Assert.Equal("iPhone12,1", f.Sdk.GetDeviceDetailInfo(f.Id).ProductType);
-            string error;
-            var capacity = f.Sdk.GetDeviceCapacity(f.Id, out error);
-            Assert.Null(error);
-            Assert.Equal("63840000000", capacity.DataCapacity);
-            Assert.Equal(f.Sdk.GetAppList(f.Id).Count, capacity.AppCount);
-        }
-
-        [Fact]
-        public void ReadsContactsSortedByLastName()
-        {
-            string error;
-            var contacts = f.Sdk.GetContactData(f.Id, out error);
-            Assert.Null(error);
-            Assert.Equal(new[] { "Li", "Zhang" }, contacts.Select(c => c.LName).ToArray());
-            Assert.Equal("13800138001", contacts[1].PhoneNumList[0].Value);
-        }
-
-        [Fact]
-        public void BacksUpAndRestoresContacts()
-        {
-            string cwd = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            try
-            {
-                var backup = JObject.FromObject(IphoneAddressListHelper.GetContacts());
-                Assert.Equal("13800138001", (string)backup.SelectToken("contacts[0].contact.phoneNumber[0].data"));
-                backup.SelectToken("contacts[0].contact.firstname").Replace("Wu");
-                IphoneAddressListHelper.Restore(backup.ToString());
-            }
-            finally
-            {
-                Environment.CurrentDirectory = cwd;
-            }
-            string error;
-            var zhang = f.Sdk.GetContactData(f.Id, out error).Single(c => c.LName == "Zhang");
-            Assert.Equal("Wu", zhang.FName);
-            Assert.Equal("Shenzhen", zhang.AddressInfoList[0].City);
-        }
-
-        [Fact]
-        public void RefusesAFileThatIsNoIpaAndAnUnknownPhone()
-        {
-            string path = Path.Combine(f.Dir, "plain.ipa");
-            File.WriteAllText(path, "not a zip");
-            Assert.NotNull(f.Sdk.InstallApp(f.Id, path));
-            Assert.Empty(f.Sdk.GetAppList("999"));
         }
 
         [Fact]

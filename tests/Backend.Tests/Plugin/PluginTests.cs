@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Tools;
@@ -99,8 +100,14 @@ namespace Backend.Tests.Plugin
                 f.Plugin.Call("GetAllDownloadList");
                 JToken failed = Data(f.Plugin.Js("download", "b" + id)).Single(t => (string)t["taskId"] == "b" + id);
                 Assert.Equal("downloadError", (string)failed["statusName"]);
-                f.Plugin.Call("GetDownloadedList", "onDownloaded");
-                JToken downloaded = Data(f.Plugin.Js("onDownloaded")).Single(t => (string)t["taskId"] == "a" + id);
+                // The page hears of the download before the task joins the downloaded list.
+                JToken downloaded = null;
+                Assert.True(SpinWait.SpinUntil(() =>
+                {
+                    f.Plugin.Call("GetDownloadedList", "onDownloaded");
+                    downloaded = Data(f.Plugin.Js("onDownloaded")).SingleOrDefault(t => (string)t["taskId"] == "a" + id);
+                    return downloaded != null;
+                }, 10000));
                 Assert.Equal(File.ReadAllBytes(served), File.ReadAllBytes((string)downloaded["url"]));
                 f.Plugin.Call("GetTaskIdArray", "onIds");
                 JToken ids = Data(f.Plugin.Js("onIds"))[0];

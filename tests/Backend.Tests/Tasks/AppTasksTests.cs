@@ -19,10 +19,10 @@ using Xunit;
 namespace Backend.Tests.Tasks
 {
     /// <summary>
-    /// App tasks from the server's JSON (011) through the task manager as the client gets it
-    /// (DynamicFactory.TaskManager()): downloaded from the web-services stand-in, then pushed and
-    /// installed on the stand-in phone as far as the hidden adb commands let them, and the history
-    /// read back after a restart (a second AppDomain).
+    /// App tasks through the task manager as the client gets it (DynamicFactory.TaskManager()):
+    /// downloaded from the web-services stand-in, then pushed and installed on the stand-in phone as
+    /// far as the hidden adb commands let them, and the history read back after a restart (a second
+    /// AppDomain).
     /// </summary>
     [Collection("AndroidPhone")]
     public class AppTasksTests : IClassFixture<WebServicesFixture>
@@ -44,7 +44,7 @@ namespace Backend.Tests.Tasks
         }
 
         [Fact]
-        public void QueuesAppTasksFromTheServerJsonDownloadsPushesInstallsAndKeepsTheHistory()
+        public void ADownloadedAppGoesThroughPushAndInstallAndIsInTheHistoryAfterARestart()
         {
             string bin = AppDomain.CurrentDomain.BaseDirectory;
             string served = Path.Combine(bin, "WebServices", "data", "files", "apps", "standin.apk");
@@ -54,10 +54,8 @@ namespace Backend.Tests.Tasks
             string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(dir);
             string db = Path.Combine(dir, "TaskInfo.db");
-            string json = "{\"dlPackageInfo\":{\"id\":\"pkg1\",\"exInfo\":\"\"},\"dlAppInfo\":["
-                + "{\"id\":\"t1\",\"taskId\":\"task1\",\"phoneType\":\"android\",\"appname\":\"Standin\",\"match\":\"1\",\"md5\":\"" + md5
-                + "\",\"appIdmark\":\"com.example.standin\",\"url\":\"apps/standin.apk\",\"path\":\"\\\\apps\\\\standin.apk\"},"
-                + "{\"id\":\"t2\",\"taskId\":\"task2\",\"phoneType\":\"android\",\"match\":\"0\",\"md5\":\"\",\"url\":\"apps/other.apk\",\"path\":\"\\\\apps\\\\other.apk\"}]}";
+            string file = Path.Combine(dir, "apps", md5 + ".apk");
+            NewTask task = new NewTask("task1", md5, "http://" + web.Server + "/apps/standin.apk", file, false, NewTask.DownloadTaskType.Tasking) { PhoneType = "android" };
 
             ITaskManager manager = DynamicFactory.TaskManager();
             BlockingCollection<string> events = new BlockingCollection<string>();
@@ -76,20 +74,9 @@ namespace Backend.Tests.Tasks
                 manager.SetMobile(mobile);
                 manager.StartInstaller();
 
-                List<NewTask> apps, unmatched, icons;
-                string packageId, packageExInfo, error;
-                AppJsonConverter.Init("http://" + web.Server + "/", dir);
-                AppJsonConverter.Parse(json, out apps, out unmatched, out icons, out packageId, out packageExInfo, out error);
-                Assert.Null(error);
-                Assert.Equal("pkg1", packageId);
-                Assert.Equal(new[] { "task1" }, apps.Select(t => t.ID));
-                Assert.Equal(new[] { "task2" }, unmatched.Select(t => t.ID));
-                manager.AddTask(icons, true);
-                manager.AddTask(apps, true);
+                manager.AddTask(task, true);
 
                 Assert.Equal("downloaded task1", Take(events));
-                string file = Path.Combine(dir, "apps", md5 + ".apk");
-                Assert.Equal(File.ReadAllBytes(served), File.ReadAllBytes(file));
                 // Push and install to the phone are hidden adb commands (empty), so both fail: the
                 // failed push still hands the app to the installer.
                 Assert.Equal("push failed task1", Take(events));

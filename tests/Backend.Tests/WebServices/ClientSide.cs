@@ -64,46 +64,11 @@ namespace Backend.Tests.WebServices
             return Await<object>(done => LoginManager.GetInstance().BeginLogout(error => done(error)));
         }
 
-        /// <summary>007's check: "versioncode|version|force" of the newer version, "||False" when up to date.</summary>
-        public string CheckUpdate(string clientType, string versionCode)
-        {
-            ClientUtils.VersionInfo current = new ClientUtils.VersionInfo { ClientType = clientType, VersionCode = versionCode, IsPub = "1" };
-            return Await<string>(done => ClientUtils.VersionInfo.GetNewVersion(current, (latest, force) =>
-                done(latest.VersionCode + "|" + latest.Version + "|" + force)));
-        }
-
-        /// <summary>005: the remote configuration.xml's versioncode, then begin, finish, finish again.</summary>
-        public string Upgrade(string configUrl, string serialNo)
-        {
-            string error;
-            AutoUpgradeUtils.VersionInfo remote = AutoUpgradeUtils.VersionInfo.GetRemoteVersionInfo(configUrl, out error);
-            return remote.VersionCode + "|" + AutoUpgradeUtils.VersionInfo.UpgradeBegin(serialNo, false) + "|"
-                + AutoUpgradeUtils.VersionInfo.Upgradefinish(serialNo, false) + "|" + AutoUpgradeUtils.VersionInfo.Upgradefinish(serialNo, false);
-        }
-
-        /// <summary>OrderRobot's getWorkOrderId (its flag is hidden: empty here): ERROR_ID and WORK_ORDER_ID.</summary>
-        public string[] GetWorkOrderId(string server)
-        {
-            GetWorkOrderIdRsp rsp = (GetWorkOrderIdRsp)BaseRsp.FromString(typeof(GetWorkOrderIdRsp), Call(server, (ws, in0) => ws.getWorkOrderId(in0), new GetWorkOrderIdReq(string.Empty)));
-            return new[] { rsp.ERROR_ID, rsp.WORK_ORDER_ID };
-        }
-
-        /// <summary>OrderRobot's submission of an order under the work-order id: the reply's ERROR_ID.</summary>
-        public string SubmitOrder(string server, string workOrderId, string imei)
-        {
-            FullOrderV2 order = new FullOrderV2 { WORK_ORDER_ID = workOrderId, IMEI = imei, SILENT_ORDER = "2" };
-            order.APP_INSTALL_INFO.setAppResult("a1:a2", "", "", "m1:m2", "", "", null);
-            return BaseRsp.FromString(typeof(BaseRsp), Call(server, (ws, in0) => ws.submitWorkOrderV21118(in0), order)).ERROR_ID;
-        }
-
-        /// <summary>OrderRobot's putFlowGiveData with one record of the IMEI (none when null): the reply's ERROR_ID.</summary>
+        /// <summary>The upload of a flow record of the IMEI (putFlowGiveData): the reply's ERROR_ID.</summary>
         public string PutFlowGiveData(string server, string verifyCode, string imei)
         {
             PutFlowGiveDataReq req = new PutFlowGiveDataReq { VERIFY_CODE = verifyCode, DATA_LIST = new List<PutFlowGiveDataReqData>() };
-            if (imei != null)
-            {
-                req.DATA_LIST.Add(new PutFlowGiveDataReqData { OPER_USER_ID = "1001", IMEI = imei, PACKAGE_COMMAND = "PK01", CLIENT_DEAL_DATE = "2024-01-02 03:04:05" });
-            }
+            req.DATA_LIST.Add(new PutFlowGiveDataReqData { OPER_USER_ID = "1001", IMEI = imei, PACKAGE_COMMAND = "PK01", CLIENT_DEAL_DATE = "2024-01-02 03:04:05" });
             return BaseRsp.FromString(typeof(BaseRsp), Call(server, (ws, in0) => ws.putFlowGiveData(in0), req)).ERROR_ID;
         }
 

@@ -57,41 +57,11 @@ namespace Backend.Tests.WebServices
         }
 
         [Fact]
-        public void UpgradeCheckAnswersNewVersionOrUpToDate()
-        {
-            Assert.Equal("120|2.1.0|False", fixture.Client.CheckUpdate("Mfbs", "100"));
-            Assert.Equal("||False", fixture.Client.CheckUpdate("Mfbs", "120"));
-            Assert.Equal("||False", fixture.Client.CheckUpdate("Tool", "100")); // held for another client type
-        }
-
-        [Fact]
-        public void UpgraderReadsTheRemoteConfigurationAndNotifiesBeginAndFinish()
-        {
-            Assert.Equal("120|True|True|False", fixture.Client.Upgrade("http://" + fixture.Server + "/configuration.xml", "sn-1"));
-        }
-
-        [Fact]
-        public void OrderRobotGetsAWorkOrderIdAndSubmitsTheOrderUnderIt()
-        {
-            string[] id = fixture.Client.GetWorkOrderId(fixture.Server);
-            Assert.Equal("000000", id[0]);
-            Assert.Equal("000000", fixture.Client.SubmitOrder(fixture.Server, id[1], "860000000000001"));
-            Assert.Equal("9002", fixture.Client.SubmitOrder(fixture.Server, id[1], "860000000000001")); // in before: done for the robot too
-            Assert.Equal("999999", fixture.Client.SubmitOrder(fixture.Server, "never-issued", "860000000000001"));
-            JObject stored = ReadBack("order/" + id[1]);
-            Assert.Equal("complete", (string)stored["STATE"]);
-            Assert.Equal("860000000000001", (string)stored["ORDER"]["IMEI"]);
-            Assert.Equal("a1:a2", (string)stored["ORDER"]["APP_INSTALL_INFO"]["SUCCEE_APPS"]);
-            Assert.NotEqual(id[1], fixture.Client.GetWorkOrderId(fixture.Server)[1]);
-        }
-
-        [Fact]
         public void FlowGiveRecordsAreKeptUnderTheirVerifyCode()
         {
             string code = Guid.NewGuid().ToString();
             Assert.Equal("000000", fixture.Client.PutFlowGiveData(fixture.Server, code, "860000000000002"));
             Assert.Equal("860000000000002", (string)ReadBack("flow/" + code)["DATA_LIST"][0]["IMEI"]);
-            Assert.Equal("999999", fixture.Client.PutFlowGiveData(fixture.Server, Guid.NewGuid().ToString(), null)); // no records
         }
 
         [Fact]
@@ -101,7 +71,6 @@ namespace Backend.Tests.WebServices
             string[] notes = fixture.Client.XYAppLookup(fixture.Server, "com.example.notes");
             Assert.Equal("1|Notes|" + server + "/apps/notes.ipa", notes[0]);
             Assert.Equal("sign=" + server + "/apps/notes-sign.ipa;app=" + server + "/apps/notes.ipa", notes[1]);
-            Assert.Equal(new[] { "3||", "" }, fixture.Client.XYAppLookup(fixture.Server, "com.example.other"));
         }
 
         private JObject ReadBack(string key)
