@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -12,8 +11,8 @@ namespace Backend.Tests.Client
 {
     /// <summary>
     /// The web-services stand-in, and an AppDomain for the client whose settings point at it (upgradeServer).
-    /// The firmware downloads need a display (RomDownloadManager's Forms timer): an Xvfb of their own when
-    /// there is one to start, else the DISPLAY given. Runs alone, after the parallel collections.
+    /// The firmware downloads need a display (RomDownloadManager's Forms timer). Runs alone, after the
+    /// parallel collections.
     /// </summary>
     public sealed class ClientDomainFixture : IDisposable
     {
@@ -21,19 +20,10 @@ namespace Backend.Tests.Client
         public readonly ClientRunner Client;
         public readonly string Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         private readonly AppDomain domain;
-        private readonly Process xvfb;
-        private readonly string display = Environment.GetEnvironmentVariable("DISPLAY");
 
         public ClientDomainFixture()
         {
-            try
-            {
-                xvfb = Process.Start(new ProcessStartInfo("Xvfb", "-displayfd 1 -nolisten tcp") { UseShellExecute = false, RedirectStandardOutput = true });
-                Environment.SetEnvironmentVariable("DISPLAY", ":" + xvfb.StandardOutput.ReadLine());
-            }
-            catch (System.ComponentModel.Win32Exception)
-            {
-            }
+            Display.Ensure();
             Directory.CreateDirectory(Dir);
             string config = Path.Combine(Dir, "client.config");
             File.WriteAllText(config, "<configuration><appSettings><add key='upgradeServer' value='" + Web.Server
@@ -46,12 +36,7 @@ namespace Backend.Tests.Client
         {
             try { AppDomain.Unload(domain); } catch (CannotUnloadAppDomainException) { }
             Web.Dispose();
-            if (xvfb != null)
-            {
-                xvfb.Kill();
-                xvfb.WaitForExit(5000);
-                Environment.SetEnvironmentVariable("DISPLAY", display);
-            }
+            Display.Release();
             Directory.Delete(Dir, true);
         }
     }

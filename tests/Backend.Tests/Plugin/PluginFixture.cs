@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -26,14 +25,11 @@ namespace Backend.Tests.Plugin
         public readonly PluginSide Plugin;
         private readonly AppDomain domain;
         private readonly string cwd = Directory.GetCurrentDirectory();
-        private readonly string display = Environment.GetEnvironmentVariable("DISPLAY");
-        private readonly Process xvfb;
 
         public PluginFixture()
         {
-            // The client's timers are window timers: an X display of its own.
-            xvfb = Process.Start(new ProcessStartInfo("Xvfb", "-displayfd 1 -nolisten tcp") { UseShellExecute = false, RedirectStandardOutput = true });
-            Environment.SetEnvironmentVariable("DISPLAY", ":" + xvfb.StandardOutput.ReadLine());
+            // The client's timers are window timers: it needs a display.
+            Display.Ensure();
             string config = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".config");
             File.WriteAllText(config, "<configuration><appSettings>"
                 + "<add key='loginConfigUrl' value='http://" + Web.Server + "/xml/ServerTest.xml' />"
@@ -50,9 +46,7 @@ namespace Backend.Tests.Plugin
             try { AppDomain.Unload(domain); } catch (CannotUnloadAppDomainException) { }
             Directory.SetCurrentDirectory(cwd);
             Web.Dispose();
-            xvfb.Kill();
-            xvfb.WaitForExit(5000);
-            Environment.SetEnvironmentVariable("DISPLAY", display);
+            Display.Release();
         }
     }
 

@@ -14,7 +14,7 @@ namespace Backend.Tests.Upgrader
     /// The web-services stand-in on a free port, serving a temp data folder: files/configuration.xml (the
     /// latest version, with a newer fbs package, fbs_120.zip, and a res package no newer than the installed
     /// one), the same under badmd5/ with a wrong MD5 and under badzip/ with a package of the right MD5 and size
-    /// that is no zip (its bytes reversed), nothing under missing/. Starts Xvfb when there is no display.
+    /// that is no zip (its bytes reversed), nothing under missing/. Needs a display (Display.Ensure).
     /// </summary>
     public sealed class UpgraderFixture : IDisposable
     {
@@ -24,15 +24,10 @@ namespace Backend.Tests.Upgrader
         private readonly List<string> requests = new List<string>();
         private readonly string data = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         private readonly Process server;
-        private readonly Process xvfb;
 
         public UpgraderFixture()
         {
-            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
-            {
-                xvfb = Process.Start(new ProcessStartInfo("Xvfb", "-displayfd 1 -nolisten tcp") { UseShellExecute = false, RedirectStandardOutput = true });
-                Environment.SetEnvironmentVariable("DISPLAY", ":" + xvfb.StandardOutput.ReadLine());
-            }
+            Display.Ensure();
 
             string package = Path.Combine(data, "package");
             Directory.CreateDirectory(Path.Combine(package, "fbs"));
@@ -98,14 +93,12 @@ namespace Backend.Tests.Upgrader
 
         public void Dispose()
         {
-            foreach (Process process in new[] { server, xvfb })
+            if (!server.HasExited)
             {
-                if (process != null && !process.HasExited)
-                {
-                    process.Kill();
-                    process.WaitForExit(5000);
-                }
+                server.Kill();
+                server.WaitForExit(5000);
             }
+            Display.Release();
             Directory.Delete(data, true);
         }
     }
