@@ -250,8 +250,8 @@ namespace InstallerManagerUtils
                     packageIds = string.Join(":", mPackageIdList);
                     mPackageIdList.Clear();
                 }
-                var localOrder = OrderWorker.CreateOrder(mMobile, mClientTypeMode, (int)OrderType.ActiveCloseProcess);
-                if (!string.IsNullOrEmpty(packageIds) && localOrder != null)
+                var localOrder = string.IsNullOrEmpty(packageIds) ? null : OrderWorker.CreateOrder(mMobile, mClientTypeMode, (int)OrderType.ActiveCloseProcess);
+                if (localOrder != null)
                 {
                     localOrder.DOWNLOAD_APPRPS = packageIds;
                     if (string.IsNullOrEmpty(localOrder.MOBILE_NUM))
