@@ -29,9 +29,9 @@ namespace Adb
 
 		public override AdbErrno newErrno (Tools.CommandErrno errno)
 		{
-                        // Matches only the lowercase phrase, so any other reply, even an error
-                        // text, becomes a success result.
-                        if(errno.Output.Contains("permission denied"))
+                        // Matches the phrase in any letter case; any other reply becomes a
+                        // success result.
+                        if(errno.Output.IndexOf(Permission_Denied, StringComparison.OrdinalIgnoreCase) >= 0)
 			{
 				return new AbiErrno(AdbErrno.PERMISSION_DENIED,errno,string.Empty);
 			}
