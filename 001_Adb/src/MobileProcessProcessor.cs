@@ -44,22 +44,24 @@ namespace Adb
             string packageName;
             using (StringReader reader=new StringReader(psOutput))
             {
-                // Only the first line is read, and Parse returns null whatever that line holds.
-                line = (reader.ReadLine());
-                items = SplitLine(line);
-                // A row is taken only when it has exactly nine fields; a name containing
-                // whitespace yields more and is skipped.
-                if (items.Length==9)
+                // Each line is read in turn, and Parse returns null whatever those lines hold.
+                while ((line = reader.ReadLine()) != null)
                 {
-                    if (ParseName(items[NAME], out processName, out packageName))
+                    items = SplitLine(line);
+                    // A row is taken only when it has exactly nine fields; a name containing
+                    // whitespace yields more and is skipped.
+                    if (items.Length==9)
                     {
-                        result.Add(new MobileProcessData()
+                        if (ParseName(items[NAME], out processName, out packageName))
                         {
-                            User = items[USER],
-                            Pid = items[PID],
-                            Name = processName,
-                            PakcageName = packageName,
-                        });
+                            result.Add(new MobileProcessData()
+                            {
+                                User = items[USER],
+                                Pid = items[PID],
+                                Name = processName,
+                                PakcageName = packageName,
+                            });
+                        }
                     }
                 }
             }
