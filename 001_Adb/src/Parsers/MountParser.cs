@@ -11,7 +11,7 @@ namespace Adb.Parsers {
         public override AdbErrno newErrno(CommandErrno errno) {
             // A read-only file system message is reported as UNALLOWED_USER; any other output
             // counts as success.
-            if (errno.Output.Contains(@"read-only file system")) {
+            if (errno.Output.IndexOf(@"read-only file system", StringComparison.OrdinalIgnoreCase) >= 0) {
                 return new MountResult(AdbErrno.UNALLOWED_USER, errno);
             } else {
                 return new MountResult(AdbErrno.OK, errno);
