@@ -86,10 +86,11 @@ public class PushErrnoFactory : ChainedErrnoFactory
                 // drops the command output by passing null.
                 return new PushErrno(PushErrno.FAILED, null);
             }
+
+            return new PushErrno(PushErrno.UNKNOWN_ERROR, errno);
         }
 
-        // A non-zero exit whose error text matches none of the patterns is still reported as OK,
-        // with the command result attached.
+        // Any other result is reported as OK, with the command result attached.
         return new PushErrno(PushErrno.OK, errno);
     }
 
