@@ -44,8 +44,8 @@ namespace AdbPortGuard
             try 
 	        {	    
                 int nextPort = adbPort;
-                // The loop ends only on a successful start or once a stop is requested. An
-                // exception leaves nextPort unchanged, so the same port is tried again.
+                // The loop ends on a successful start, on an exception, or once a stop is
+                // requested.
                 while (!stopRequested)
                 {
                     Logger.Logger.GetLogger(this).Info(string.Format(ResourceStrings.H41JbHoJN89LA1o12Y.n89BLA1o1(1950), nextPort));
@@ -69,6 +69,7 @@ namespace AdbPortGuard
                     catch (Exception ex)
                     {
                         Logger.Logger.GetLogger(this).Error(ResourceStrings.H41JbHoJN89LA1o12Y.n89BLA1o1(1978) + ex.Message);
+                        break;
                     }
 				}
 		    }
