@@ -82,7 +82,7 @@ namespace AutoUpgradeUtils
 
             if (!System.IO.Directory.Exists(toDir))
             {
-                FileDirectory.CreateFolderPath(toDir);
+                System.IO.Directory.CreateDirectory(toDir);
             }
 
             string[] files = System.IO.Directory.GetFiles(fromDir);

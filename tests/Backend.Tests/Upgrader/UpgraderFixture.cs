@@ -19,7 +19,7 @@ namespace Backend.Tests.Upgrader
     public sealed class UpgraderFixture : IDisposable
     {
         public readonly string Server;
-        /// <summary>fbs/app.dat as the fbs package holds it.</summary>
+        /// <summary>fbs/app.dat as the fbs package holds it (beside fbs/plugins.v2/lib.dat, "lib", in a folder whose name has a dot).</summary>
         public readonly byte[] Content = new byte[300000];
         private readonly List<string> requests = new List<string>();
         private readonly string data = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
@@ -33,6 +33,8 @@ namespace Backend.Tests.Upgrader
             Directory.CreateDirectory(Path.Combine(package, "fbs"));
             new Random(11).NextBytes(Content);
             File.WriteAllBytes(Path.Combine(package, "fbs", "app.dat"), Content);
+            Directory.CreateDirectory(Path.Combine(package, "fbs", "plugins.v2"));
+            File.WriteAllText(Path.Combine(package, "fbs", "plugins.v2", "lib.dat"), "lib");
             string files = Path.Combine(data, "files");
             Directory.CreateDirectory(Path.Combine(files, "badmd5"));
             string zip = Path.Combine(files, "fbs_120.zip");

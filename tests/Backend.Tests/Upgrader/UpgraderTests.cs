@@ -40,6 +40,7 @@ namespace Backend.Tests.Upgrader
                 Assert.True(fixture.Requested("updateBegin?serialNo=up-120 -> 200"));
                 Assert.False(fixture.Requested("res_100.zip")); // no newer than the installed res package
                 Assert.Equal(fixture.Content, File.ReadAllBytes(install.AppFile));
+                Assert.Equal("lib", File.ReadAllText(Path.Combine(install.Root, "fbs", "plugins.v2", "lib.dat")));
                 Assert.Contains("versioncode=\"120\"", File.ReadAllText(Path.Combine(install.Root, "update", "client", "configuration.xml")));
                 string calls = install.Upgrader.PageCalls();
                 Assert.Matches("tasking\\(\\[\\{\"success\":\"true\",\"dataInfo\":\\{\"progressRate\":\"\\d+%\",\"status\":\"downloading\"", calls);
