@@ -189,10 +189,12 @@ namespace CefDependency
                     //开始异步请求返回的url中的资源
                     List<string> onlineResourceUrls = url.TryGetResources(onlineApiResult.Content);
                     // With no linked resources there is nothing to wait for, so the page is stored
-                    // at once. The browser is not answered on this path.
+                    // at once. The browser is answered here only if it has not been answered yet.
                     if (onlineResourceUrls.Count == 0)//直接返回
                     {
                         sealCache.updateApiResult(localApiResult, onlineApiResult);
+                        if (!haveResponded)
+                            respondWithString(requestResponse, onlineApiResult.Content, "text/html", 200, new Dictionary<string, string> { { "X-Frame-Options", "SAMEORIGIN" } });
                         return;
                     }
 
@@ -286,7 +288,10 @@ namespace CefDependency
                             {
                                 Logger.Logger.GetLogger(this).Info("map url:" + resourceCache.Path);
                                 Logger.Logger.GetLogger(this).Info("file:" + task.FilePath);
-                                onlineApiResult.Content = onlineApiResult.Content.Replace(task.DynamicUrl, "file://" + ResourceCache.OfflineResourcesPath.Replace("\\\\", "/") + resourceCache.Path);
+                                lock (onlineResourceResultsLock)
+                                {
+                                    onlineApiResult.Content = onlineApiResult.Content.Replace(task.DynamicUrl, "file://" + ResourceCache.OfflineResourcesPath.Replace("\\\\", "/") + resourceCache.Path);
+                                }
                             }
                         };
 
@@ -404,10 +409,12 @@ namespace CefDependency
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(originUrl);
                 request.Timeout = 30000;
                 request.Headers.Set("Pragma", "no-cache");
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-                Stream streamReceive = response.GetResponseStream();
-                StreamReader streamReader = new StreamReader(streamReceive, Encoding.UTF8);
-                html = streamReader.ReadToEnd();
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+                using (Stream streamReceive = response.GetResponseStream())
+                using (StreamReader streamReader = new StreamReader(streamReceive, Encoding.UTF8))
+                {
+                    html = streamReader.ReadToEnd();
+                }
 
                 apiResult = new ApiCache();
                 apiResult.UrlMd5 = MD5Helper.GetMd5OfString(formalUrl);
