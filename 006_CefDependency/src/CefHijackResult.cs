@@ -94,11 +94,14 @@ namespace CefDependency
         {
             String rt = string.Empty;
             String extname = string.Empty;
-            // The extension is whatever follows the last dot, even a host part or query, and stays
-            // empty when the address has no dot.
-            if (url.Contains("."))
+            // The extension is whatever follows the last dot in the last path segment, ignoring any
+            // host, query or fragment, and stays empty when that segment has no dot.
+            Uri uri;
+            String path = Uri.TryCreate(url, UriKind.Absolute, out uri) ? uri.AbsolutePath : url.Split('?', '#')[0];
+            path = path.Substring(path.LastIndexOf('/') + 1);
+            if (path.Contains("."))
             {
-                extname = url.Substring(url.LastIndexOf('.') + 1, url.Length - url.LastIndexOf('.') - 1);
+                extname = path.Substring(path.LastIndexOf('.') + 1);
             }
             rt = string.Format(@"{0}{1}\{2}.{3}", ResourceCache.OfflineResourcesPath, Tools.MD5Helper.GetMd5OfString(url), dt.ToString(@"yyyyMMdd"), extname);
             return rt;
