@@ -48,6 +48,10 @@ namespace CefDependency
         /// </summary>
         public static String makeUrlNotHijackable(String url)
         {
+            if (url.IndexOf('?') < 0)
+            {
+                return url + "?" + CefHijackRule.HIJACK_NOT_HIJACK_CACHE_REQUEST_URL_PATTERN.Substring(1);
+            }
             return url + CefHijackRule.HIJACK_NOT_HIJACK_CACHE_REQUEST_URL_PATTERN;
         }
 
@@ -57,7 +61,8 @@ namespace CefDependency
 
 
             // The marker is only recognised at the very end of the address.
-            if (url.EndsWith(CefHijackRule.HIJACK_NOT_HIJACK_CACHE_REQUEST_URL_PATTERN))
+            if (url.EndsWith(CefHijackRule.HIJACK_NOT_HIJACK_CACHE_REQUEST_URL_PATTERN)
+                || url.EndsWith("?" + CefHijackRule.HIJACK_NOT_HIJACK_CACHE_REQUEST_URL_PATTERN.Substring(1)))
             {
                 return CefHijackResult.WillNotHijack;
             }
