@@ -359,6 +359,11 @@ namespace ClientUtils
             downloadTask.CleanUpBreakpoint += new EventHandler(downloadTask_CleanUpBreakpoint); 
             downloadTask.DownloadTaskStopped += new EventHandler(downloadTask_DownloadTaskStopped);
             downloadTask.Start();
+
+            if (mAppleAppDiffFileDownloader != null && !mAppleAppDiffFileDownloadSucceeded)
+            {
+                mAppleAppDiffFileDownloader.Start();
+            }
         }
 
         void mAppleAppDiffFileDownloader_DownloadSucceeded(object sender, DownloadSucceededEventArgs e)
