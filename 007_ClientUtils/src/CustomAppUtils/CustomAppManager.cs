@@ -225,8 +225,8 @@ namespace ClientUtils.CustomAppUtils
                 DateTime time = DateTime.Now;
                 string date = time.ToString("yyyyMMddHHmmss");
                 List<NewTask> tasks = new List<NewTask>();
-                // appInfo is dereferenced here, so the later null checks on it can never be false.
-                string appPath = appInfo.ApkOrIpaPath;
+                // A null appInfo is handled like an empty path, so the later null checks on it can never be false.
+                string appPath = appInfo != null ? appInfo.ApkOrIpaPath : null;
                 if (string.IsNullOrEmpty(appPath))
                 {
                     if (callback != null)
