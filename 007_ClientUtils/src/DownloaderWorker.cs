@@ -95,15 +95,18 @@ namespace ClientUtils
             if (!mIsWorking)
             {
                 mIsWorking = true;
-                mDownloadThreadList.Clear();
-                // The totals start over on every Start, so they cover one session only.
-                mReallySucceededSize = 0;
-                mReallySucceededTime = 0;
-                for (int i = 0; i < mDownloadThreadMaxCount; ++i)
+                lock (mDownloadThreadList)
                 {
-                    Thread thread = new Thread(new ThreadStart(download));
-                    mDownloadThreadList.Add(thread);
-                    thread.Start();
+                    mDownloadThreadList.Clear();
+                    // The totals start over on every Start, so they cover one session only.
+                    mReallySucceededSize = 0;
+                    mReallySucceededTime = 0;
+                    for (int i = 0; i < mDownloadThreadMaxCount; ++i)
+                    {
+                        Thread thread = new Thread(new ThreadStart(download));
+                        mDownloadThreadList.Add(thread);
+                        thread.Start();
+                    }
                 }
             }
         }
@@ -132,6 +135,14 @@ namespace ClientUtils
             }
         }
 
+        private bool isCurrentWorker()
+        {
+            lock (mDownloadThreadList)
+            {
+                return mDownloadThreadList.Contains(Thread.CurrentThread);
+            }
+        }
+
         /// <summary>
         /// 下载线程处理函数
         /// </summary>
@@ -147,7 +158,7 @@ namespace ClientUtils
                 }
             }
 
-            while (mIsWorking)
+            while (mIsWorking && isCurrentWorker())
             {
                 // Polling pause that keeps an empty queue from spinning the thread.
                 Thread.Sleep(300);
@@ -249,8 +260,10 @@ namespace ClientUtils
                     }
 
                     appTask.IsTasking = false;
-                    // This write happens outside mDownloadTaskDicLock.
-                    mDownloadTaskDic[threadId] = null;
+                    lock (mDownloadTaskDicLock)
+                    {
+                        mDownloadTaskDic[threadId] = null;
+                    }
 
                     OnStatusChanged(appTask, true);
                 }
