@@ -106,7 +106,7 @@ namespace ClientUtils
             /// Each list entry appears in the reply under the qualified element name, so the array
             /// items are mapped to that tag rather than to SampMsg.
             /// </summary>
-            [XmlArrayItem("com.lx.websamp.pojo.SampMsg")]
+            [XmlElement("com.lx.websamp.pojo.SampMsg")]
             public List<SampMsg> list { get; set; }
 
             public static List<SampMsg> Parse(string rsp, out object error)
@@ -402,12 +402,13 @@ namespace ClientUtils
                 setHttpHeader(headersDic, request);
 
                 // The timeout is given in seconds with a minimum of 3, for example "0" or "2"
-                // gives 3000 ms and "10" gives 10000 ms. This timeout is not applied to
-                // BeginGetResponse, so it does not limit the asynchronous wait for the response.
+                // gives 3000 ms and "10" gives 10000 ms. BeginGetResponse ignores this timeout,
+                // so the request is aborted separately when it elapses.
                 request.Timeout = ((timeout < 3) ? 3 : timeout) * 1000;   // 设置请求的超时时间, 
                 request.ReadWriteTimeout = 20000;
 
-                request.BeginGetResponse((IAsyncResult ar) =>
+                HttpWebRequest pending = request;
+                IAsyncResult asyncResult = request.BeginGetResponse((IAsyncResult ar) =>
                 {
                     bool isSuccess = false;
                     string responseText = string.Empty;
@@ -458,6 +459,9 @@ namespace ClientUtils
                     ajaxAgentCallResult(isSuccess, statusCode, responseText);
 
                 }, null);
+                System.Threading.ThreadPool.RegisterWaitForSingleObject(asyncResult.AsyncWaitHandle,
+                    (object state, bool timedOut) => { if (timedOut) { pending.Abort(); } },
+                    null, pending.Timeout, true);
             }
             catch (Exception e)
             {
