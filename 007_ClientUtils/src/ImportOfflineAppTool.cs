@@ -363,6 +363,12 @@ namespace ClientUtils
                     process.BeginErrorReadLine();
 
                     process.WaitForExit();
+
+                    // 7z exits with 1 on a warning, the files still extracted; 2 and above mean it failed.
+                    if (process.ExitCode > 1)
+                    {
+                        throw new InvalidOperationException("7z exit code " + process.ExitCode);
+                    }
                 }
 
                 //删除离线包
