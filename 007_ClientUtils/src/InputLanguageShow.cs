@@ -120,7 +120,7 @@ namespace ClientUtils
         {
             get
             {
-                return false;
+                return true;
             }
         }
         /// <summary>
