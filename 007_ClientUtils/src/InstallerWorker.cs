@@ -30,6 +30,10 @@ namespace ClientUtils
         private static object sIntanceLock = new object();
         private MobileUtil2.IMobile mMobile;
 
+        // The phone that the current install loop thread works on, taken from its local copy.
+        [ThreadStatic]
+        private static MobileUtil2.IMobile sInstallingMobile;
+
         private long mReallySucceededSize;
         private long mReallySucceededTime;
 
@@ -197,6 +201,7 @@ namespace ClientUtils
                     // A local copy is taken so that a SetMobile call during this install cannot
                     // switch to a different phone partway through.
                     MobileUtil2.IMobile mobile = mMobile;
+                    sInstallingMobile = mobile;
 
                     if (System.IO.File.Exists(task.AppSavePath))
                     {
@@ -442,7 +447,7 @@ namespace ClientUtils
             object errno = null;
             try
             {
-                errno = (mMobile as IAndroidMobile).installApkInMobile(appPathInMobile, appSize, mApkInstallLocation, true);
+                errno = (sInstallingMobile as IAndroidMobile).installApkInMobile(appPathInMobile, appSize, mApkInstallLocation, true);
                 // A certificate mismatch with the version already installed is handled by
                 // uninstalling it and trying again. If that retry cannot run, the original error
                 // is kept.
@@ -465,7 +470,7 @@ namespace ClientUtils
             object res = null;
             if (!string.IsNullOrEmpty(packageName))
             {
-                IAndroidMobile mobile = mMobile as IAndroidMobile;
+                IAndroidMobile mobile = sInstallingMobile as IAndroidMobile;
                 if (null != mobile)
                 {
                     // Uninstalling removes the app's existing data on the phone. The reinstall is
@@ -485,7 +490,7 @@ namespace ClientUtils
             object errno = null;
             try
             {
-                errno = mMobile.install(appPath, mApkInstallLocation, true);
+                errno = sInstallingMobile.install(appPath, mApkInstallLocation, true);
                 if (errno.Equals(Adb.InstallErrno.INSTALL_PARSE_FAILED_INCONSISTENT_CERTIFICATES))
                 {
                     object errnoTmp = uninstallAndInstall(appPath, packageName);
@@ -505,12 +510,12 @@ namespace ClientUtils
             object res = null;
             if (!string.IsNullOrEmpty(packageName))
             {
-                IAndroidMobile mobile = mMobile as IAndroidMobile;
+                IAndroidMobile mobile = sInstallingMobile as IAndroidMobile;
                 if (null != mobile)
                 {
                     if (mobile.uninstall(packageName))
                     {
-                        res = mMobile.install(appPath, mApkInstallLocation, true);
+                        res = sInstallingMobile.install(appPath, mApkInstallLocation, true);
                     }
                 }
             }
