@@ -58,13 +58,14 @@ namespace ClientUtils
 
         /// <summary>
         /// Every statement uses IF NOT EXISTS, so running this against a partly built file adds
-        /// only the missing tables. Errors from ExecuteSQLiteCmd are returned, not thrown, and are
-        /// discarded here. A failed table does not stop the remaining ones from being created.
+        /// only the missing tables. Errors from ExecuteSQLiteCmd are returned, not thrown. A failed
+        /// table does not stop the remaining ones from being created, but the version is then not recorded.
         /// </summary>
         private void createNewDb(SQLiteConnection conn)
         {
             try
             {               
+                bool bAllCreated = true;
                 StringBuilder strCreateAppTableSql = new StringBuilder();
                 strCreateAppTableSql.Append("CREATE TABLE IF NOT EXISTS [App](");
                 strCreateAppTableSql.Append("[ID] integer PRIMARY KEY AUTOINCREMENT NOT NULL,");
@@ -80,7 +81,7 @@ namespace ClientUtils
                 strCreateAppTableSql.Append("[AppRate] ntext,");
                 strCreateAppTableSql.Append("[PackageName] ntext");
                 strCreateAppTableSql.Append(")");
-                ExecuteSQLiteCmd(conn, strCreateAppTableSql.ToString());
+                if (ExecuteSQLiteCmd(conn, strCreateAppTableSql.ToString()) != null) bAllCreated = false;
 
                 StringBuilder strCreatAppTemplateTableSql = new StringBuilder();
                 strCreatAppTemplateTableSql.Append("CREATE TABLE IF NOT EXISTS [AppTemplate](");
@@ -100,7 +101,7 @@ namespace ClientUtils
                 strCreatAppTemplateTableSql.Append("[InterfereSeat] int,");
                 strCreatAppTemplateTableSql.Append("[ExcellentSeat] int");
                 strCreatAppTemplateTableSql.Append(")");
-                ExecuteSQLiteCmd(conn, strCreatAppTemplateTableSql.ToString());
+                if (ExecuteSQLiteCmd(conn, strCreatAppTemplateTableSql.ToString()) != null) bAllCreated = false;
 
                 StringBuilder strCreatePackRecommendAppTableSql = new StringBuilder();
                 strCreatePackRecommendAppTableSql.Append("CREATE TABLE IF NOT EXISTS [recPackApp](");
@@ -112,7 +113,7 @@ namespace ClientUtils
                 strCreatePackRecommendAppTableSql.Append("[capacity] ntext,");
                 strCreatePackRecommendAppTableSql.Append("[date] ntext");                
                 strCreatePackRecommendAppTableSql.Append(")");
-                ExecuteSQLiteCmd(conn, strCreatePackRecommendAppTableSql.ToString());
+                if (ExecuteSQLiteCmd(conn, strCreatePackRecommendAppTableSql.ToString()) != null) bAllCreated = false;
 
                 StringBuilder strCreatePackRecommendIOSAppTableSql = new StringBuilder();
                 strCreatePackRecommendIOSAppTableSql.Append("CREATE TABLE IF NOT EXISTS [recPackIOSApp](");
@@ -124,7 +125,7 @@ namespace ClientUtils
                 strCreatePackRecommendIOSAppTableSql.Append("[capacity] ntext,");
                 strCreatePackRecommendIOSAppTableSql.Append("[date] ntext");
                 strCreatePackRecommendIOSAppTableSql.Append(")");
-                ExecuteSQLiteCmd(conn, strCreatePackRecommendIOSAppTableSql.ToString());
+                if (ExecuteSQLiteCmd(conn, strCreatePackRecommendIOSAppTableSql.ToString()) != null) bAllCreated = false;
 
 
                 StringBuilder strCreatePackRecommendAppTemplateTableSql = new StringBuilder();
@@ -135,7 +136,7 @@ namespace ClientUtils
                 strCreatePackRecommendAppTemplateTableSql.Append("[seat] int,");
                 strCreatePackRecommendAppTemplateTableSql.Append("[show] ntext");
                 strCreatePackRecommendAppTemplateTableSql.Append(")");
-                ExecuteSQLiteCmd(conn, strCreatePackRecommendAppTemplateTableSql.ToString());
+                if (ExecuteSQLiteCmd(conn, strCreatePackRecommendAppTemplateTableSql.ToString()) != null) bAllCreated = false;
 
                 StringBuilder strCreatePackRecommendAppIOSTemplateTableSql = new StringBuilder();
                 strCreatePackRecommendAppIOSTemplateTableSql.Append("CREATE TABLE IF NOT EXISTS [recPackAppIOSTemplate](");
@@ -145,7 +146,7 @@ namespace ClientUtils
                 strCreatePackRecommendAppIOSTemplateTableSql.Append("[seat] int,");
                 strCreatePackRecommendAppIOSTemplateTableSql.Append("[show] ntext");
                 strCreatePackRecommendAppIOSTemplateTableSql.Append(")");
-                ExecuteSQLiteCmd(conn, strCreatePackRecommendAppIOSTemplateTableSql.ToString());
+                if (ExecuteSQLiteCmd(conn, strCreatePackRecommendAppIOSTemplateTableSql.ToString()) != null) bAllCreated = false;
 
                 StringBuilder strCreateUserExtInfoTableSql = new StringBuilder();
                 strCreateUserExtInfoTableSql.Append("CREATE TABLE IF NOT EXISTS [UserExtInfo](");
@@ -155,14 +156,14 @@ namespace ClientUtils
                 strCreateUserExtInfoTableSql.Append("InterfereSeat int,");
                 strCreateUserExtInfoTableSql.Append("ExcellentSeat int");
                 strCreateUserExtInfoTableSql.Append(")");
-                ExecuteSQLiteCmd(conn, strCreateUserExtInfoTableSql.ToString());
+                if (ExecuteSQLiteCmd(conn, strCreateUserExtInfoTableSql.ToString()) != null) bAllCreated = false;
 
                 StringBuilder strCreateWaitForDeleteAppTableSql = new StringBuilder();
                 strCreateWaitForDeleteAppTableSql.Append("CREATE TABLE IF NOT EXISTS [WaitForDeleteApp](");
                 strCreateWaitForDeleteAppTableSql.Append("AppId integer,");
                 strCreateWaitForDeleteAppTableSql.Append("AppLocalPath ntext");
                 strCreateWaitForDeleteAppTableSql.Append(")");
-                ExecuteSQLiteCmd(conn, strCreateWaitForDeleteAppTableSql.ToString());                
+                if (ExecuteSQLiteCmd(conn, strCreateWaitForDeleteAppTableSql.ToString()) != null) bAllCreated = false;
 
                 StringBuilder strCreatePackExtInfoTableSql = new StringBuilder();
                 strCreatePackExtInfoTableSql.Append("CREATE TABLE IF NOT EXISTS [PackExtInfo](");
@@ -172,14 +173,15 @@ namespace ClientUtils
                 strCreatePackExtInfoTableSql.Append("[ModelId] ntext,");
                 strCreatePackExtInfoTableSql.Append("[UpdateTime] ntext");
                 strCreatePackExtInfoTableSql.Append(")");
-                ExecuteSQLiteCmd(conn, strCreatePackExtInfoTableSql.ToString());
+                if (ExecuteSQLiteCmd(conn, strCreatePackExtInfoTableSql.ToString()) != null) bAllCreated = false;
 
                 // The column type is written "interger". SQLite accepts any type name, and this
                 // one gets INTEGER affinity because it contains "INT".
                 ExecuteSQLiteCmd(conn, "CREATE TABLE IF NOT EXISTS [Version] (version interger NOT NULL)");
                 // Each run inserts a row and never updates one, so the table can hold several
                 // rows. Readers must take MAX(version).
-                ExecuteSQLiteCmd(conn, "INSERT INTO [Version] (version) VALUES (" + DB_VERSION_CODE + ")");
+                if (bAllCreated) ExecuteSQLiteCmd(conn, "INSERT INTO [Version] (version) VALUES (" + DB_VERSION_CODE + ")");
+                else Logger.Logger.GetLogger(this).Error("创建App数据库表失败，未记录版本号");
 
             }
             catch (Exception ex)
@@ -316,6 +318,7 @@ namespace ClientUtils
            SQLiteCommand cmd = null;
            long lCurVersionCode = 0;
            bool bHasVersionCodeTable = false;
+           bool bVersionRowMissing = false;
            #region 获取数据库版本
 
            using (cmd = new SQLiteCommand(conn))
@@ -340,15 +343,21 @@ namespace ClientUtils
                        if (dr.Read())
                        {
                            // MAX over an empty [Version] table still returns one row, holding
-                           // NULL. GetInt64 would throw on that value, and nothing in this method
-                           // catches the exception.
-                           lCurVersionCode = dr.GetInt64(0);                          
+                           // NULL. That means creation stopped before the version was recorded.
+                           if (dr.IsDBNull(0)) bVersionRowMissing = true;
+                           else
+                               lCurVersionCode = dr.GetInt64(0);                          
                        }
                    }
                }
            }
 
            #endregion
+           if (bVersionRowMissing)
+           {
+               createNewDb(conn);
+               return;
+           }
            upgradeDatabaseStruct(conn,lCurVersionCode);
        }
 
