@@ -243,8 +243,12 @@ namespace ClientUtils
                 if (resStream != null)
                 {
                     // GDI+ expects a Bitmap's source stream to stay open for the Bitmap's
-                    // lifetime. This stream is disposed as soon as the using block ends.
-                    result = new Bitmap(resStream);
+                    // lifetime. This stream is disposed as soon as the using block ends, so the
+                    // image is copied into a Bitmap that does not depend on it.
+                    using (Bitmap source = new Bitmap(resStream))
+                    {
+                        result = new Bitmap(source);
+                    }
                 }
             }
 
