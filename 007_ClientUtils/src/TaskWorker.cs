@@ -506,7 +506,9 @@ namespace ClientUtils
                                         }
                                         else
                                         {
-                                            TryPushApkToMobile(tempTask);
+                                            // Kept from the workers until updateExistedAppTask below
+                                            // pushes it or queues it for install.
+                                            tempTask.TaskStatus = AppTask.TaskAllStatus.Init;
                                             addTask = tempTask;
                                         }
                                     }
@@ -537,12 +539,12 @@ namespace ClientUtils
                             }
                             if (addTask != null)
                             {
-                                // Present files are marked fully downloaded. A .lx file is
-                                // decrypted and the app is pushed or queued for install before
-                                // listeners hear of it.
-                                if (haveFileExisted)
+                                // Present files of matching apps are marked fully downloaded. A
+                                // .lx file is decrypted and the app is pushed or queued for
+                                // install before listeners hear of it.
+                                if (haveFileExisted && isMatched)
                                 {
-                                    updateExistedAppTask(curTaskInfo);
+                                    updateExistedAppTask(addTask);
                                     OnAppFileExisted(addTask);
                                     // Each added app sleeps for 20 ms, plus 10 ms more when its
                                     // file is present. A batch of 50 present apps therefore takes
@@ -830,9 +832,12 @@ namespace ClientUtils
                                 if (tempTask == null)
                                 {
                                     appIdForOrder = task.AppIdForOrder;
-                                    // A NoMatch task that is an .apk still goes to
-                                    // TryPushApkToMobile, which sets its status to Push.
-                                    TryPushApkToMobile(task);
+                                    // A NoMatch task keeps its status and is not passed to
+                                    // TryPushApkToMobile.
+                                    if (task.TaskStatus != AppTask.TaskAllStatus.NoMatch)
+                                    {
+                                        TryPushApkToMobile(task);
+                                    }
                                     mTaskList.Add(task);
                                     taskList.Add(task.CloneInfo());
                                     eventArg = new EventArgs();
@@ -1297,7 +1302,7 @@ namespace ClientUtils
         public string GetPackageIds()
         {
             StringBuilder builder = new StringBuilder();
-            lock (mPackageIdList)
+            lock (mIdListLock)
             {
                 foreach (var packageId in mPackageIdList)
                 {
@@ -1314,7 +1319,7 @@ namespace ClientUtils
         public string GetAppIds()
         {
             StringBuilder builder = new StringBuilder();
-            lock (mAppIdList)
+            lock (mIdListLock)
             {
                 foreach (var appId in mAppIdList)
                 {
@@ -1330,11 +1335,11 @@ namespace ClientUtils
 
         private void clearIdList()
         {
-            lock (mAppIdList)
+            lock (mIdListLock)
             {
                 mAppIdList.Clear();
             }
-            lock (mPackageIdList)
+            lock (mIdListLock)
             {
                 mPackageIdList.Clear();
             }
