@@ -91,14 +91,19 @@ namespace ClientUtils
 
                 if (task == null || mMobile == null)
                 {
-                    mIsWorking = false;
-
                     lock (mPackageTaskListLock)
                     {
-                        mPackageTaskList.Clear();
-                    }
+                        if (mMobile != null && getPackageTask() != null)
+                        {
+                            continue;
+                        }
 
-                    DestoryThread();
+                        mIsWorking = false;
+
+                        mPackageTaskList.Clear();
+
+                        DestoryThread();
+                    }
 
                     return;
                 }
