@@ -152,7 +152,6 @@ namespace ClientUtils
             //该文件在安装包中的位置：updater\AutoUpgrade\configuration.xml
             if (File.Exists(pUpdateConfigFile))
             {
-                sCachedVersionInfo = new VersionInfo();
                 sCachedVersionInfo = GetCurrentVersionInfo();
             }
             else
