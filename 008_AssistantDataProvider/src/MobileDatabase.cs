@@ -115,13 +115,13 @@ namespace AssistantDataProvider
                         }
                     }
                 }
-                InsertData = Values.ToString();
+                InsertData = "INSERT INTO mobile_model_data ([MODEL_NAME], [MODEL_ID], [USB_ID], [VID], [HID], [VENDOR_NAME]) VALUES" + Values.ToString().TrimEnd(' ', ',');
 
                 // Any result other than 1 is treated as a missing table.
                 if (SQLiteUtil.TableIsExist(mDBPath, "mobile_model_data") != 1)
                 {
                     string sSql1 = @"CREATE TABLE [mobile_model_data] (
-(rowid INTEGER PRIMARY KEY AUTOINCREMENT,
+rowid INTEGER PRIMARY KEY AUTOINCREMENT,
 [MODEL_NAME] varchar, 
 [MODEL_ID] varchar, 
 [USB_ID] varchar, 
@@ -135,10 +135,10 @@ namespace AssistantDataProvider
                 else
                 {
                     // Existing rows are deleted first, so the import replaces the whole table
-                    // instead of appending to it.
-                    string sSql1 = @"DELETE  FROM mobile_model_data";
+                    // instead of appending to it. Both run in the one transaction ExecuteNonQuery
+                    // opens, so a failed insert keeps the old rows.
+                    string sSql1 = @"DELETE  FROM mobile_model_data; " + InsertData;
                     SQLiteUtil.ExecuteNonQuery(mDBPath, sSql1, CommandType.Text);
-                    SQLiteUtil.ExecuteNonQuery(mDBPath, InsertData, CommandType.Text);
                 }
                 // The version is written only if both statements above returned without throwing.
                 // If one of them throws, the previously recorded version stays.
@@ -363,7 +363,7 @@ namespace AssistantDataProvider
 
             DataSet ds = SQLiteUtil.ExecuteDataSet(mDBPath, sSql, CommandType.Text);
 
-            return ds.Tables[0].Rows.Count;
+            return Convert.ToInt32(ds.Tables[0].Rows[0][0]);
         }
 
     }
