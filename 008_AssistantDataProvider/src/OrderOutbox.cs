@@ -856,10 +856,11 @@ namespace AssistantDataProvider
         [MethodImpl(MethodImplOptions.NoInlining)]
         private LocalOrder getLastOrder()
         {
-            // Stays true only when the rows scanned in this call, from nextOrderIndex to the end,
+            // Stays true only when a whole pass over the snapshot, from the start to the end,
             // held no incomplete order, neither sendable nor already claimed; GetNext then stops
             // calling this method.
             bool recordedSendOrder = true;
+            bool fullPass = true;
             if (orderedOrders != null)
             {
                 // The cursor wraps to the start once it has passed the end of the snapshot, so a
@@ -868,6 +869,7 @@ namespace AssistantDataProvider
                 {
                     nextOrderIndex = 0;
                 }
+                fullPass = nextOrderIndex == 0;
                 while (nextOrderIndex < orderedOrders.Length)
                 {
                     LocalDataSet.OrderRow row = (LocalDataSet.OrderRow)orderedOrders[nextOrderIndex];
@@ -900,6 +902,11 @@ namespace AssistantDataProvider
                         }
                     }
                 }
+            }
+            if (recordedSendOrder && !fullPass)
+            {
+                // The pass began mid-snapshot, so the rows before it are scanned from the start.
+                return getLastOrder();
             }
             bRecordedSendOrder = recordedSendOrder;
             return null;
