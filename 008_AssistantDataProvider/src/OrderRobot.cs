@@ -14,6 +14,8 @@ namespace AssistantDataProvider
     {
         private bool mRunFlag = false;
 
+        private System.Threading.Thread mWorker;
+
         private OrderOutbox mOutbox;
 
         private object mLock = new object();
@@ -299,6 +301,7 @@ namespace AssistantDataProvider
             // one thread per robot.
             System.Threading.Thread worker = new System.Threading.Thread(
                     WorkLoop);
+            mWorker = worker;
             worker.Start();
         }
 
@@ -313,7 +316,7 @@ namespace AssistantDataProvider
             {
                 lock (mLock)
                 {
-                    if (!mRunFlag)
+                    if (!mRunFlag || mWorker != System.Threading.Thread.CurrentThread)
                     {
                         break;
                     }
