@@ -110,37 +110,34 @@ namespace AssistantDataProvider
 
         private void OnRobotCountChangeCheck(object state)
         {
-            if (DateTime.Now.Minute == 60)
+            // The locks are taken in the order mLock, then mRobotLock, the same as in Start
+            // and Stop. Keep this order to avoid deadlock.
+            lock (mLock)
             {
-                // The locks are taken in the order mLock, then mRobotLock, the same as in Start
-                // and Stop. Keep this order to avoid deadlock.
-                lock (mLock)
+                if (mRunFlag)
                 {
-                    if (mRunFlag)
+                    lock (mRobotLock)
                     {
-                        lock (mRobotLock)
+                        int diff = GetLoadMetrics() - mRobots.Count;
+                        if (diff > 0)
                         {
-                            int diff = GetLoadMetrics() - mRobots.Count;
-                            if (diff > 0)
+                            for (int i = 0; i < diff; i++)
                             {
-                                for (int i = 0; i < diff; i++)
-                                {
-                                    OrderRobot robot = new OrderRobot(
-                                            OrderOutbox.GetInstance());
-                                    robot.Start();
-                                    mRobots.Add(robot);
-                                }
+                                OrderRobot robot = new OrderRobot(
+                                        OrderOutbox.GetInstance());
+                                robot.Start();
+                                mRobots.Add(robot);
                             }
-                            else if (diff < 0)
+                        }
+                        else if (diff < 0)
+                        {
+                            diff = 0 - diff;
+                            for (int i = 0; i < diff; i++)
                             {
-                                diff = 0 - diff;
-                                for (int i = 0; i < diff; i++)
-                                {
-                                    // Shrinking removes from the front, so the oldest robots stop
-                                    // first.
-                                    mRobots[0].Stop();
-                                    mRobots.RemoveAt(0);
-                                }
+                                // Shrinking removes from the front, so the oldest robots stop
+                                // first.
+                                mRobots[0].Stop();
+                                mRobots.RemoveAt(0);
                             }
                         }
                     }
