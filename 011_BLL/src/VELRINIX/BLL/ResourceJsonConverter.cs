@@ -172,6 +172,8 @@ namespace VELRINIX.BLL
             catch ( Exception ex )
             {
                 Logger.Logger.GetLogger(typeof(ResourceJsonConverter)).Error("转换资源信息出错", ex);
+                resourceTask = null;
+                iconTask = null;
             }
         }
 
