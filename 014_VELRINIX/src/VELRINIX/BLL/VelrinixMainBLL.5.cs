@@ -602,7 +602,7 @@ namespace VELRINIX.BLL
             // The JSON envelope is wrapped in a one-element object array before being passed to
             // CallBack, unlike the other methods, which pass the string directly.
             var result = new object[] { BuildResultJson(true, new Dictionary<string, string>() {
-                    { "Total", info.SdAvailableSize.ToString() },
+                    { "Total", info.MemoryTotalSize.ToString() },
                     { "Left", info.MemoryAvailableSize.ToString() }})};
             CallBack(callback, result);
         }
