@@ -379,11 +379,9 @@ namespace VELRINIX.BLL
                 if (dialog.ShowDialog() == DialogResult.OK)
                 {
                     string result = dialog.SelectedPath.Trim();
-                    int index = result.LastIndexOf('\\');
-                    string file = result.Substring(index - 1);
 
                     Dictionary<string, string> responseInfo = new Dictionary<string, string>();
-                    responseInfo.Add("$Path", result + "\\" + file);
+                    responseInfo.Add("$Path", result);
 
                     string jsonResult = BuildResultJson(true, responseInfo);
                     object[] args = new object[] { jsonResult };
