@@ -111,7 +111,7 @@ namespace VELRINIX
 
                 string pstr = string.Join(",", ps);
 
-                propertyStr.AppendFormat("\n    {0} : function () {{", item.Name, pstr);
+                propertyStr.AppendFormat("\n    {0} : function ({1}) {{", item.Name, pstr);
                 propertyStr.AppendFormat("\n        console.log('typeof {0} ', typeof VELRINIX['{0}'])", item.Name);
                 propertyStr.AppendFormat("\n        return VELRINIX['{0}']({1});", item.Name, pstr);//return VELRINIX['add'](a, b);
                 propertyStr.Append("\n    },");
