@@ -189,21 +189,8 @@ namespace VELRINIX.UI
             {
                 return;
             }
-            // Folds the turn count back into -3..3, e.g. 5 becomes 1 and -6 becomes -2; this holds
-            // only while the count stays within -7..7.
-            int nRotateAngle = -1;
-            if (mRotateAngle > 3)
-            {
-                nRotateAngle = mRotateAngle - 4;
-            }
-            else if (mRotateAngle < -3)
-            {
-                nRotateAngle = mRotateAngle + 4;
-            }
-            else
-            {
-                nRotateAngle = mRotateAngle;
-            }
+            // Folds the turn count back into -3..3, e.g. 5 becomes 1 and -6 becomes -2.
+            int nRotateAngle = mRotateAngle % 4;
             // Positive counts are left turns and negative counts are right turns, so 1 and -3 both
             // map to Rotate270 and -1 and 3 to Rotate90.
             switch (nRotateAngle)
@@ -236,8 +223,14 @@ namespace VELRINIX.UI
             // the unrotated path shows it directly and disposes the one it replaces.
             if (mCurRotateFlip != RotateFlipType.RotateNoneFlipNone)
             {
+                System.Drawing.Image oldRotated = mCurImage;
                 mCurImage = rotateImage(newScreenShot as Bitmap, mCurRotateFlip);
                 p_screenImg.Image = mCurImage;
+                newScreenShot.Dispose();
+                if (oldRotated != null)
+                {
+                    oldRotated.Dispose();
+                }
             }
             else
             {
