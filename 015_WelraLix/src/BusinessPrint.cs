@@ -42,6 +42,7 @@ namespace WelraLix
                 pd.BeginPrint+=new PrintEventHandler(pd_BeginPrint);
                 pd.PrintPage += new PrintPageEventHandler(pd_PrintPage);
                 PrintDialog pdgl = new PrintDialog();
+                pdgl.Document = pd;
 
                 if (pdgl.ShowDialog() == DialogResult.OK)
                 {
@@ -65,6 +66,7 @@ namespace WelraLix
                 pd_good.PrintPage += new PrintPageEventHandler(pd_good_PrintPage);
                
                 PrintDialog pdgl = new PrintDialog();
+                pdgl.Document = pd_good;
                 if (pdgl.ShowDialog() == DialogResult.OK)
                 {
                     try
@@ -86,6 +88,7 @@ namespace WelraLix
                 pd_a.PrintPage += new PrintPageEventHandler(pd_a_PrintPage);
                
                 PrintDialog pdgl = new PrintDialog();
+                pdgl.Document = pd_a;
                 if (pdgl.ShowDialog() == DialogResult.OK)
                 {
                     try
