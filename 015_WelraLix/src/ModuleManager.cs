@@ -27,7 +27,7 @@ namespace WelraLix
         /// </summary>
         private bool _isWork;
         /// <summary>
-        /// Set only when OnInstallDriver runs; StopDownLoadAndInstall uses it without a null check.
+        /// Set only when OnInstallDriver runs; StopDownLoadAndInstall skips the cancel while it is null.
         /// </summary>
         private InstallDriverEventArgs _args;
 
@@ -101,7 +101,10 @@ namespace WelraLix
             {
                 _isWork = false;
                 // Called after _isWork is cleared, so a later cancel call does nothing.
-                _args.Installer.cancel();
+                if (_args != null)
+                {
+                    _args.Installer.cancel();
+                }
             }
         }
 
