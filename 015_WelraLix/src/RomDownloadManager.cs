@@ -266,9 +266,7 @@ namespace WelraLix
 
         private void OnTaskFinishedOrPaused(object sender, string id, bool isFinished, string message)
         {
-            // Without a subscriber, finished downloads are neither recorded nor removed from
-            // _tasks.
-            if (RomDownloadProgress != null)
+            // Finished downloads are recorded and removed from _tasks even without a subscriber.
             {
                 // The snapshot is built before the finished task is removed, so the event still
                 // shows it.
@@ -326,7 +324,10 @@ namespace WelraLix
                     }
                     _tasks.Remove(finishedTask);
                 }
-                RomDownloadProgress(infos);
+                if (RomDownloadProgress != null)
+                {
+                    RomDownloadProgress(infos);
+                }
             }
         }
 
