@@ -376,10 +376,10 @@ namespace WelraLix
 
 
                     // 开启后台管理程序
-                    m_taskman.SetMobile(m_mobile);
+                    GetTaskManager().SetMobile(m_mobile);
                     m_taskman.StartInstaller();
 
-                    m_silentManager.Start(m_mobile);
+                    GetSilentManager().Start(m_mobile);
 
                     // The phone's info exists from the first phone on (GetMobileStatus reads none before).
                     CurMobileInfo = CurMobileInfo ?? new VelrinixMobileInfo();
@@ -663,8 +663,8 @@ namespace WelraLix
             }
 
             // The lambda runs when ListApps reports back, which may be later or on another thread.
-            // m_mobile is read again inside it, so the phone is the one connected at that moment,
-            // not the one checked here.
+            // The phone checked here is captured, so the model id is read from it even if it
+            // disconnects before the listing reports back.
             bool listApps = androidMob.ListApps("", (isSuccessful, data) =>
             {
                 Logger.Logger.GetLogger(this).Info("isSuccessful: " + isSuccessful);
@@ -675,8 +675,8 @@ namespace WelraLix
                 }
 
                 AppTransferReq req = new AppTransferReq();
-                req.ORG_MODEL_ID = m_mobile.PhoneInfo.mobileInfo.MODEL_ID;
-                req.MODEL_ID = m_mobile.PhoneInfo.mobileInfo.MODEL_ID;
+                req.ORG_MODEL_ID = androidMob.PhoneInfo.mobileInfo.MODEL_ID;
+                req.MODEL_ID = androidMob.PhoneInfo.mobileInfo.MODEL_ID;
                 req.APP_QRY_LIST = new List<SrcAppInfo>();
 
                 var apps = data as List<VelrinixAppInfo>;

@@ -42,8 +42,6 @@ namespace Backend.Tests.Client
             VelrinixSetting.GetInstance().SetAppSavePath(Path.Combine(Dir, "app"));
             VelrinixSetting.GetInstance().SetFirmwareSavePath(Path.Combine(Dir, "rom"));
             Client = VelrinixClient.GetInstance((url, done) => done("offline", null), VersionInfo.GetCurrentVersionInfo(), true);
-            Client.GetSilentManager();
-            Client.GetTaskManager();
             Client.OnMobileAdd += (s, e) => Events.Add("add " + e.MobileInfo.OsType + " " + e.MobileInfo.ModelName + " " + e.MobileInfo.Connectstatu);
             Client.OnMobileRemove += (s, e) => Events.Add("remove " + e.MobileInfo.ModelName + " " + e.MobileInfo.Connectstatu);
             for (int i = 0; i < 200 && AdbClient.PrefixAdbArgs("") == ""; i++)
