@@ -129,9 +129,12 @@ CREATE TABLE IF NOT EXISTS [ApiResourceRelation] ([Id] INTEGER PRIMARY KEY AUTOI
                         EscapeSql(resourceUrl),
                         EscapeSql(resourceUrl.Replace("http://www.shop-portal.example", "http://www.shop-portal.example:8082")));
                 }
+                else
+                {
+                    urlConditions = String.Format("[ResourceUrl]='{0}'", EscapeSql(resourceUrl));
+                }
 
-                // When the URL matches neither prefix, urlConditions stays empty and the WHERE
-                // clause is invalid, so the call fails, is logged and returns null.
+                // When the URL matches neither prefix, only the URL as given is searched.
                 string sql = String.Format("Select [ResourceUrlMd5],[RedirectUrl],[ResourceUrl],[Path],[Etag],[LastModified] From [ResourcesCache] Where {0}", urlConditions);
                 DataTable dt = this.mSqliteHelper.ExecuteDataTable(sql);
                 if (dt != null && dt.Rows.Count > 0)
@@ -327,7 +330,7 @@ CREATE TABLE IF NOT EXISTS [ApiResourceRelation] ([Id] INTEGER PRIMARY KEY AUTOI
                         {
                             addResourceCache.Add(newResource);
                         }
-                        else if (newResource.Path != local.Path)
+                        else if (newResource.Path.Replace(ResourceCache.OfflineResourcesPath, "") != local.Path)
                         {
                             updateResourceCacheUrlMd5.Add(newResource);
                         }
