@@ -161,10 +161,10 @@ namespace FileManager
                     file = item;
                     long position = 0;
 
-                    // Matching is on the local file name, ignoring case, against files directly in
+                    // Matching is on the saved file name, ignoring case, against files directly in
                     // the target folder only.
                     MobileFile destFileInMobile = filesListInMobile.Find((tmpFile) => {
-                        return (tmpFile.FileName != null && tmpFile.FileName.Equals(item.File.Name, StringComparison.OrdinalIgnoreCase));
+                        return (tmpFile.FileName != null && tmpFile.FileName.Equals(item.SavedFileName, StringComparison.OrdinalIgnoreCase));
                     });
                     if (destFileInMobile != null)
                     {
@@ -329,7 +329,11 @@ namespace FileManager
             }
             catch (Exception ex)
             {
-                // uploadArgs is still null if the failure came before the first file was prepared.
+                // uploadArgs is created here if the failure came before the first file was prepared.
+                if (uploadArgs == null)
+                {
+                    uploadArgs = new FileUploadArgs(formFiles.TaskId, formFiles.TotalFileCount - formFiles.Files.Count, string.Empty, 0, formFiles.TotalFileSize, formFiles.TotalFileCount);
+                }
                 if (IsCancel)
                 {
                     Logger.Logger.GetLogger(this).Debug("用户已取消导入文件", ex);
