@@ -14,6 +14,7 @@ namespace FileManager
         private Dictionary<string, FileUploadTask> mFileUploadTaskDict;
         protected System.Threading.Timer mProgressTimer;//进度定时器
         private volatile bool mIsWorking;//是否在工作
+        private volatile int mWorkerGeneration;//工作线程代数
 
         /// <summary>
         /// 链接状态
@@ -43,6 +44,7 @@ namespace FileManager
                 return;
             }
             mIsWorking = true;
+            int generation = ++mWorkerGeneration;
             mIsCanTriggerProgress = true;
             //进度定时器
             mProgressTimer.Change(0, 500);
@@ -51,7 +53,7 @@ namespace FileManager
             // upload returns.
             ThreadPool.QueueUserWorkItem((o) =>
             {
-                while(mIsWorking)
+                while(mIsWorking && generation == mWorkerGeneration)
                 {
                     FileUploadTask task = null;
                     lock(mLock)
@@ -175,9 +177,11 @@ namespace FileManager
                     if (mFileUploadTaskDict.TryGetValue(taskId, out task))
                     {
                         task.TaskStatusMode = FileUploadTask.TaskStatus.UploadCancel;
-                        // This throws if the task has been queued but never started, because the
-                        // executor is still null.
-                        task.Executor.IsCancel = true;
+                        // A task queued but never started has no executor yet.
+                        if (task.Executor != null)
+                        {
+                            task.Executor.IsCancel = true;
+                        }
                     }
                     // The end log line is not written on this path.
                     return mFileUploadTaskDict.Remove(taskId);//map的移除

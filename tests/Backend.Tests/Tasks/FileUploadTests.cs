@@ -81,6 +81,11 @@ namespace Backend.Tests.Tasks
                 Assert.Equal("b", File.ReadAllText(Path.Combine(target, "b.txt")));
                 Assert.Equal("c", File.ReadAllText(Path.Combine(target, "c.txt")));
                 Assert.False(File.Exists(Path.Combine(target, "d.log")));
+
+                // A task no worker has picked up yet is cancelled before it starts.
+                FileUploadManager idle = new FileUploadManager();
+                idle.Add(new FileTask("queued", folderUri, Path.Combine(dir, "a.txt")));
+                Assert.True(idle.Remove("queued"));
             }
             finally
             {
