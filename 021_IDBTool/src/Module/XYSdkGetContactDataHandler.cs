@@ -58,23 +58,23 @@ namespace IDBTool.Module
 
 							sortedList.Sort((info1, info2) => 
 							{
-								// A contact whose LName is null is ordered before the contact it
-								// is compared with, and the same applies to FName when the LNames
+								// A contact whose LName is null is ordered before a contact that
+								// has one, and the same applies to FName when the LNames
 								// are equal.
-								if (info1.LName == null)
+								if (info1.LName == null && info2.LName != null)
 								{
 									return -1;
 								}
-								int result = info1.LName.CompareTo(info2.LName);
+								int result = string.Compare(info1.LName, info2.LName);
 								if (result == 0)
 								{
-									if (info1.FName == null)
+									if (info1.FName == null && info2.FName != null)
 									{
 										result = -1;
 									}
 									else
 									{
-										result = info1.FName.CompareTo(info2.FName);
+										result = string.Compare(info1.FName, info2.FName);
 									}
 								}
 
