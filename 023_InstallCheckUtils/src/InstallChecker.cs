@@ -127,6 +127,10 @@ namespace InstallCheckUtils
                 mIsWorking = false;
 
                 this.mInstalledAppsPolling.Stop();
+                if (mAndroidMobile != null)
+                {
+                    mAndroidMobile.PhoneUSBDisconnected -= new EventHandler(mobile_PhoneUSBDisconnected);
+                }
 
             }
         }
