@@ -420,6 +420,7 @@ namespace IphoneConnection
                     {
                         if (mobileService.Status == System.ServiceProcess.ServiceControllerStatus.Running)
                         {
+                            t.Succeed();
                             NotifyStartAppleMobileServiceSuccessful();
                         }
                         else
@@ -427,6 +428,7 @@ namespace IphoneConnection
                             // Start does not wait for the service to reach Running. Success is
                             // reported as soon as the request is made.
                             mobileService.Start();
+                            t.Succeed();
                             NotifyStartAppleMobileServiceSuccessful();
                         }
                     } 
