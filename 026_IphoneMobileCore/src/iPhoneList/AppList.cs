@@ -99,7 +99,15 @@ namespace iPhoneList
 
         public void Sort()
         {
-            categories.Sort();
+            categories.Sort(new CategoryNameComparer());
+        }
+
+        private class CategoryNameComparer : System.Collections.IComparer
+        {
+            public int Compare(object x, object y)
+            {
+                return string.Compare(((iPhoneAppCategory)x).Name, ((iPhoneAppCategory)y).Name);
+            }
         }
     }
 
