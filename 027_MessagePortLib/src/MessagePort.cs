@@ -94,27 +94,30 @@ namespace MessagePortLib
             // Up to 500 attempts with a 50 ms wait each, so roughly 25 seconds at most before the
             // test gives up.
             int waitingLoop = 500;
-            while (waitingLoop-- > 0) {
-                // The message is sent again on every attempt until a reply arrives.
-                activeTestMsg[PORT_ID] = nextportId;
-                this.send(nextportId, activeTestMsg);
-                JsonMessage resp = waitingMsgListener.wait(50);
-                if (resp != null) {
-                    if (resp[MessageSender.KEY_TYPE] == MessageSender.TYPE_REQ && resp[MessageSender.KEY_VERB] == MessageSender.ACTIVE_TEST_ANSCER) {
-                        ret = true;
+            try {
+                while (waitingLoop-- > 0) {
+                    // The message is sent again on every attempt until a reply arrives.
+                    activeTestMsg[PORT_ID] = nextportId;
+                    this.send(nextportId, activeTestMsg);
+                    JsonMessage resp = waitingMsgListener.wait(50);
+                    if (resp != null) {
+                        if (resp[MessageSender.KEY_TYPE] == MessageSender.TYPE_REQ && resp[MessageSender.KEY_VERB] == MessageSender.ACTIVE_TEST_ANSCER) {
+                            ret = true;
+                            break;
+                        }
+                        //other message, incorrect response.
+                        ret = false;
+                        // Any reply that is not the expected answer ends the test as a failure, with
+                        // no further retries.
                         break;
                     }
-                    //other message, incorrect response.
-                    ret = false;
-                    // Any reply that is not the expected answer ends the test as a failure, with
-                    // no further retries.
-                    break;
                 }
-            }
-            //try to set discard flag in case this temporary object is not release, and it will occupied memory.
-            waitingMsgListener.IsDiscarded = true;
-            if (!ret) {
-                this.disactive();
+            } finally {
+                //try to set discard flag in case this temporary object is not release, and it will occupied memory.
+                waitingMsgListener.IsDiscarded = true;
+                if (!ret) {
+                    this.disactive();
+                }
             }
             return ret;
         }
