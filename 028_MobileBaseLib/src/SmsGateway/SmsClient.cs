@@ -65,9 +65,13 @@ namespace SmsGateway
                                     {
                                         String errorMsg = null;
                                         // A non-OK status returns null with errorMsg still null,
-                                        // so that case reaches deserialization instead of the
-                                        // error branch.
+                                        // so that case sleeps and polls again.
                                         String responseString = HttpGet(new Uri(String.Format(connectedIPEndPoint + "/PackageManager/API/CheckPackageInstallStatus/{0}", ReInstallHref)), out errorMsg);
+                                        if (errorMsg == null && responseString == null)
+                                        {
+                                            Thread.Sleep(5000);
+                                            continue;
+                                        }
                                         if (errorMsg == null)
                                         {
                                             var respObj = JsonConvert.DeserializeObject<SmsResponse>(responseString);
