@@ -397,9 +397,9 @@ namespace MobileConnector
             {
                 return;
             }
-            // onConnectSucceeded and onConnectFailed run only when an EndGettingMobileInfo
-            // subscriber exists, because both calls sit inside this check.
-            if (null != gettingMobileInfoEvent2)
+            // With no EndGettingMobileInfo subscriber an empty handler stands in, so
+            // onConnectSucceeded and onConnectFailed still run.
+            EventHandler<GettingMobileInfoArgs> gettingMobileInfoEvent2 = this.gettingMobileInfoEvent2 ?? delegate { };
             {
                 var result = e.GettingMobileInfoResult;
                 switch (result)
