@@ -79,8 +79,8 @@ namespace MobileUtil2
                     return mMajorSdkVersion >= 4;
                 }
 
-                //如果PhoneDes.OsVersion字符串的第一个字符不是数字字符串,则mMajorSdkVersion保持为0,场合不是4平台        
-                if (PhoneDes == null || !short.TryParse(PhoneDes.OsVersion.Substring(0, 1), out mMajorSdkVersion))
+                //如果PhoneDes.OsVersion字符串的主版本号部分不是数字字符串,则mMajorSdkVersion保持为0,场合不是4平台        
+                if (PhoneDes == null || !short.TryParse(PhoneDes.OsVersion.Split('.')[0], out mMajorSdkVersion))
                     return false;
                
                 if (mMajorSdkVersion < 4) //2.2~2.3
