@@ -66,7 +66,7 @@ namespace MobileUtil2
             xas.XmlElements.Add(xea);
 
             // Maps the apks array to repeated <apk> elements under the root.
-            xaos.Add(typeof(AppInformations), APK_INFO_CHILD_ELEMENT, xas);
+            xaos.Add(typeof(AppInformations), "apks", xas);
 
             XmlSerializer xs = new XmlSerializer(typeof(AppInformations), xaos);
 
