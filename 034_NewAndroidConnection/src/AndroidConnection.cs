@@ -80,8 +80,8 @@ namespace NewAndroidConnection
                 if ((foundDevice = SelectAdbDevice()) != null)
                 {
                     adbDevice = foundDevice;
-                    // The handler stays attached until the device is removed. OnAdbDeviceRemove is
-                    // the only place that detaches it.
+                    // The handler stays attached until the device is removed or Clean runs.
+                    // OnAdbDeviceRemove and Clean are the places that detach it.
                     adbDevice.DeviceStateChanged += OnAdbDeviceStateChanged;
                     if (foundDevice.State == 1)
                     {
@@ -119,6 +119,11 @@ namespace NewAndroidConnection
 
 				NewAdbDeviceWatcher.NewAdbDeviceWatcher.getInstance().DeviceAddEvent -= OnAdbDeviceAdd;
 				NewAdbDeviceWatcher.NewAdbDeviceWatcher.getInstance().DeviceRemoveEvent -= OnAdbDeviceRemove;
+
+                if (adbDevice != null)
+                {
+                    adbDevice.DeviceStateChanged -= OnAdbDeviceStateChanged;
+                }
 
                 if (_usbClient != null)
                 {

@@ -98,6 +98,12 @@ namespace Backend.Tests.Phones
                 mobile.connect();
                 Assert.Equal("DeviceAlreadyInstallUsbDriver", Take(statuses));
                 Assert.Equal("GettingMobileModelInfo", Take(statuses));
+
+                // Disconnected, the connection has let go of the phone's adb device: its changes reach nothing.
+                mobile.disconnect();
+                AdbDevice device = watcher.getDeviceList().Find(d => d.SerialNumber == phone.Serial);
+                device.setState(AdbDevice.AdbDeviceState.STATUS_OFFLINE);
+                device.setState(AdbDevice.AdbDeviceState.STATUS_DEVICE);
             }
             finally
             {
