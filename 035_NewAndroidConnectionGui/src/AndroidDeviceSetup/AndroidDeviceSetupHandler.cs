@@ -223,8 +223,8 @@ namespace AndroidDeviceSetup
 			// The base reports the unplug under the same status name as a ready device; the
 			// interface must not depend on the status name to tell them apart.
 			base.NotifyFailure();
-			// After this, connector is null, so the public methods below throw a
-			// NullReferenceException until AttachConnector runs again.
+			// After this, connector is null, so the public methods below do nothing
+			// until AttachConnector runs again.
 			this.DetachConnector();
 		}
 
@@ -283,7 +283,7 @@ namespace AndroidDeviceSetup
 		{
 			Logger.Logger.GetLogger("USBdebug是打开的，所以界面要求用户确认。也就是说点击intallUsbDriver按钮将接着明白USBDriver是要强制安装的==>").Info("调用NotifyUserSureUsbDebugOpen通知驱动安装开始");
 			// The call runs on the caller's thread, so the UI waits until the connector returns.
-			this.connector.NotifyUserSureUsbDebugOpen();
+			this.connector?.NotifyUserSureUsbDebugOpen();
 			Logger.Logger.GetLogger("USBdebug是打开的，所以界面要求用户确认。也就是说点击intallUsbDriver按钮将接着明白USBDriver是要强制安装的==>").Info("驱动安装结束可以进入adb");
 		}
 
@@ -291,7 +291,7 @@ namespace AndroidDeviceSetup
 		public void ReinstallUsbDriver()
 		{
 			Logger.Logger.GetLogger("=================手机机型不支持USbDebug设置，直接点击一种brand===>").Info("开始调用ReInstallUsbDriver");
-			this.connector.ReInstallUsbDriver();
+			this.connector?.ReInstallUsbDriver();
 			Logger.Logger.GetLogger("=================手机机型不支持USbDebug设置，直接点击一种brand===>").Info("ReInstallUsbDriver调用结束");
 		}
 
@@ -299,7 +299,7 @@ namespace AndroidDeviceSetup
 		public void ReinstallAdbDriver()
 		{
 			Logger.Logger.GetLogger("===========================ADB驱动安装问题，点击重新安装Adb驱动按钮====>").Info("开始调用ReInstallAdbDriver");
-			this.connector.ReInstallAdbDriver();
+			this.connector?.ReInstallAdbDriver();
 			Logger.Logger.GetLogger("===========================ADB驱动安装问题，点击重新安装Adb驱动按钮====>").Info("ReInstallAdbDriver调用结束");
 		}
 
@@ -307,7 +307,7 @@ namespace AndroidDeviceSetup
 		public void RestartAdbServer()
 		{
 			Logger.Logger.GetLogger("===========================ADB启动问题，点击重新启动Adb=======>").Info("开始调用重启ADB");
-			this.connector.ReStartAdbServer();
+			this.connector?.ReStartAdbServer();
 			Logger.Logger.GetLogger("===========================ADB启动问题，点击重新启动Adb=======>").Info("end调用重启ADB");
 		}
 	}
