@@ -5,7 +5,7 @@ namespace Nt.Thread
 {
     /// <summary>
     /// The job is queued from the constructor, so it may already be running before the caller gets
-    /// the instance back. Only SystemException is caught and logged.
+    /// the instance back. Any exception thrown by the job is caught and logged.
     /// </summary>
     public class ThreadFact<T>
     {
@@ -25,7 +25,7 @@ namespace Nt.Thread
                     // job. GroupName is not set by the constructor and stays null.
                     Start(_obj);
                 }
-                catch (SystemException e)
+                catch (Exception e)
                 {
                     //写日志
                     Logger.Logger.GetLogger(this).Error("线程出错" + e.Message);
