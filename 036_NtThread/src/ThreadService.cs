@@ -9,8 +9,8 @@ namespace Nt.Thread
     public class ThreadService<T>
     {
         /// <summary>
-        /// Plain Lists shared by every caller of this closed generic type, with no locking around
-        /// Add, Remove or iteration.
+        /// Plain Lists shared by every caller of this closed generic type; Add and Remove lock the
+        /// list, iteration does not.
         /// </summary>
         public static List<ThreadFact<T>> S_Task;
         public static List<ThreadControl<T>> S_Thread;
@@ -28,13 +28,19 @@ namespace Nt.Thread
         public static ThreadFact<T> Instance(Action<T> _start,T _obj,String GroupName)
         {
             var model = new ThreadFact<T>(_start,_obj, GroupName);
-            S_Task.Add(model);
+            lock (S_Task)
+            {
+                S_Task.Add(model);
+            }
             return model;
         }
         public static ThreadControl<T> InstanceControl(Action<T> _start, T _obj, String GroupName)
         {
             ThreadControl<T> model = new ThreadControl<T>(_start, _obj, GroupName);
-            S_Thread.Add(model);
+            lock (S_Thread)
+            {
+                S_Thread.Add(model);
+            }
             return model;
         }
         /// <summary>
@@ -43,7 +49,10 @@ namespace Nt.Thread
         public static ThreadControl<T> InstanceControl(Action<T> _start, T _obj, String GroupName,Boolean flg)
         {
             ThreadControl<T> model = new ThreadControl<T>(_start, _obj, GroupName,true);
-            S_Thread.Add(model);
+            lock (S_Thread)
+            {
+                S_Thread.Add(model);
+            }
             return model;
         }
 
@@ -64,7 +73,10 @@ namespace Nt.Thread
             }
             // Entries are removed after all are stopped, so the loop above never sees the list
             // shift under its index.
-            S_Thread.RemoveAll(item => item.GroupName == Key);
+            lock (S_Thread)
+            {
+                S_Thread.RemoveAll(item => item.GroupName == Key);
+            }
         }
         /// <summary>
         /// 查询分组线程 true 未停止
