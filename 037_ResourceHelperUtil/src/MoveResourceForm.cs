@@ -47,6 +47,8 @@ namespace ResourceHelperUtil {
             // Preset to Cancel so that closing the dialog before the worker finishes reports
             // Cancel; only RunWorkerCompleted sets OK.
             DialogResult = DialogResult.Cancel;
+            if (!IsHandleCreated)
+                CreateHandle();
             moveResourceWorker.RunWorkerAsync();
             ShowDialog();
         }
@@ -72,6 +74,9 @@ namespace ResourceHelperUtil {
 
                 if (currentFile is ResourceMoveTaskFileItem) {
                     fileItem = (ResourceMoveTaskFileItem)currentFile;
+                    currentFileRelativePath = fileItem.SrcPath.Substring(srcPathLen);
+                } else if (currentFile is ResourceMoveTaskDirItem) {
+                    currentFileRelativePath = ((ResourceMoveTaskDirItem)currentFile).RemainPath;
                 }
                 try {
                     // Percentage 0 tells ProgressChanged to refresh only the current-item label.
