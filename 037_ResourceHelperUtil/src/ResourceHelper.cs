@@ -80,8 +80,8 @@ namespace ResourceHelperUtil
             sAppPath = getAppPath();
             if( !String.IsNullOrEmpty(sResourcePath) && !String.IsNullOrEmpty(sAppPath) )
             {
-                // Leftovers are scanned in the current working directory, not in oldResourcePath.
-                ResourceMoveTask task = checkResourceAndAppRemain(System.IO.Directory.GetCurrentDirectory());
+                // Leftovers are scanned in oldResourcePath.
+                ResourceMoveTask task = checkResourceAndAppRemain(oldResourcePath);
 
                 // A move on the same volume, or one of at most 100 MB, runs without a prompt and
                 // cannot be cancelled; a larger move to another volume needs the user's consent.
