@@ -437,6 +437,7 @@ namespace TaskManagerUtils
                     if (isOk == true)
                     {
                         //查找该任务
+                        using (mTaskLock.WriteLock())
                         foreach (KeyValuePair<NewTask, DownloadTask> keyValuePairs in mDownloadTaskDic)
                         {
                             NewTask task = keyValuePairs.Key;
@@ -445,10 +446,13 @@ namespace TaskManagerUtils
                             {
                                 dTask.Stop();
                                 isExcuted = true;
-                                //触发状态改变事件
-                                OnDownloadPaused(curTask);
                                 break;
                             }
+                        }
+                        if (isExcuted == true)
+                        {
+                            //触发状态改变事件
+                            OnDownloadPaused(curTask);
                         }
                     }
                 }
@@ -666,7 +670,8 @@ namespace TaskManagerUtils
             using (mAllTaskListLock.WriteLock())
             {
                 mAllTaskList.Remove(sourceTask);
-                mAllTaskList.Add(targetTask);
+                if (mAllTaskList.Contains(targetTask) == false)
+                    mAllTaskList.Add(targetTask);
             }
 
             using (mTaskLock.WriteLock())

@@ -72,6 +72,20 @@ namespace Backend.Tests.Tasks
         }
 
         [Fact]
+        public void AnUpdatedFileReplacesItsTaskOnceAndIsRemovedWholly()
+        {
+            byte[] first = LoopbackFileServer.RandomBytes(1000), second = LoopbackFileServer.RandomBytes(1001);
+            AddFile("upd", first, LoopbackFileServer.Md5(first));
+            Assert.Equal("succeeded upd", NextEvent());
+            AddFile("upd", second, LoopbackFileServer.Md5(second));
+            Assert.Equal("succeeded upd", NextEvent());
+
+            Assert.Single(manager.GetAllTaskList(), t => t.ID == "upd");
+            manager.RemoveTask("upd");
+            Assert.DoesNotContain(manager.GetAllTaskList(), t => t.ID == "upd");
+        }
+
+        [Fact]
         public void AFileWithTheWrongMd5FailsAndLeavesNothingBehind()
         {
             NewTask task = AddFile("bad", LoopbackFileServer.RandomBytes(1000), "00000000000000000000000000000000");
