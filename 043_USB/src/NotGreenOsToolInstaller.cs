@@ -38,7 +38,7 @@ namespace USB
                 string dirString = mDownloadedPath.Substring(0, index);
 
                 bool unzipFinished = false;
-                if (Directory.Exists(dirString))
+                if (File.Exists(Path.Combine(dirString, mFileName)))
                 {
                     unzipFinished = true;
                 }
