@@ -68,8 +68,8 @@ namespace USB
                 if (files.Length >= 2 &&
                     files[0].Name.ToLower().CompareTo(mFileName.ToLower()) == 0)
                 {
-                    files.CopyTo(driverArray, 0);
-                    files.CopyTo(driverArray, 1);
+                    driverArray[0] = files[0];
+                    driverArray[1] = files[1];
                 }
                 for (int i = 0; i < files.Length; i++)
                 {
@@ -153,8 +153,8 @@ namespace USB
         {
             try
             {
-                iTunesCommonFile = new FileInfo(Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows NT\CurrentVersion\ProfileList", "ProfilesDirectory", "C:\\Documents and Settings\\Default").ToString());
                 iTunesFile = new DirectoryInfo(Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Apple Inc.\Apple Mobile Device Support", "InstallDir", Environment.CurrentDirectory).ToString());
+                iTunesCommonFile = new FileInfo(Path.Combine(iTunesFile.FullName, iTunesMobileDeviceDll));
             }
             catch (Exception ex)
             {
