@@ -143,9 +143,9 @@ namespace UserLogin
 				if (error == null) {  
 					try
 					{
-						// Replaces mLoginInfo only when the reply has a result/login node;
-						// otherwise the previous LoginInfo stays and its earlier state is
-						// reported.
+						// Replaces mLoginInfo with the parsed result; an XML reply with no
+						// result/login node is reported as a failed login, and an empty reply
+						// leaves mLoginInfo as it was.
 						ParseLoginXML(xml);
 						if(this.mLoginInfo!=null)
 						{
@@ -362,6 +362,11 @@ namespace UserLogin
 						}
 					}
 				}
+			}
+			else
+			{
+				mLoginInfo = new LoginInfo();
+				mLoginInfo.Message = "登录接口返回值格式不对！";
 			}
 		}
 		/// <summary>重置扩展的信息</summary>
