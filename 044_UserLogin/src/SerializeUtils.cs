@@ -60,7 +60,7 @@ namespace UserLogin
                 {
                     string name = n.Name;
                     string type = n.Attributes["type"].Value;
-                    string value = n.InnerXml;
+                    string value = n.InnerText;
                     foreach (PropertyInfo p in props)
                     {
                         if (name == p.Name)
@@ -126,7 +126,7 @@ namespace UserLogin
             foreach (XmlNode node in ChildNodeList)
             {
                 XmlNode nn = node.SelectSingleNode("Key");
-                string key = nn.InnerXml;
+                string key = nn.InnerText;
                 XmlNode nv = node.SelectSingleNode("value");
                 //创建一个新的泛型类型的实例 
                 BusinessObject newObj = Activator.CreateInstance<BusinessObject>();
@@ -136,7 +136,7 @@ namespace UserLogin
                 {
                     string name = n.Name;
                     string type = n.Attributes["type"].Value;
-                    string value = n.InnerXml;
+                    string value = n.InnerText;
                     foreach (PropertyInfo p in props)
                     {
                         if (name == p.Name)

@@ -24,6 +24,11 @@ namespace Backend.Tests.UserLogin
 
             Assert.Null(OfflineLoginUtils.OfflineLogin(null, "5", "wrong", account, "1.0", out error));
             Assert.NotNull(error);
+
+            // XML's own characters in a password read back as they were saved.
+            OfflineLoginUtils.saveUserLoginInfo(new OfflineLoginInfo(new LoginInfo(null, account + "x", "43", "1"), "a&b<c>"));
+            OfflineLoginUtils.Init();
+            Assert.NotNull(OfflineLoginUtils.OfflineLogin(null, "5", "a&b<c>", account + "x", "1.0", out error));
         }
     }
 }
