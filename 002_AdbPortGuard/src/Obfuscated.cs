@@ -6,19 +6,19 @@ namespace B0Gd5Xvcb9xGfrtLVL
     }
 }
 
-namespace WbNGAlHGaNJcRoKi4r
+namespace AdbPortGuard
 {
     /// <summary>
-    /// The adb recovery contract under its obfuscated names: start the client's own adb server
-    /// (OQommqtWgw), stop it (HELmP2fTGU), restart it (tsYmT39UmP); each true when it worked.
+    /// The adb recovery contract: start the client's own adb server, stop it, restart it; each
+    /// true when it worked.
     /// </summary>
     internal interface IAdbRecovery
     {
-        bool OQommqtWgw();
+        bool StartAdb();
 
-        bool HELmP2fTGU();
+        bool StopAdb();
 
-        bool tsYmT39UmP();
+        bool RestartAdb();
     }
 }
 

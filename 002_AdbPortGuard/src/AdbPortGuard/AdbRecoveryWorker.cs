@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using WbNGAlHGaNJcRoKi4r;
 using Adb;
 using Tools;
 using Logger;
@@ -26,7 +25,7 @@ namespace AdbPortGuard
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        bool IAdbRecovery.OQommqtWgw()
+        bool IAdbRecovery.StartAdb()
         {
             AdbClient.IsOurAdb = true;
             return StartOwnAdb();
@@ -82,7 +81,7 @@ namespace AdbPortGuard
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        bool IAdbRecovery.HELmP2fTGU()
+        bool IAdbRecovery.StopAdb()
         {
             // Set first, so a running start loop exits. It is never cleared, so later starts
             // return false without trying any port.
@@ -102,7 +101,7 @@ namespace AdbPortGuard
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        bool IAdbRecovery.tsYmT39UmP()
+        bool IAdbRecovery.RestartAdb()
         {
             // Must run before StartOwnAdb, because the kill targets the current adbPort, which the
             // start then replaces.

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using Adb;
 using AdbPortGuard;
 using Tools;
-using WbNGAlHGaNJcRoKi4r;
 
 namespace AdbProtection
 {
@@ -14,12 +13,12 @@ namespace AdbProtection
 
         public bool StartAdb()
         {
-            return recovery.OQommqtWgw();
+            return recovery.StartAdb();
         }
 
         public bool KillAdb()
         {
-            return recovery.HELmP2fTGU();
+            return recovery.StopAdb();
         }
 
         /// <summary>Obfuscated member called after the own server is killed; stand-in: it does nothing.</summary>
