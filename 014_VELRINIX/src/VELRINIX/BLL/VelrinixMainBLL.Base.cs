@@ -122,11 +122,6 @@ namespace VELRINIX.BLL
             ApplyMethod(method, args);
         }
 
-        private void GoSABM0oMP(string method, params object[] args)
-        {
-            ApplyMethod(method, args);
-        }
-
         private void CallBack(string method, params object[] args)
         {
             ApplyMethod(method, args);

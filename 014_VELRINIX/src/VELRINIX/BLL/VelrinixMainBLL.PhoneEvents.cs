@@ -56,9 +56,9 @@ namespace VELRINIX.BLL
                     object[] args = new object[] { json };
                     // The JSON travels as the single element of an object array; the receiving
                     // side reads it by position, so the array must keep exactly this one entry.
-                    GoSABM0oMP(AppConfig.AppStrings.gSHgUL6ItL(11846), args);
+                    ApplyMethod(AppConfig.AppStrings.gSHgUL6ItL(11846), args);
                     // Written to the console only after the message is sent; a failure in
-                    // GoSABM0oMP skips this line.
+                    // ApplyMethod skips this line.
                     Console.WriteLine(task.Name + AppConfig.AppStrings.gSHgUL6ItL(11926) + task.PushStatus.ToString());
                 }
             }
@@ -102,7 +102,7 @@ namespace VELRINIX.BLL
                     dictionaryLists.Add(dictionary);
                     string json = BuildResultJson(true, dictionaryLists);
                     object[] args = new object[] { json };
-                    GoSABM0oMP(AppConfig.AppStrings.gSHgUL6ItL(12226), args);
+                    ApplyMethod(AppConfig.AppStrings.gSHgUL6ItL(12226), args);
                 }
             }
         }
@@ -143,7 +143,7 @@ namespace VELRINIX.BLL
                     dictionaryLists.Add(dictionary);
                     string json = BuildResultJson(true, dictionaryLists);
                     object[] args = new object[] { json };
-                    GoSABM0oMP(AppConfig.AppStrings.gSHgUL6ItL(12602), args);
+                    ApplyMethod(AppConfig.AppStrings.gSHgUL6ItL(12602), args);
                     Console.WriteLine(task.Name + AppConfig.AppStrings.gSHgUL6ItL(12682) + task.PushStatus.ToString());
                 }
             }
@@ -172,7 +172,7 @@ namespace VELRINIX.BLL
                 dictionaryLists.Add(dictionary);
                 string json = BuildResultJson(true, dictionaryLists);
                 object[] args = new object[] { json };
-                GoSABM0oMP(AppConfig.AppStrings.gSHgUL6ItL(12866), args);
+                ApplyMethod(AppConfig.AppStrings.gSHgUL6ItL(12866), args);
             }
         }
 
@@ -200,7 +200,7 @@ namespace VELRINIX.BLL
                 dictionaryLists.Add(dictionary);
                 string json = BuildResultJson(true, dictionaryLists);
                 object[] args = new object[] { json };
-                GoSABM0oMP(AppConfig.AppStrings.gSHgUL6ItL(13108), args);
+                ApplyMethod(AppConfig.AppStrings.gSHgUL6ItL(13108), args);
             }
         }
 
@@ -226,7 +226,7 @@ namespace VELRINIX.BLL
                 dictionaryLists.Add(dictionary);
                 string json = BuildResultJson(true, dictionaryLists);
                 object[] args = new object[] { json };
-                GoSABM0oMP(AppConfig.AppStrings.gSHgUL6ItL(13314), args);
+                ApplyMethod(AppConfig.AppStrings.gSHgUL6ItL(13314), args);
             }
         }
 
@@ -346,7 +346,7 @@ namespace VELRINIX.BLL
                 // handlers, which pass a list.
                 text = BuildResultJson(true, dictionary);
                 object[] args = new object[] { text };
-                GoSABM0oMP(AppConfig.AppStrings.gSHgUL6ItL(14320), args);
+                ApplyMethod(AppConfig.AppStrings.gSHgUL6ItL(14320), args);
             }
         }
 
@@ -375,7 +375,7 @@ namespace VELRINIX.BLL
                 dictionary.Add(AppConfig.AppStrings.gSHgUL6ItL(14468), "3");
                 text = BuildResultJson(true, dictionary);
                 object[] args = new object[] { text };
-                GoSABM0oMP(AppConfig.AppStrings.gSHgUL6ItL(14498), args);
+                ApplyMethod(AppConfig.AppStrings.gSHgUL6ItL(14498), args);
                 // Cleanup in context.bz runs on the thread pool after the disconnect message has
                 // been sent.
                 ThreadPool.QueueUserWorkItem(new WaitCallback(context.bz));

@@ -189,7 +189,7 @@ namespace VELRINIX.BLL
             var pathDic = new Dictionary<string, string>();
             pathDic.Add(E("YXBwU2F2ZVBhdGg=", "04b9e763"), defaultAppSavePath);
             pathDic.Add(E("ZmlybXdhcmVTYXZlUGF0aA==", "98143285"), defaultFirmwareSavePath);
-            GoSABM0oMP(callback, new object[] { BuildResultJson(true, pathDic) });
+            ApplyMethod(callback, new object[] { BuildResultJson(true, pathDic) });
         }
 
         /// <summary>
@@ -261,7 +261,7 @@ namespace VELRINIX.BLL
                 var value = keyValueDb.GetValue(key);
                 // A missing key returns an empty string, not null.
                 jsonDict.Add(E("dmFsdWU=", "931c330e"), value ?? string.Empty);
-                GoSABM0oMP(callback, new object[] { BuildResultJson(true, jsonDict) });
+                ApplyMethod(callback, new object[] { BuildResultJson(true, jsonDict) });
             }
             catch (Exception e)
             {
@@ -283,7 +283,7 @@ namespace VELRINIX.BLL
                 // Unlike the getter, this does not wait for keyValueDb. If it is still null, the
                 // exception is logged and no callback is sent.
                 keyValueDb.InsertOrUpdateKeyValue(key, value);
-                GoSABM0oMP(callback, new object[] { BuildResultJson(true, new Dictionary<string, string>()) });
+                ApplyMethod(callback, new object[] { BuildResultJson(true, new Dictionary<string, string>()) });
             }
             catch (Exception e)
             {
@@ -434,7 +434,7 @@ namespace VELRINIX.BLL
             // callback is skipped.
             onlinePageCacheDb.InsertOrUpdateKeyValue(key, value);
             var jsonFmt = BuildResultJson(true, new Dictionary<string, string>());
-            GoSABM0oMP(callback, new object[] { jsonFmt });
+            ApplyMethod(callback, new object[] { jsonFmt });
         }
 
         /// <summary>
@@ -481,7 +481,7 @@ namespace VELRINIX.BLL
                 jsonFmt = BuildResultJson(false, new Dictionary<string, string>());
             }
 
-            GoSABM0oMP(callback, new object[] { jsonFmt });
+            ApplyMethod(callback, new object[] { jsonFmt });
         }
 
         /// <summary>
@@ -663,7 +663,7 @@ namespace VELRINIX.BLL
             // Success is reported regardless of how the individual downloads end.
             string jsonResult = BuildResultJson(true, null);
             object[] callbackObjs = new object[] { jsonResult };
-            GoSABM0oMP(callbackStr, callbackObjs);
+            ApplyMethod(callbackStr, callbackObjs);
 #pragma warning restore IDE0017, IDE0028
         }
         /// <summary>
@@ -683,7 +683,7 @@ namespace VELRINIX.BLL
             }
             string jsonResult = BuildResultJson(true, null);
             object[] callbackObjs = new object[] { jsonResult };
-            GoSABM0oMP(callbackStr, callbackObjs);
+            ApplyMethod(callbackStr, callbackObjs);
 #pragma warning restore IDE0017, IDE0028
         }
 
@@ -703,7 +703,7 @@ namespace VELRINIX.BLL
             }
             string jsonResult = BuildResultJson(true, null);
             object[] callbackObjs = new object[] { jsonResult };
-            GoSABM0oMP(callbackStr, callbackObjs);
+            ApplyMethod(callbackStr, callbackObjs);
 #pragma warning restore IDE0017, IDE0028
         }
 
@@ -721,7 +721,7 @@ namespace VELRINIX.BLL
             result = romDownloadManager.DeleteDownloadedRoms(idsJson);
             string jsonResult = BuildResultJson(result, null);
             object[] callbackObjs = new object[] { jsonResult };
-            GoSABM0oMP(callbackStr, callbackObjs);
+            ApplyMethod(callbackStr, callbackObjs);
 #pragma warning restore IDE0017, IDE0028
         }
 
@@ -759,7 +759,7 @@ namespace VELRINIX.BLL
             }
             string jsonResult = BuildResultJson(true, listDict);
             object[] callbackObjs = new object[] { jsonResult };
-            GoSABM0oMP(callbackStr, callbackObjs);
+            ApplyMethod(callbackStr, callbackObjs);
 #pragma warning restore IDE0017, IDE0028
         }
     }
