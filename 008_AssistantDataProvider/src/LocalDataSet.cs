@@ -34,7 +34,7 @@ namespace AssistantDataProvider
 
         public partial class OrderDataTable : DataTable, System.Collections.IEnumerable
         {
-            private DataColumn HxASUvOn5U, vSpS1w82nG, aS9SaXDYjF, c0rSQkfd0T, lfjSXWitVc, afMS09jMGl, GO8S8DxbJD, yKGStONDdg, u2WSpaSG7x, eYlS9I0I9s, tBWSHhqTyw, SbeSIEX5l5, pK4SkoDO7r, c1xSoMI4Nf, FB8Sf3JtSZ, yh3SeWlbe8, yFMSDDfrle, tFhSPTkn5e, nPLSJmPyGJ, YxISbaCAUU, TqUSBmpEeM, EcFSFXKhAq, PooS2TrJDB, Gd4STCThie, gfiSdtnZor, oB0SMTQcma, YT9SrEpMHn, dBSSqNUNL1, xaySmtxhFn, rdlSV8a6De, zRkS642Ruy, dhyS7H5Lpk, aNTSzv5NaF, Pmpuw2lMMr, Lyiusyvbw0, UNjugllIhX, sI9uLvQmJo, J8euWfu4DI, NqLuSFL1wI, fYluu9nvJH, u4OuvI44wL, XhnucmOuk6, Lx6uN0ZFQw, XdNuxV1w4O, M5luCj4Vp3;
+            private DataColumn columnID, columnWORK_ORDER_ID, columnCUST_NO, columnCUST_NAME, columnPAY_NO, columnSERVICE_ID, columnPAY_METHOD, columnPAY_RATE, columnIS_MONTH_CYCLE, columnREMARK, columnOPER_USER_ID, columnMODEL_ID, columnIMEI, columnCURR_SYSTEM_VERSION, columnRUN_OPER_SYSTEM, columnSUB_OPER_USER_ID, columnCLIENT_TYPE, columnMOBILE_MAC_ADDR, columnMOBILE_INST_ID, columnLEV_CHANNEL_ID, columnIMSI, columnMOBILE_NUM, columnCREATE_LOCAL_DATE, columnCOMMIT_LOCAL_DATE, columnDOWNLOAD_APPS, columnDOWNLOAD_APPRPS, columnSUCCEE_APPS, columnFAIL_APPS, columnREPEAT_APPS, columnCOMPLETE_DATE, columnIS_COMMIT_LOCAL_DATE_ERROR, columnIS_CREATE_LOCAL_DATE_ERROR, columnOPER_USER_NAME, columnMOBILE_CONN_TIME, columnREAL_DL_APP_SIZE, columnREAL_DL_APP_TIME, columnINST_APP_SUCC_SIZE, columnINST_APP_SUCC_TIME, columnCHECKSUM, columnMOBILE_BRAND, columnMOBILE_TYPE, columnMOBILE_MODEL_NAME, columnMOBILE_HARDWARE_ID, columnMOBILE_VENDOR_NAME, columnEXTEND;
 
             public OrderDataTable()
             {

@@ -9,8 +9,8 @@ namespace AssistantDataProvider.mmsqliteDataSetTableAdapters
     public partial class OrderTableAdapter : System.ComponentModel.Component
     {
         private SQLiteDataAdapter _adapter;
-        private SQLiteConnection aXiWl2Xh8J;
-        private SQLiteCommand[] NI6WjW6YKc;
+        private SQLiteConnection _connection;
+        private SQLiteCommand[] _commandCollection;
 
         public OrderTableAdapter()
         {
@@ -35,11 +35,11 @@ namespace AssistantDataProvider.mmsqliteDataSetTableAdapters
         {
             get
             {
-                if (aXiWl2Xh8J == null)
+                if (_connection == null)
                 {
                     InitConnection();
                 }
-                return aXiWl2Xh8J;
+                return _connection;
             }
         }
 
@@ -47,11 +47,11 @@ namespace AssistantDataProvider.mmsqliteDataSetTableAdapters
         {
             get
             {
-                if (NI6WjW6YKc == null)
+                if (_commandCollection == null)
                 {
                     InitCommandCollection();
                 }
-                return NI6WjW6YKc;
+                return _commandCollection;
             }
         }
     }

@@ -9,8 +9,8 @@ namespace AssistantDataProvider.mmsqliteDataSetTableAdapters {
     private void InitConnection() {
       // A new SQLiteConnection starts in the Closed state. Delete relies on that state to decide
       // whether it must close the connection again afterwards.
-      this.aXiWl2Xh8J = new global::System.Data.SQLite.SQLiteConnection();
-      ((global::System.Data.Common.DbConnection)(this.aXiWl2Xh8J)).ConnectionString = global::AssistantDataProvider.Properties.Settings.Default.mmsqliteConnectionString;
+      this._connection = new global::System.Data.SQLite.SQLiteConnection();
+      ((global::System.Data.Common.DbConnection)(this._connection)).ConnectionString = global::AssistantDataProvider.Properties.Settings.Default.mmsqliteConnectionString;
     }
     /// <summary>
     /// Builds the command array. Only one query exists: slot 0, the row query shared by Fill and
@@ -19,13 +19,13 @@ namespace AssistantDataProvider.mmsqliteDataSetTableAdapters {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "4.0.0.0"), global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     private void InitCommandCollection() {
       // The size is exactly 1. Indexing past slot 0 would throw IndexOutOfRangeException.
-      this.NI6WjW6YKc = new global::System.Data.SQLite.SQLiteCommand[1];
-      this.NI6WjW6YKc[0] = new global::System.Data.SQLite.SQLiteCommand();
+      this._commandCollection = new global::System.Data.SQLite.SQLiteCommand[1];
+      this._commandCollection[0] = new global::System.Data.SQLite.SQLiteCommand();
       // The command takes the connection through the Connection property rather than the field.
       // This keeps it tied to whatever connection the adapter reports at that moment.
-      this.NI6WjW6YKc[0].Connection = this.Connection;
-      ((global::System.Data.Common.DbCommand)(this.NI6WjW6YKc[0])).CommandText = global::yOwF2hIMnwQBqwewN8.EpfsILrWunK1d9tSvg.CGUvlRPKKJ(43372);
-      ((global::System.Data.Common.DbCommand)(this.NI6WjW6YKc[0])).CommandType = global::System.Data.CommandType.Text;
+      this._commandCollection[0].Connection = this.Connection;
+      ((global::System.Data.Common.DbCommand)(this._commandCollection[0])).CommandText = global::yOwF2hIMnwQBqwewN8.EpfsILrWunK1d9tSvg.CGUvlRPKKJ(43372);
+      ((global::System.Data.Common.DbCommand)(this._commandCollection[0])).CommandType = global::System.Data.CommandType.Text;
     }
     /// <summary>
     /// Loads the rows returned by command 0 into a table the caller supplies. When ClearBeforeFill
