@@ -275,15 +275,15 @@ namespace VELRINIX.BLL
         /// </summary>
         private class MobileConnectContext
         {
-            public VelrinixMainBLL bv;
+            public VelrinixMainBLL bll;
             public MobileArgs e;
 
             /// <summary>
             /// Checks the phone again and sends the page its full info.
             /// </summary>
-            public void bw(object state)
+            public void CheckMobileConnected(object state)
             {
-                bv.CheckMobileConnected();
+                bll.CheckMobileConnected();
             }
         }
 
@@ -292,15 +292,15 @@ namespace VELRINIX.BLL
         /// </summary>
         private class MobileDisconnectContext
         {
-            public VelrinixMainBLL bx;
+            public VelrinixMainBLL bll;
             public MobileArgs e;
 
             /// <summary>
             /// Stops the screenshot playback of the phone that went away.
             /// </summary>
-            public void bz(object state)
+            public void StopPlayMobilePicture(object state)
             {
-                bx.StopPlayMobilePicture();
+                bll.StopPlayMobilePicture();
             }
         }
     }

@@ -238,9 +238,9 @@ namespace VELRINIX.BLL
         internal void OnMobileConnected(object e, MobileArgs o)
         {
             // The context object carries this instance and the event args to the pooled thread,
-            // which runs context.bw after this method returns.
+            // which runs context.CheckMobileConnected after this method returns.
             VelrinixMainBLL.MobileConnectContext context = new VelrinixMainBLL.MobileConnectContext();
-            context.bv = this;
+            context.bll = this;
             context.e = o;
             // A phone number held by this instance overrides the device's own value, but only when
             // it is non-empty; a null or empty number leaves MobileInfo as it is.
@@ -251,9 +251,9 @@ namespace VELRINIX.BLL
             }
             Logger.Logger.GetLogger(AppConfig.AppStrings.gSHgUL6ItL(13386)).Debug(AppConfig.AppStrings.gSHgUL6ItL(13394) + context.e.MobileInfo.ModelId);
             // Device info is reported synchronously before the background work is queued, so
-            // listeners see the device before anything bw produces.
+            // listeners see the device before anything CheckMobileConnected produces.
             ReportMobileInfo(context.e.MobileInfo);
-            ThreadPool.QueueUserWorkItem(new WaitCallback(context.bw));
+            ThreadPool.QueueUserWorkItem(new WaitCallback(context.CheckMobileConnected));
         }
 
         /// <summary>
@@ -358,12 +358,13 @@ namespace VELRINIX.BLL
         internal void OnMobileDisconnected(object e, MobileArgs o)
         {
             // Inverted gate: the disconnect message is sent only when AtOazRc7mT(144) is false;
-            // otherwise disconnect handling, including the queued bz work, is skipped entirely.
+            // otherwise disconnect handling, including the queued StopPlayMobilePicture work, is
+            // skipped entirely.
             if (AppConfig.AppStrings.AtOazRc7mT(144)) {}
             else
             {
                 VelrinixMainBLL.MobileDisconnectContext context = new VelrinixMainBLL.MobileDisconnectContext();
-                context.bx = this;
+                context.bll = this;
                 context.e = o;
                 string text = string.Empty;
                 Dictionary<string, string> dictionary = new Dictionary<string, string> {};
@@ -376,9 +377,9 @@ namespace VELRINIX.BLL
                 text = BuildResultJson(true, dictionary);
                 object[] args = new object[] { text };
                 ApplyMethod(AppConfig.AppStrings.gSHgUL6ItL(14498), args);
-                // Cleanup in context.bz runs on the thread pool after the disconnect message has
-                // been sent.
-                ThreadPool.QueueUserWorkItem(new WaitCallback(context.bz));
+                // Cleanup in context.StopPlayMobilePicture runs on the thread pool after the
+                // disconnect message has been sent.
+                ThreadPool.QueueUserWorkItem(new WaitCallback(context.StopPlayMobilePicture));
             }
         }
 
