@@ -204,26 +204,26 @@ namespace VELRINIX.BLL
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DownloadAppsActiveInSingle(string json)
         {
-            String iosParentPath = "";
-            String androidParentPath = "";
-            List<NewTask> iosTasks = null;
-            List<NewTask> androidTasks = null;
-            List<NewTask> xyTasks = null;
+            String packageId = "";
+            String packageExInfo = "";
+            List<NewTask> appTasks = null;
+            List<NewTask> noMatchAppTasks = null;
+            List<NewTask> iconTasks = null;
             String err = null;
             // Init must come before Parse so the converter resolves paths against the current
             // AppSavePath.
             AppJsonConverter.Init(this.basePath, this.velrinixClient.GetVelrinixSetting().AppSavePath);
-            AppJsonConverter.Parse(json, out iosTasks, out androidTasks, out xyTasks, out iosParentPath,
-                out androidParentPath, out err);
+            AppJsonConverter.Parse(json, out appTasks, out noMatchAppTasks, out iconTasks, out packageId,
+                out packageExInfo, out err);
 
             if (err == null)
             {
-                if (!string.IsNullOrEmpty(iosParentPath))
-                    this.taskManager.AddPackageId(iosParentPath);
-                // Only the xy and iOS task lists are queued, with xy tasks added first.
-                // androidTasks and androidParentPath are parsed but never used here.
-                this.taskManager.AddTask(xyTasks, true);
-                this.taskManager.AddTask(iosTasks, true);
+                if (!string.IsNullOrEmpty(packageId))
+                    this.taskManager.AddPackageId(packageId);
+                // The icons and the matched apps are queued, icons first; the unmatched apps and
+                // the package's extra info are parsed but not queued here.
+                this.taskManager.AddTask(iconTasks, true);
+                this.taskManager.AddTask(appTasks, true);
             }
             else
             {
