@@ -122,7 +122,7 @@ namespace VELRINIX.BLL
         private ActionResult ResolveFileAction(IDictionary<string, string> parameters)
         {
             string fileName = parameters[AppConfig.AppStrings.Get(6806)];
-            string path = Path.Combine(AppConfig.AppStrings.Get(6818), fileName);
+            string path = Path.Combine(AppConfig.AppStrings.Get(6818), Path.GetFileName(fileName));
             if (File.Exists(path))
             {
                 ActionResult data = new ActionResult(AppConfig.AppStrings.Get(6850), File.OpenRead(path));
@@ -135,7 +135,7 @@ namespace VELRINIX.BLL
         private ActionResult ResolveFileWithExtension(IDictionary<string, string> parameters)
         {
             string fileName = parameters["FileName"];
-            string path = Path.Combine("", fileName + AppConfig.AppStrings.Get(6942));
+            string path = Path.Combine("", Path.GetFileName(fileName + AppConfig.AppStrings.Get(6942)));
             if (File.Exists(path))
             {
                 ActionResult data = new ActionResult("", File.OpenRead(path));
