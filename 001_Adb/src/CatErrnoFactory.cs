@@ -12,9 +12,9 @@ namespace Adb
 	public class CatErrnoFactory: ChainedErrnoFactory
 	{
 
-		static readonly Regex NO_SUCH_FILE_MATCH = new Regex("No such file or directory");
+		static readonly Regex NO_SUCH_FILE_MATCH = new Regex(@"^[^\r\n]*: No such file or directory\s*$");
 		
-		static readonly Regex PERMISSION_DENIED_MATCH = new Regex("Permission denied");
+		static readonly Regex PERMISSION_DENIED_MATCH = new Regex(@"^[^\r\n]*: Permission denied\s*$");
 		
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]public CatErrnoFactory()
@@ -30,8 +30,8 @@ namespace Adb
 				return new CatErrno(AdbErrno.OK, string.Empty, errno);
 			}
 
-			// The messages are matched anywhere in the output, so a file whose own text contains
-			// them is reported as that error.
+			// An error is the whole output: one line ending in the message, as "cat: <path>: No such
+			// file or directory". A file with that text among other lines is still content.
 			if (NO_SUCH_FILE_MATCH.Match(errno.Output).Success) {
 				
 				return new CatErrno(CatErrno.NO_SUCH_FILE_OR_DIRECTORY, errno);
@@ -63,7 +63,7 @@ namespace Adb
 		}
 		
 		/// <summary>
-		/// Stops the command as soon as either error text shows up in the output.
+		/// Stops the command as soon as the output so far is one such error line.
 		/// </summary>
 		public override ExecutorControl.StopFlagDelegate OutputStopFlag {
 			
