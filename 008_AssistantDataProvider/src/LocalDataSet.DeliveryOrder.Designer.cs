@@ -73,7 +73,7 @@ namespace AssistantDataProvider {
                 base.Columns.Add(this.columnCourierNote);
                 this.columnCourierLongitude = new global::System.Data.DataColumn("CourierLongitude", typeof(double), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnCourierLongitude);
-                this.columnCourierLatitude = new global::System.Data.DataColumn("CourierLatitude", typeof(int), null, global::System.Data.MappingType.Element);
+                this.columnCourierLatitude = new global::System.Data.DataColumn("CourierLatitude", typeof(double), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnCourierLatitude);
                 this.columnAssignStatus = new global::System.Data.DataColumn("AssignStatus", typeof(int), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnAssignStatus);
