@@ -82,7 +82,11 @@ namespace VELRINIX.BLL
                 newTask.IsMatch = true;
                 newTask.TemplateId = matchId;
                 newTask.AppIdForOrder = "";
-                newTask.TaskType = NewTask.DownloadTaskType.Tasking;
+                // A resource of no known type is an app task; a tool or firmware keeps its type.
+                if (newTask.TaskType == NewTask.DownloadTaskType.Unknown)
+                {
+                    newTask.TaskType = NewTask.DownloadTaskType.Tasking;
+                }
                 newTask.PriorityType = NewTask.DownloadPriorityType.High;
                 newTask.PackageName = "";
                 newTask.Version = appVersion;
@@ -297,7 +301,8 @@ namespace VELRINIX.BLL
         /// </summary>
         public void InitMobileManager()
         {
-            // The flag is set before the gate check, so every later call returns immediately.
+            // The flag is set before the gate check and cleared again while the gate is not done,
+            // so the queued retry gets past it.
             if (!isMobileConnected)
             {
                 isMobileConnected = true;
@@ -311,6 +316,7 @@ namespace VELRINIX.BLL
                 }
                 else
                 {
+                    isMobileConnected = false;
                     ThreadPool.QueueUserWorkItem(o => InitMobileManager());
                     return;
                 }
