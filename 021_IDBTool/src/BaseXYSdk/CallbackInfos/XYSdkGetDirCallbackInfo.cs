@@ -36,10 +36,10 @@ namespace IDBTool.BaseXYSdk.CallbackInfos
         [JsonProperty(nameof(filename))]
         public string filename { get; set; }
         /// <summary>
-        /// A 32-bit int, so a size above int.MaxValue makes deserialization fail.
+        /// A 64-bit number, so a file above 2 GB still fits.
         /// </summary>
         [JsonProperty(nameof(filesize))]
-        public int filesize { get; set; }
+        public Int64 filesize { get; set; }
         [JsonProperty(nameof(filetype))]
         public string filetype { get; set; }
     }
