@@ -62,7 +62,7 @@ namespace MobileUtil2
             if (__sentry != 0)
             {
                 // Removal notices for the phones already held are queued to the thread pool here,
-                // yet the list is cleared further down, so each queued item must carry its own
+                // yet the list is cleared just below, so each queued item must carry its own
                 // phone reference rather than read __mobileList later.
                 needRemoveMobile = true;
                 // 必须停止已存在的传感器
@@ -82,6 +82,14 @@ namespace MobileUtil2
                     ThreadPool.QueueUserWorkItem(__removeMobile, adbMobile);
                 }
             }
+            // Clearing happens before the new detectors start, so a phone they report straight away
+            // stays in the list.
+            if (needRemoveMobile)
+            {
+                // 减少检测器后需清理手机列表，避免界面有手机无数据
+                __mobileList.Clear();
+                NewAdbDeviceWatcher.NewAdbDeviceWatcher.getInstance().clear();
+            }
             __sentry = sentry;
             if (MOBILE_SENTRY.ANDROID == (MOBILE_SENTRY.ANDROID & sentry))
             {
@@ -95,15 +103,6 @@ namespace MobileUtil2
             {
                 // ADB检测器
                 __adbSentry();
-            }
-
-            // Clearing happens only after the new detectors have started, so a phone they report
-            // straight away can be added and then dropped from the list here.
-            if (needRemoveMobile)
-            {
-                // 减少检测器后需清理手机列表，避免界面有手机无数据
-                __mobileList.Clear();
-                NewAdbDeviceWatcher.NewAdbDeviceWatcher.getInstance().clear();
             }
         }
         void __removeMobile(object item)
