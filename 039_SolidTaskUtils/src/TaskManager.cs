@@ -710,7 +710,7 @@ namespace SolidTaskUtils
                                 task.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.Wait) ||
                                 task.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.Failed) ||
                                 task.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.Downloading) ||
-                                task.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.Failed))
+                                task.IsTargetDownloadStatus(NewTask.DownloadTaskStatus.Pause))
                             {
                                 mTaskInfoManager.AddHistoryUnfinishedTask(task);
                                 mDownloadFilesManager.AddPauseTask(task);
@@ -996,7 +996,7 @@ namespace SolidTaskUtils
             NewTask task = mTaskInfoManager.GetDownloadedTask(taskId);
             if (task != null)
             {
-                tryCheckAppMd5(task, md5);
+                tryCheckAppMd5(task);
             }
         }
 

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Adb;
 using Backend.Tests.Adb;
 using Backend.Tests.WebServices;
@@ -135,6 +137,9 @@ namespace Backend.Tests.Tasks
                 // Listeners hear of the download before the task joins the downloaded list.
                 Assert.True(System.Threading.SpinWait.SpinUntil(() => manager.GetDownloadedTaskList().Any(t => t.ID == "old1"), 10000));
                 manager.CheckAppMD5("old1", md5.ToUpper());
+                // A null MD5 names no app: the download stays.
+                manager.CheckAppMD5("old1", null);
+                Assert.Contains(manager.GetDownloadedTaskList(), t => t.ID == "old1");
                 manager.CheckAppMD5("old1", new string('0', 32));
                 Assert.Equal("old old1", Take(events));
                 Assert.DoesNotContain(manager.GetDownloadedTaskList(), t => t.ID == "old1");
@@ -147,6 +152,47 @@ namespace Backend.Tests.Tasks
                 manager.DownloadSucceeded -= downloaded;
                 manager.CheckOldAppResult -= oldApp;
                 File.Delete(served);
+                Delete(dir);
+            }
+        }
+
+        /// <summary>A download the user paused is still unfinished, and paused, after a restart.</summary>
+        [Fact]
+        public void APausedDownloadIsUnfinishedAfterARestart()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            string db = Path.Combine(dir, "TaskInfo.db");
+            // A server that takes the connection and never answers: the download stays under way.
+            TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/app.apk";
+            NewTask task = new NewTask("paused1", null, url, Path.Combine(dir, "app.apk"), false, NewTask.DownloadTaskType.Tasking);
+            ITaskManager manager = DynamicFactory.TaskManager();
+            try
+            {
+                manager.Init(ClientTypeMode.Tool, db);
+                manager.AddTask(task, true);
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => manager.PauseTask("paused1"), 10000));
+                for (int i = 0; i < 100 && Status(db, "paused1") != "Pause"; i++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
+                AppDomain restarted = AppDomain.CreateDomain("restarted", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+                try
+                {
+                    History history = (History)restarted.CreateInstanceAndUnwrap(typeof(History).Assembly.FullName, typeof(History).FullName);
+                    Assert.Equal(new[] { "paused1 Pause" }, history.Unfinished(db));
+                }
+                finally
+                {
+                    try { AppDomain.Unload(restarted); } catch (CannotUnloadAppDomainException) { }
+                }
+            }
+            finally
+            {
+                manager.RemoveUnfinisedTask("paused1");
+                silent.Stop();
                 Delete(dir);
             }
         }
@@ -164,6 +210,19 @@ namespace Backend.Tests.Tasks
                 catch (IOException) when (i < 50)
                 {
                     System.Threading.Thread.Sleep(100);
+                }
+            }
+        }
+
+        private static string Status(string db, string id)
+        {
+            using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + db))
+            {
+                connection.Open();
+                using (SQLiteCommand command = new SQLiteCommand("select DownloadStatus from [TaskInfoTable] where ID = @id", connection))
+                {
+                    command.Parameters.AddWithValue("@id", id);
+                    return command.ExecuteScalar() as string;
                 }
             }
         }
@@ -189,6 +248,16 @@ namespace Backend.Tests.Tasks
                 manager.Init(ClientTypeMode.Tool, db);
                 manager.LoadHistoryTask();
                 string[] tasks = manager.GetDownloadedTaskList().Select(t => t.ID + " " + t.DownloadStatus + " " + t.FilePath).ToArray();
+                manager.Destroy();
+                return tasks;
+            }
+
+            public string[] Unfinished(string db)
+            {
+                ITaskManager manager = DynamicFactory.TaskManager();
+                manager.Init(ClientTypeMode.Tool, db);
+                manager.LoadHistoryTask();
+                string[] tasks = manager.GetAllDownloadTaskList().Select(t => t.ID + " " + t.DownloadStatus).ToArray();
                 manager.Destroy();
                 return tasks;
             }
