@@ -31,11 +31,10 @@ namespace NativeCom
         public UInt16 Data3;
 
         /// <summary>
-        /// With the struct's default ANSI char set this is 8 bytes inline, so the whole GUID is 16
-        /// bytes.
+        /// 8 bytes inline, passed as they are, so the whole GUID is 16 bytes.
         /// </summary>
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 8)]
-        public string Data4;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+        public byte[] Data4;
     }
     //////////////////////////////////////////////////////////
     [StructLayout(LayoutKind.Sequential)]
