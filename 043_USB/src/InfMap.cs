@@ -142,11 +142,11 @@ namespace USB
                 {
                     if (ver.ToLower().Equals("xp"))
                     {
-                        HARDWARE_XP.Add(driverfile, id);
+                        HARDWARE_XP[id.ToLower()] = driverfile;
                     }
                     else
                     {
-                        HARDWARE_2K.Add(driverfile, id);
+                        HARDWARE_2K[id.ToLower()] = driverfile;
                     }
                 }
             }
