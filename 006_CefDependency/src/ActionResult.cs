@@ -64,9 +64,13 @@ namespace CefDependency
                     // The dictionary is created even for an address with no query, so a match
                     // always yields a non-null, possibly empty, parameter set.
                     parameters = new Dictionary<string, string>();
+                    // A bare token with no "=" has no key and is left out.
                     for (var i = 0; i < qs.Count; i++)
                     {
-                        parameters[qs.GetKey(i)] = qs.Get(i);
+                        if (qs.GetKey(i) != null)
+                        {
+                            parameters[qs.GetKey(i)] = qs.Get(i);
+                        }
                     }
                 }
                 return true;

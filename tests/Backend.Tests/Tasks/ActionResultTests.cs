@@ -12,9 +12,11 @@ namespace Backend.Tests.Tasks
         {
             string name;
             IDictionary<string, string> parameters;
-            Assert.True(ActionResult.getActionName(new Uri("action://mytest?id=100&id=2"), out name, out parameters));
+            // A bare token ("flag", no "=") is left out.
+            Assert.True(ActionResult.getActionName(new Uri("action://mytest?id=100&id=2&flag"), out name, out parameters));
             Assert.Equal("mytest", name);
             Assert.Equal("100,2", parameters["id"]);
+            Assert.Single(parameters);
         }
     }
 }
