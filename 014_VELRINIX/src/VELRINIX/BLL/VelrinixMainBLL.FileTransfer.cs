@@ -509,14 +509,21 @@ namespace VELRINIX.BLL
                     NetworkStream clientStream = tcpClient.GetStream();
                     Thread receiveThread = new Thread(() =>
                     {
-                        while (tcpClient.Connected)
+                        try
                         {
-                            byte[] buffer = new byte[1024];
-                            int numberOfBytesRead = clientStream.Read(buffer, 0, buffer.Length);
-                            if (numberOfBytesRead == 0)
+                            while (tcpClient.Connected)
                             {
-                                return;
+                                byte[] buffer = new byte[1024];
+                                int numberOfBytesRead = clientStream.Read(buffer, 0, buffer.Length);
+                                if (numberOfBytesRead == 0)
+                                {
+                                    return;
+                                }
                             }
+                        }
+                        catch (IOException)
+                        {
+                            // A client that resets its connection ends only its own thread.
                         }
                     });
 
