@@ -59,13 +59,13 @@ namespace WelraLix
             if(download == null)
             {
                 download = new DownloadTask(FileName, null, Url, SavePath);
-                download.ProgressChanged += new DownloadTask.ProgressChangedEventHandler(download_ProgressChanged);
-                download.DownloadSpeed += new DownloadTask.DownloadSpeedEventHandler(download_DownloadSpeed);
-                download.DownloadTaskStopped += new EventHandler(download_DownloadTaskStopped);
-                download.DownloadSucceeded += new EventHandler<DownloadSucceededEventArgs>(download_DownloadSucceeded);
             }
-            // Failure and pause handlers are attached on every call, unlike the handlers in the
-            // block above.
+            // The handlers are attached on every call and detached when the run stops, so a
+            // download started again after a pause reports each event once.
+            download.ProgressChanged += new DownloadTask.ProgressChangedEventHandler(download_ProgressChanged);
+            download.DownloadSpeed += new DownloadTask.DownloadSpeedEventHandler(download_DownloadSpeed);
+            download.DownloadTaskStopped += new EventHandler(download_DownloadTaskStopped);
+            download.DownloadSucceeded += new EventHandler<DownloadSucceededEventArgs>(download_DownloadSucceeded);
             download.DownloadFailed += new DownloadTask.DownloadFailedEventHandler(download_DownloadFailed);
             download.DownloadPaused += new EventHandler(download_DownloadPaused);
             download.Start();
@@ -105,6 +105,7 @@ namespace WelraLix
             download.DownloadTaskStopped -= new EventHandler(download_DownloadTaskStopped);
             download.DownloadSucceeded -= new EventHandler<DownloadSucceededEventArgs>(download_DownloadSucceeded);
             download.DownloadFailed -= new DownloadTask.DownloadFailedEventHandler(download_DownloadFailed);
+            download.DownloadPaused -= new EventHandler(download_DownloadPaused);
         }
 
         void download_ProgressChanged(long already, long total)

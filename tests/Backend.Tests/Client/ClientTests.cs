@@ -35,6 +35,14 @@ namespace Backend.Tests.Client
         }
 
         [Fact]
+        public void AFirmwareDownloadPausedAndStartedAgainEndsOnceAndIsListed()
+        {
+            string dir = Path.Combine(f.Dir, "resumed");
+            Directory.CreateDirectory(dir);
+            Assert.Equal(new[] { "pauses 2", "DownloadSuccess", "again|again.velrinix" }, f.Client.PauseAndResumeRom("again", dir));
+        }
+
+        [Fact]
         public void ImportsLocalApksAsInstallTasks()
         {
             string apk = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Adb", "standin.apk");
