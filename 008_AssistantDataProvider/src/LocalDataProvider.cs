@@ -324,6 +324,9 @@ namespace AssistantDataProvider
             {
                 File.Copy(tempPath, jsonMobileDbPath, true);
                 File.Delete(tempPath);
+                // Lookups cached from the old database, found or not, are asked again.
+                mUsbidModelRspCache.Clear();
+                mModelnameModelRspCache.Clear();
             }
             catch (Exception e)
             {
