@@ -98,12 +98,13 @@ namespace InfOperater
                 if (iPositionfirst < 0) { break; }
 
 
-                // A match is kept only when "&dev_" starts exactly 12 characters after that '&'.
-                // Otherwise the scan resumes 8 characters past the '&'.
+                // A match is kept only when "&dev_" starts exactly 12 characters after "pci\ven_"
+                // starts, as in "pci\ven_8086&dev_". Otherwise the scan resumes 8 characters past
+                // the '&'.
                 int iPositionSecend = str_key.IndexOf("&dev_", iPositionfirst);
                 //本来确定 ven_iiii&dev_
                 //如果不符合&dev_这个特征
-                if (iPositionSecend < 0 || iPositionSecend - iPositionfirst != 12)
+                if (iPositionSecend < 0 || iPositionSecend - iSearchstart != 12)
                 {
                     iSearchstart = iPositionfirst + 8;
                     continue;
