@@ -92,9 +92,8 @@ namespace Nt.Thread
                     Count = Count + 1;
                 }
             }
-            // True only when two or more entries share the key. One live entry alone reports
-            // false.
-            if (Count >= 2)
+            // True when any entry has the key.
+            if (Count >= 1)
             {
                 return true;
             }
