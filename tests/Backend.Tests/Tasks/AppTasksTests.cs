@@ -89,16 +89,7 @@ namespace Backend.Tests.Tasks
                 {
                     System.Threading.Thread.Sleep(100);
                 }
-                AppDomain restarted = AppDomain.CreateDomain("restarted", null, new AppDomainSetup { ApplicationBase = bin });
-                try
-                {
-                    History history = (History)restarted.CreateInstanceAndUnwrap(typeof(History).Assembly.FullName, typeof(History).FullName);
-                    Assert.Equal(new[] { "task1 DownloadSucceeded " + file }, history.Downloaded(db));
-                }
-                finally
-                {
-                    try { AppDomain.Unload(restarted); } catch (CannotUnloadAppDomainException) { }
-                }
+                Assert.Equal(new[] { "task1 DownloadSucceeded " + file }, AfterARestart(history => history.Downloaded(db)));
             }
             finally
             {
@@ -178,22 +169,27 @@ namespace Backend.Tests.Tasks
                 {
                     System.Threading.Thread.Sleep(100);
                 }
-                AppDomain restarted = AppDomain.CreateDomain("restarted", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
-                try
-                {
-                    History history = (History)restarted.CreateInstanceAndUnwrap(typeof(History).Assembly.FullName, typeof(History).FullName);
-                    Assert.Equal(new[] { "paused1 Pause" }, history.Unfinished(db));
-                }
-                finally
-                {
-                    try { AppDomain.Unload(restarted); } catch (CannotUnloadAppDomainException) { }
-                }
+                Assert.Equal(new[] { "paused1 Pause" }, AfterARestart(history => history.Unfinished(db)));
             }
             finally
             {
                 manager.RemoveUnfinisedTask("paused1");
                 silent.Stop();
                 Delete(dir);
+            }
+        }
+
+        /// <summary>What the client started again (a second AppDomain) reads from its history.</summary>
+        private static string[] AfterARestart(Func<History, string[]> read)
+        {
+            AppDomain restarted = AppDomain.CreateDomain("restarted", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            try
+            {
+                return read((History)restarted.CreateInstanceAndUnwrap(typeof(History).Assembly.FullName, typeof(History).FullName));
+            }
+            finally
+            {
+                try { AppDomain.Unload(restarted); } catch (CannotUnloadAppDomainException) { }
             }
         }
 
@@ -244,20 +240,20 @@ namespace Backend.Tests.Tasks
         {
             public string[] Downloaded(string db)
             {
-                ITaskManager manager = DynamicFactory.TaskManager();
-                manager.Init(ClientTypeMode.Tool, db);
-                manager.LoadHistoryTask();
-                string[] tasks = manager.GetDownloadedTaskList().Select(t => t.ID + " " + t.DownloadStatus + " " + t.FilePath).ToArray();
-                manager.Destroy();
-                return tasks;
+                return Load(db, manager => manager.GetDownloadedTaskList().Select(t => t.ID + " " + t.DownloadStatus + " " + t.FilePath));
             }
 
             public string[] Unfinished(string db)
             {
+                return Load(db, manager => manager.GetAllDownloadTaskList().Select(t => t.ID + " " + t.DownloadStatus));
+            }
+
+            private static string[] Load(string db, Func<ITaskManager, IEnumerable<string>> read)
+            {
                 ITaskManager manager = DynamicFactory.TaskManager();
                 manager.Init(ClientTypeMode.Tool, db);
                 manager.LoadHistoryTask();
-                string[] tasks = manager.GetAllDownloadTaskList().Select(t => t.ID + " " + t.DownloadStatus).ToArray();
+                string[] tasks = read(manager).ToArray();
                 manager.Destroy();
                 return tasks;
             }
