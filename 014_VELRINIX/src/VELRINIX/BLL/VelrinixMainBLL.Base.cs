@@ -54,14 +54,16 @@ namespace VELRINIX.BLL
         /// The entry points that need the task and silent managers wait on gates named like the
         /// semaphores InitTaskManager and InitSilentManager release once their manager is ready;
         /// InitMobileManager and SetReceiver wait on the view's type name, released by InitTaskManager.
-        /// Register blocks its first caller until then, so each gate waits on a pool thread.
+        /// Register blocks its first caller until then, so each gate waits on a background thread
+        /// of its own, already waiting when the managers start: with the hidden names empty, the two
+        /// managers release one semaphore, and a second release before the wait would overflow it.
         /// </summary>
         private void RegisterGates()
         {
             foreach (string name in new string[] { AppStrings.GetString(3136), AppStrings.GetString(3106), GetType().Name })
             {
                 SingleInstanceGate gate = SingleInstanceGate.Get(name);
-                ThreadPool.QueueUserWorkItem(o => gate.Register(() => Logger.Logger.GetLogger(this).Info("gate open: " + name), name));
+                new Thread(() => gate.Register(() => Logger.Logger.GetLogger(this).Info("gate open: " + name), name)) { IsBackground = true }.Start();
             }
         }
 
