@@ -450,12 +450,11 @@ namespace VELRINIX.BLL
                 {
                     if (newTasks != null)
                     {
-                        string result = JsonConvert.SerializeObject(newTasks);
                         if (isWaitingInstall == "true")
                         {
                             foreach (NewTask tempAppConfig in newTasks)
                             {
-                                Program.InvokeStaticMethodInBackground("State_AddInstallCustomAppTask", new object[] { result, 0, "transfer" });
+                                Program.InvokeStaticMethodInBackground("State_AddInstallCustomAppTask", new object[] { JsonConvert.SerializeObject(new List<NewTask> { tempAppConfig }), 0, "transfer" });
                             }
                             CallJs(callback, new object[] { BuildResultJson(true, new Dictionary<string, List<NewTask>>()) });
                         }
