@@ -300,9 +300,8 @@ namespace InfOperater
                 ProcessInfHardwareIdDic(settingFilePathEndwithlx);
 
 
-                // The 32-bit variant splits the path on '/' and replaces "CatalogFile = Win7" with
-                // spaces. The 64-bit variant splits on '\' and replaces "CatalogFile=Win7" without
-                // spaces. Each changes only that exact spelling.
+                // The 32-bit variant replaces "CatalogFile = Win7" with spaces, the 64-bit variant
+                // "CatalogFile=Win7" without spaces. Each changes only that exact spelling.
                 if (CheckWinVersion.Detect3264() == CheckWinVersion.CPU32)
                 {
                     returnValue = SwitchLxJiemiThenProcess4xp(theFileToAddPath, hid);
@@ -425,11 +424,12 @@ namespace InfOperater
                         // Keeps the leading separator, e.g. "D:\tmp\num3" gives "\num3", so it can
                         // be appended directly to KeyString.
                         string DriverFileNum = item.Substring(findIndex);
-                        if (DriverFileNum.Contains("num"))
+                        if (DriverFileNum.Contains("num") && File.Exists(KeyString + DriverFileNum + "\\num"))
                         {
                             // File.Move fails when the destination exists, so a stale num_old is
                             // removed first. The installed num file is then carried into the new
-                            // folder as num_old before that folder replaces the installed one.
+                            // folder as num_old before that folder replaces the installed one; a
+                            // folder not installed yet has no num file to carry.
                             if (File.Exists(tempDriverPath + DriverFileNum + "\\num_old"))
                             {
                                 File.Delete(tempDriverPath + DriverFileNum + "\\num_old");
@@ -444,7 +444,7 @@ namespace InfOperater
                         {
 
                             //当host的驱动包含重复文件的是用新目录修改掉老的文件夹
-                            if (item2.Contains(DriverFileNum))
+                            if (item2.EndsWith(DriverFileNum))
                             {
                                 try
                                 {
@@ -586,10 +586,10 @@ namespace InfOperater
             File.Delete(infFilepathwithlx);//删除加密文件
 
             //不需要再加lx后缀
-            int pointfind = tempPathWithoutLx.LastIndexOf("/"); //寻找最后一个”/“
+            int pointfind = tempPathWithoutLx.LastIndexOf("\\"); //寻找最后一个”\“
             int dotfind = tempPathWithoutLx.LastIndexOf('.');
             String hou = tempPathWithoutLx.Substring(dotfind); //.inf后缀
-            string InitialInfkey = tempPathWithoutLx.Remove(pointfind) + "/启动Inf" + hou; //设置启动Inf
+            string InitialInfkey = tempPathWithoutLx.Remove(pointfind) + "\\启动Inf" + hou; //设置启动Inf
 
             //替换拐角++
             try
@@ -657,8 +657,7 @@ namespace InfOperater
             //替换拐角++
             try
             {
-                // Same flow as the 32-bit variant, using '\' separators and the unspaced catalog
-                // line.
+                // Same flow as the 32-bit variant, with the unspaced catalog line.
                 System.IO.StreamReader sr = new System.IO.StreamReader(new FileStream(tempPathWithoutLx, FileMode.Open));
                 // 使用StreamReader类来读取文件
                 String str = sr.ReadToEnd();
